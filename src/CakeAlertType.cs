@@ -1,0 +1,15 @@
+using UnityEngine;
+using DalsarexGames;
+using DataTable;
+using DalsarexGames.Animation;
+using DalsarexGames.AssetMgr;
+/// <summary>
+/// None is 0, the value a default CakeAlertType takes.
+/// </summary>
+public enum CakeAlertType
+{
+    None = 0, 
+    Invitation =1,
+    Award =2, 
+    Gratullation= 3, 
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Registers itself on construction; Destroy has to be called or it stays in the handler list.
+/// </summary>
+public class ProcessEventLister
+{
+    protected DalsarexEvent originEvt;
+
+    public ProcessEventLister(DalsarexEvent evt)
+    {
+        DalsarexEventHandler.ResisterEvent(this);
+        originEvt = evt;
+    }
+
+    public virtual void Destroy()
+    {
+        DalsarexEventHandler.UnResisterEvent(this);
+    }
+
+    public virtual void ProcessEvent(DalsarexEvent evt)
+    {
+
+    }
+}
+
+
+public static class DalsarexEventHandler
+{
+    private static LinkedList<ProcessEventLister> gameEventList = new LinkedList<ProcessEventLister>();
+    
+    public static void Clear()
+    {
+        gameEventList.Clear();
+    }
+
+    public static void ResisterEvent(ProcessEventLister evt)
+    {
+        gameEventList.AddLast(evt);
+    }
+
+    public static void UnResisterEvent(ProcessEventLister evt)
+    {
+        gameEventList.Remove(evt);
+    }
+
+    /// <summary>
+    /// Only the earliest registered listener gets the event; later ones are never called here.
+    /// </summary>
+    public static void FireEvent(DalsarexEvent evt)
+    {
+        LinkedListNode<ProcessEventLister> currentNode = gameEventList.First;
+
+        if (currentNode != null)
+        {
+            currentNode.Value.ProcessEvent(evt);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DontDestory : MonoBehaviour
+{
+    void Awake()
+    {
+        // Survives scene loads, and every instance created this way is kept.
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,338 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+public class HttpClient : MonoBehaviour
+{
+	public delegate void onResultDelegate(WWW www);
+
+	private int PACK_HEAD_LENTH = 4;
+
+	private string _streamUrl;
+
+	private string _url;
+
+	public string HttpUrl
+	{
+		get
+		{
+			return _url;
+		}
+	}
+
+	public static HttpClient getInstance()
+	{
+		return Singleton.getInstance("HttpClient") as HttpClient;
+	}
+
+	public void SetServerUrl(string s)
+	{
+		_url = s + "/demo.do";
+		_streamUrl = s + "/level.lt";
+	}
+
+	private IEnumerator _postRoutine(WWWForm form, onResultDelegate cb, bool isHeart)
+	{
+		WWW www = new WWW(_url, form);
+		float t = 0f;
+		while (!www.isDone && www.error == null && t < GlobalConstant.SERVER_TIMEOUT)
+		{
+			t += Time.deltaTime;
+			yield return 0;
+		}
+		if (cb != null && !isHeart)
+		{
+			cb(www);
+		}
+		www.Dispose();
+	}
+
+	private IEnumerator _postRoutine(ByteMessage bm, short protoId, onResultDelegate cb, bool isHeart)
+	{
+		WWW www = new WWW(_streamUrl, bm.getData());
+		float t = 0f;
+		while (!www.isDone && www.error == null && t < GlobalConstant.SERVER_TIMEOUT)
+		{
+			t += Time.deltaTime;
+			yield return 0;
+		}
+		if (cb != null && !isHeart)
+		{
+			cb(www);
+		}
+		www.Dispose();
+	}
+
+	public void post(Hashtable args)
+	{
+		post(args, defaultCallback);
+	}
+
+	public void post(Hashtable args, short protoId, object para = null)
+	{
+		ProtoMsgCheckState.Push(protoId, para);
+		GameManager.DynamicWin.DisplayFirstLayer(true);
+		post(args, defaultCallback);
+	}
+
+	public void post(Hashtable args, onResultDelegate cb)
+	{
+		WWWForm wWWForm = new WWWForm();
+		bool isHeart = false;
+		if (args != null)
+		{
+			foreach (DictionaryEntry arg in args)
+			{
+				string text = (string)arg.Key;
+				string text2 = arg.Value.ToString();
+				wWWForm.AddField(text, text2);
+				if (text == "actId" && text2 == CmdConstant.HeartHttp.ToString())
+				{
+					isHeart = true;
+				}
+			}
+			wWWForm.AddField("timeOffset", JalraVio.Utilities.GetUtcOffsetHour().ToString());
+		}
+		StartCoroutine(_postRoutine(wWWForm, cb, isHeart));
+		GameManager.getInstance().lastHttpTime = Time.time;
+	}
+
+	public void post(ByteMessage bm, short protoId, object para = null)
+	{
+		ProtoMsgCheckState.Push(protoId, para);
+		GameManager.DynamicWin.DisplayFirstLayer(true);
+		StartCoroutine(_postRoutine(bm, protoId, defaultCallback, false));
+		GameManager.getInstance().lastHttpTime = Time.time;
+	}
+
+	public void get(Hashtable args)
+	{
+		get(args, defaultCallback);
+	}
+
+	public void get(Hashtable args, onResultDelegate cb)
+	{
+		StringBuilder stringBuilder = new StringBuilder(_url + "?");
+		if (args != null)
+		{
+			foreach (DictionaryEntry arg in args)
+			{
+				stringBuilder.Append(arg.Key + "=" + arg.Value + "&");
+			}
+		}
+		StartCoroutine(getRoutineLua(stringBuilder.ToString(), cb));
+	}
+
+	private IEnumerator getRoutineLua(string url, onResultDelegate cb)
+	{
+		WWW www = new WWW(url);
+		yield return www;
+		if (cb != null)
+		{
+			cb(www);
+		}
+		www.Dispose();
+	}
+
+	public void defaultCallback(WWW www)
+	{
+		if (www.error != null)
+		{
+			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			{
+				if (www.error.IndexOf("500 Internal Server Error") != -1)
+				{
+					MessageServerError hashtable2 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
+					GameManager.DynamicWin.ShowServerModule(hashtable2);
+				}
+				else
+				{
+					string msg = ConfigDataModel.getInstance().GetBpWordById("tip_timeout_error0") + "\n" + www.error;
+					MessageServerError hashtable3 = MessageArgsFactory.CreateSrvErrorArg(msg, GameManager.ReconnectServer);
+					GameManager.DynamicWin.ShowServerModule(hashtable3);
+				}
+			}
+			else if (www.error.IndexOf("500 Internal Server Error") != -1)
+			{
+				MessageServerError hashtable = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
+				GameManager.DynamicWin.ShowServerModule(hashtable);
+				GameManager.CurrEvent.enabled = true;
+			}
+			else
+			{
+				string msg2 = ConfigDataModel.getInstance().GetBpWordById("tip_timeout_error0") + "\n" + www.error;
+				MessageServerError hashtable4 = MessageArgsFactory.CreateSrvErrorArg(msg2, GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(hashtable4);
+				GameManager.CurrEvent.enabled = true;
+			}
+			return;
+		}
+		if (!www.isDone)
+		{
+			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			{
+				MessageServerError hashtable6 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.ReconnectServer);
+				GameManager.DynamicWin.ShowServerModule(hashtable6);
+			}
+			else
+			{
+				MessageServerError hashtable7 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(hashtable7);
+				GameManager.CurrEvent.enabled = true;
+			}
+			return;
+		}
+		byte[] bytes = www.bytes;
+		int num = 0;
+		int num2 = 0;
+		while (num2 < bytes.Length)
+		{
+			if (bytes.Length - num2 < PACK_HEAD_LENTH)
+			{
+				break;
+			}
+			byte[] array = new byte[PACK_HEAD_LENTH];
+			Array.Copy(bytes, num2, array, 0, PACK_HEAD_LENTH);
+			int num3 = BitConverter.ToInt32(array, 0);
+			int sourceIndex = num2 + PACK_HEAD_LENTH;
+			if (num3 < 2 || num3 > bytes.Length - sourceIndex)
+			{
+				break;
+			}
+			byte[] array2 = new byte[num3];
+			Array.Copy(bytes, sourceIndex, array2, 0, num3);
+			ByteMessage byteMessage = new ByteMessage(array2);
+			short num4 = byteMessage.actId = byteMessage.readShort();
+			short actId = byteMessage.actId;
+			Hashtable hashtable = new Hashtable();
+			hashtable["data"] = byteMessage;
+			string cmd = CmdMessage.getCmd(actId);
+			try
+			{
+				if (cmd != null)
+				{
+					NotificationDelegateCenter.getInstance().PostNotification(actId, cmd, new Notification(this, cmd, hashtable));
+				}
+			}
+			catch (Exception ex)
+			{
+				Message_Game.SendGameException("error cmdId=" + actId + " message=" + cmd + " e=" + ex, array2);
+			}
+			num++;
+			num2 += num3 + PACK_HEAD_LENTH;
+		}
+	}
+
+	public void DownloadXml(string downloadUrl, LoginScene.onUpdateInfo cb)
+	{
+		StartCoroutine(DoDownloadXml(downloadUrl, cb));
+	}
+
+	private IEnumerator DoDownloadXml(string downloadUrl, LoginScene.onUpdateInfo cb)
+	{
+		WWW w = new WWW(downloadUrl);
+		while (!w.isDone && w.error == null)
+		{
+			yield return new WaitForSeconds(0.01f);
+		}
+		if (w.error != null)
+		{
+			Debug.Log(w.error);
+			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			{
+				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.ReconnectServer);
+				GameManager.DynamicWin.ShowServerModule(errorArg3);
+			}
+			else
+			{
+				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(errorArg3);
+				GameManager.CurrEvent.enabled = true;
+			}
+		}
+		else if (w.isDone)
+		{
+			byte[] info = w.bytes;
+			cb(w.text);
+		}
+	}
+
+	public void Download(PatchPieceInfo pp, LoginScene.onPatchPieceDL cb)
+	{
+		StartCoroutine(DoDownload(pp, cb));
+	}
+
+	private IEnumerator DoDownload(PatchPieceInfo pp, LoginScene.onPatchPieceDL cb)
+	{
+		int speed = 0;
+		WWW w = new WWW(pp.patchPieceUrl + "?" + GameManager.patchRandom);
+		float lastProgress = 0f;
+		while (!w.isDone && w.error == null)
+		{
+			speed = (int)Mathf.Ceil((w.progress - lastProgress) * (float)pp.fileSize / 1024f);
+			lastProgress = w.progress;
+			cb(w.progress, speed, pp);
+			yield return new WaitForSeconds(1f);
+		}
+		if (w.error != null)
+		{
+			Debug.Log(w.error);
+			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			{
+				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.ReconnectServer);
+				GameManager.DynamicWin.ShowServerModule(errorArg3);
+			}
+			else
+			{
+				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(errorArg3);
+				GameManager.CurrEvent.enabled = true;
+			}
+		}
+		else if (w.isDone)
+		{
+			byte[] info = w.bytes;
+			if (info.Length == 0)
+			{
+				cb(-1f, speed, pp);
+			}
+			else
+			{
+				BpUtil.WriteFile(GlobalConstant.PATCH_FILE_FOLDER, pp.fileName, info);
+				cb(w.progress, speed, pp);
+			}
+		}
+		else
+		{
+			Debug.Log(w.error);
+			cb(-1f, speed, pp);
+		}
+	}
+
+	public void DownloadHeadPic(HeadDownloadInfo headInfo)
+	{
+		StartCoroutine(DoDownloadHeadPic(headInfo));
+	}
+
+	private IEnumerator DoDownloadHeadPic(HeadDownloadInfo headInfo)
+	{
+		WWW w = new WWW(headInfo.url);
+		while (!w.isDone && w.error == null)
+		{
+			yield return new WaitForSeconds(0.01f);
+		}
+		if (w.error != null)
+		{
+			Debug.Log(w.error);
+			headInfo.isDone = true;
+		}
+		else if (w.isDone)
+		{
+			byte[] picBytes = w.bytes;
+			BpUtil.WriteFile(GlobalConstant.HEAD_PIC_FOLDER, headInfo.playerId + ".png", picBytes);
+			headInfo.isDone = true;
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using FairyGUI;
+using UnityEngine;
+using DataTable;
+using DalsarexGames;
+using LuaInterface;
+using DalsarexGames.Animation;
+using DalsarexGames.AssetMgr;
+using DalsarexGames.UIElement;
+/// <summary>
+/// Values are explicit from 0 to 3, so reordering lines changes no number.
+/// </summary>
+public enum LuaEvtHandlerType
+{
+    EvtShow = 0,
+    EvtUpdata = 1,
+    EvtClose = 2,
+    EvtRender = 3,
+}

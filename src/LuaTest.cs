@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A MonoBehaviour with no members, so attaching it changes nothing.
+/// </summary>
+public class LuaTest : MonoBehaviour {
+}

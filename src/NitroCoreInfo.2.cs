@@ -1,0 +1,27 @@
+using UnityEngine;
+using DalsarexGames;
+using DataTable;
+using DalsarexGames.Animation;
+using DalsarexGames.AssetMgr;
+
+	/// <summary>
+	/// Base is 0, the value a default CoreTreeType takes.
+	/// </summary>
+	public enum CoreTreeType
+	{
+		Base = 0,
+		Survival = 1,
+		Resource = 2,
+		Speed = 3
+	}
+	public enum CoreBuyType
+	{
+		Gold = 0,
+		Diamon = 1
+	}
+	public enum CoreListClickType
+	{
+		None = 0,
+		Choosen = 1,
+		Confirm = 2
+	}

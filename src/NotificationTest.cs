@@ -1,0 +1,10 @@
+using UnityEngine;
+using ProtoBuf;
+
+/// <summary>
+/// Empty component with no fields or callbacks.
+/// </summary>
+public class NotificationTest : MonoBehaviour 
+{
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds inspector-assigned shader and object references; it has no behaviour.
+/// </summary>
+public class ShadersList : MonoBehaviour 
+{
+	public Shader[] list;
+	public Object[] includeList;
+}

@@ -1,0 +1,6 @@
+using IFaceBookHelper;
+using UnityEngine;
+
+public class UIInitMenu : CavansTweenBase{
+    
+}

@@ -1,0 +1,16 @@
+using Assets.Scripts.assembly.ui;
+using mygame;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPopLevelExcute : UIScriptBase
+{
+    /// <summary>
+    /// Always opens with module 0 switched off.
+    /// </summary>
+    protected override void ImplentOnRender()
+    {
+        base.ImplentOnRender();
+        OnModuleToggle(0,false);
+    }
+}
