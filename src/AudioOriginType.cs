@@ -1,8 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
 
 /// <summary>
 /// None is 0, the default. Sounds run without gaps from 1 to 13, so a new one takes 14.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RenveZa.CodeGenerate.Data;
 
 public class BananaModel : ObstacleModelBase 
 {

@@ -1,8 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
 
 /// <summary>
 /// These are sparse, unordered ids. 10211 and 10233 are also values in BuffRuleType.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using mygame;
 
 public  class CavansTweenBase : MonoBehaviour 
 {

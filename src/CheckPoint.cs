@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Dalsarex;
 using PathologicalGames;
 
 public class CheckPoint : MonoBehaviour {

@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening.Plugins;
 
 /// <summary>
 /// Comparisons for sorting. A negative result puts font first.

@@ -1,4 +1,3 @@
-using DalsarexGames;
 
 
     /// <summary>

@@ -1,14 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Each implementation casts the other side to its own type, so comparing args of different types
-/// throws.
-/// </summary>
-public interface IDalsarexEventArgs
-{
-    bool ArgsEquals(IDalsarexEventArgs args);
-}
-
 #region Event DataStructure
 
 public struct EnterLevelArgs : IDalsarexEventArgs

@@ -1,8 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
 
     /// <summary>
     /// Values start at 1, so a default of 0 matches no member.

@@ -1,9 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
-using DalsarexGames.UIElement;
 
 
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Dalsarex;
 
 public class FinishLineGo : MonoBehaviour {
 	

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GameHomeland;
+using static GameHomeland;
 public class FriendMainBtn : MonoBehaviour, IPointerClickHandler
 {
     public GameObject FriendPanelPrefab;

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using  Module.Log ;
-using  Module.LuaCav ;
 using  JalraVio ;
 
 /// <summary>

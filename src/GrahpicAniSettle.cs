@@ -1,8 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using TorriLix;
-using DG.Tweening.Core;
-using DG.Tweening.Core.Easing;
 using UnityEngine.UI;
 
 

@@ -1,4 +1,3 @@
-using Lang2;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lang2;
 using UnityEngine;
 
 /// <summary>

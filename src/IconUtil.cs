@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using EasyMotion2D;
 
 public class IconUtil
 {

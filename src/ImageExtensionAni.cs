@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TorriLix;
 
 public class ImageExtensionAni : MonoBehaviour
 {

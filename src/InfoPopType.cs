@@ -1,11 +1,5 @@
-using FairyGUI;
 using UnityEngine;
-using DataTable;
-using DalsarexGames;
 using LuaInterface;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
-using DalsarexGames.UIElement;
 
 
 

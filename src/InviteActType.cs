@@ -1,7 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.AssetMgr;
 
 
 /// <summary>

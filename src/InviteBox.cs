@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using GameCore;
 
 /// <summary>
 /// 每一个邀请宝箱，三个界面都不一样

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using GameCore;
 
 /// <summary>
 /// 邀请得到的好友，脱卸到panel里去显示物体

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameCore;
 
 /// <summary>
 /// 邀请数据的总数据

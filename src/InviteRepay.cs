@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
 using System.Text.RegularExpressions;
-using GameCore;
 
 public class InviteRepay : MonoBehaviour
 {

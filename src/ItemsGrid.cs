@@ -2,16 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
-/// <summary>
-/// Contract for a grid cell that shows one info record of type T; the grid gives each cell its
-/// position through Index.
-/// </summary>
-public interface IItems<T>
-{
-    UiState State { get;set;}
-    int Index { get;set;}
-    void UpdateInfo(T info);
-}
 
 public class ItemsGrid : UnityEngine.MonoBehaviour
 {

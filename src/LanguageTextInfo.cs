@@ -1,9 +1,4 @@
 using UnityEngine;
-using DataTable;
-using DalsarexGames;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
-using DalsarexGames.UIElement;
 
 
     /// <summary>

@@ -1,9 +1,4 @@
 using UnityEngine;
-using DataTable;
-using DalsarexGames;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
-using DalsarexGames.UIElement;
 
 /// <summary>
 /// Values start at 1, so a default LevelType is 0 and matches no member.

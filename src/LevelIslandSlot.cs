@@ -2,12 +2,8 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using RedBlueGames.Tools.TextTyper;
-using Pathfinding.Serialization.JsonFx;
 
 using System;
-using ObjectIdentify = UIHandler.ObjectIdentify;
-using CatDataStructure;
 using UnityEngine.UI;
 using DG.Tweening;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Networking;
 using DG.Tweening;
 using System.Collections.Generic;
 

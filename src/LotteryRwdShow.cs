@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using Language = I2.Loc.Language;
 
 /// <summary>
 /// 宝箱奖励显示界面

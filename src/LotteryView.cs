@@ -6,7 +6,6 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
-using Language = I2.Loc.Language;
 
 /// <summary>
 /// 宝箱购买界面

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DalsarexGames.EventMessage;
-using DalsarexGames;
 
 /// <summary>
 /// Values are implicit from 0 in listing order, and the comments between members do not count.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using iLua;
 
 public class LuaUIEquipCav:LuaUICanvas

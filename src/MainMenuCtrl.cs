@@ -1,4 +1,3 @@
-using IFaceBookHelper;
 using UnityEngine;
 
 public class MainMenuCtrl : MonoBehaviour {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
-using DalsarexGames;
 using LuaInterface;
-using DalsarexGames.Mall;
 
 	/// <summary>
 	/// Count is 4, the number of good types before it. The Count members of the next two enums

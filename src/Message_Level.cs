@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Security.Permissions;
 using UnityEngine;
 using UnityEngine.Events;
+using LuaInterface;
 
 public class Message_Level
 {

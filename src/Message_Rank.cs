@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using FastBuilder;
-using Framework;
-using GameHomeland;
 
 public static class Message_Rank
 {

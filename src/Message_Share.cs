@@ -1,7 +1,5 @@
-using FastMessage;
 using System;
 using System.Collections;
-using FastBuilder;
 using UnityEngine;
 
 public static class Message_Share

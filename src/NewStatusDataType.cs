@@ -1,7 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.AssetMgr;
 
     /// <summary>
     /// Count and DaylyQust share the value 3, so a switch can list only one of them and ToString

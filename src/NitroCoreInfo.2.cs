@@ -1,8 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
 
 	/// <summary>
 	/// Base is 0, the value a default CoreTreeType takes.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LuaInterface;
 
-public delegate void OnNotificationDelegate(Notification note);
 /// <summary>
 /// Routes a string type to C# delegates and Lua functions. Both kinds are called, C# first.
 /// </summary>

@@ -1,8 +1,4 @@
 using UnityEngine;
-using DalsarexGames;
-using DataTable;
-using DalsarexGames.Animation;
-using DalsarexGames.AssetMgr;
 
 /// <summary>
 /// Values are explicit and not all in listing order; Barrier, 2, follows Wall, 3.

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 
 /// <summary>
 /// Sends the local player's PVP actions and sampled positions, and applies other players' messages

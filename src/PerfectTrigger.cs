@@ -1,5 +1,4 @@
 using UnityEngine;
-using Networking;
 using PathologicalGames;
 using DG.Tweening;
 

@@ -1,4 +1,3 @@
-using FastMessage;
 using System;
 using System.IO;
 using UnityEngine;

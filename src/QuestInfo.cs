@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataResource;
 
 //这个对象为静态的，不依赖mono
 public class QuestInfo

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using HedgehogTeam.EasyTouch;
 using DG.Tweening;
 
 /// <summary>

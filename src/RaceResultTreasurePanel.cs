@@ -2,7 +2,6 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using HedgehogTeam.EasyTouch;
 
 /// <summary>
 /// Treasure-run result: shows score with bonus percent and up to two rewards, revealing them in

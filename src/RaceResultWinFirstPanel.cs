@@ -1,5 +1,3 @@
-using Data;
-using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

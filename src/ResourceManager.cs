@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.ootii.Messages;
-using ExitGames.Client.Photon;
-using Google2u;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

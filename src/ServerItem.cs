@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleFramework;
 using UnityEngine.Events;
 
 /// <summary>

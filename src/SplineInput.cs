@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PathologicalGames;
-using BP;
-using JumpCat;
-using DalsarexMeta;
 
 public class SplineInput : MonoBehaviour {
 	

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.ootii.Messages;
 using UnityEngine;
 using UnityEngine.UI;
 

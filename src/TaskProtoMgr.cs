@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using PathologicalGames;
-using Dalsarex;
-using RenveZa.CodeGenerate.Data;
 
 public class TaskProtoMgr : MonoBehaviour
 {

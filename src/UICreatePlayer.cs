@@ -1,5 +1,4 @@
 using DG.Tweening;
-using IFaceBookHelper;
 using JalraVio;
 using UnityEngine;
 using UnityEngine.Events;

@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using BpProto;
-using P2T;
 
 public class UIInfoLongDetail : UInfoPopDetail
 {

@@ -5,14 +5,4 @@ public class UIItemsBase : MonoBehaviour,IItems
     {
     }
 }
-public interface IItems
-{
-    void Init(int index);
-}
-/// <summary>
-/// Implemented by list items filled from a data object, its index and extra arguments.
-/// </summary>
-public interface IItems<InfoType>
-{
-    void Init(InfoType infomation, int index, object[] obj);
-}
+

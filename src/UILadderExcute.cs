@@ -1,5 +1,4 @@
 using UnityEngine;
-using Quaroren;
 
 public class UILadderExcute : UIScriptBase {
 

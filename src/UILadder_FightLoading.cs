@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Quaroren;
 
 public class UILadder_FightLoading : UIScriptModule {
 

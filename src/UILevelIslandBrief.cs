@@ -1,5 +1,3 @@
-using CatDataStructure;
-using DataTable;
 using UnityEngine;
 using UnityEngine.UI;
 

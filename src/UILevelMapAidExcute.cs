@@ -1,7 +1,5 @@
-using CatDataStructure;
 using DG.Tweening;
 using System.Collections;
-using UILevelMapDic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using System;
-using mygame;
 using UnityEngine.UI;
 
 public class UIPoSweep_Item : UIScriptItem

@@ -1,5 +1,3 @@
-using Assets.Scripts.assembly.ui;
-using mygame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.assembly.ui;
-using mygame;
 using UnityEngine;
 using UnityEngine.UI;
 

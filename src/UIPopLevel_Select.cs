@@ -1,6 +1,4 @@
 using System;
-using Assets.Scripts.assembly.ui;
-using mygame;
 using UnityEngine;
 using UnityEngine.UI;
 

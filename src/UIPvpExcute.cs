@@ -1,4 +1,4 @@
-using GameHomeland;
+using static GameHomeland;
 using UnityEngine;
 
 public class UIPvpExcute : UIScriptBase {

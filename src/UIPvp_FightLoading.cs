@@ -1,4 +1,3 @@
-using GameHomeland;
 using UnityEngine;
 using UnityEngine.UI;
 

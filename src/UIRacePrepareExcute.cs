@@ -1,6 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
-using GameHomeland;
+using static GameHomeland;
 
 /// <summary>
 /// Race-preparation screen that sets up the camera slot and the camera target.

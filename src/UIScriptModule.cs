@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections.Generic;
-using Quaroren;
 
 public class UIScriptModule : UGUIBase
 {

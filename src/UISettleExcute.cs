@@ -2,7 +2,6 @@ using DG.Tweening;
 using DrabeNex;
 using JalraVio;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Dalsarex;
 
 /// <summary>
 /// Membership purchase screen: one toggle per ship tier, perk text, cost and a purchase animation.

@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.Input: keys pressed through Input.PressKey (the console's `key KEYCODE`) are down for
+// one frame; there is no mouse or touch, and location services are not enabled.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Escape = 27, Space = 32, Minus = 45, Equals = 61, Backslash = 92,
+        BackQuote = 96, A = 97, D = 100, S = 115, W = 119, RightArrow = 275, LeftArrow = 276
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+
+    public struct LocationInfo
+    {
+        public float latitude { get; set; }
+        public float longitude { get; set; }
+    }
+
+    public sealed class LocationService
+    {
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get { return LocationServiceStatus.Stopped; } }
+        public LocationInfo lastData { get { return new LocationInfo(); } }
+        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { }
+    }
+
+    public sealed class Event
+    {
+        public static Event current { get; internal set; }
+        public bool isKey { get; internal set; }
+        public KeyCode keyCode { get; internal set; }
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        private static readonly LocationService _location = new LocationService();
+
+        /// <summary>Presses a key: it is down (GetKeyDown) for the next frame and released after it.</summary>
+        public static void PressKey(KeyCode key) { lock (queued) queued.Add(key); }
+
+        internal static void NextFrame()
+        {
+            down.Clear();
+            lock (queued)
+            {
+                down.UnionWith(queued);
+                queued.Clear();
+            }
+            Event.current = new Event();
+            foreach (KeyCode k in down) { Event.current.isKey = true; Event.current.keyCode = k; }
+        }
+
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return false; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+        public static LocationService location { get { return _location; } }
+    }
+}
