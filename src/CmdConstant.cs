@@ -359,4 +359,96 @@ public class CmdConstant
 	public static short QQ_GET_USER_INFO = 1012;
 
 	public static short QQ_IS_LOGIN = 1013;
+
+	// Form field names of every request.
+	public const string STR_ACTID = "actId";
+
+	public const string STR_USERID = "userId";
+
+	// Names the handlers are registered under. Each is the id of the request it answers (or of the
+	// push it reads), so it shares its value with the name above; CmdMessage maps a value to one
+	// handler name, and registration and dispatch both go through that value.
+	public const short FriendList_DATA = ApplyFriendList;
+
+	public const short RecommendFriends_DATA = FriendReCommend;
+
+	public const short ApplyFriend_DATA = FriendAdd;
+
+	public const short DeleteFriend_DATA = FriendDel;
+
+	public const short ApplyVitFriend_DATA = FriendApplyVit;
+
+	public const short SYNC_FRIEND_LIST_DATA = SyncFriendList;
+
+	public const short FRIEND_LIKE_PUSH = FriendLike;
+
+	public const short GIVE_FRIEND_LIKE_REWARD = FriendLikeReward;
+
+	public const short FRIEND_LIKE_GOT_REWARD = FriendLikeViaNotification;
+
+	public const short MAIL_LIST = MailList;
+
+	public const short APPLY_MAIL = MailYesOrNo;
+
+	public const short GIVE_MAIL_AND_RECIVE = MailGiveOrRecive;
+
+	public const short RECIVE_MAIL_REWARD = MailReciveReward;
+
+	public const short APPLY_MAIL_PUSH = MailAddFriend;
+
+	public const short GIVE_VIT_MAIL = MailGiveVit;
+
+	public const short SYSTEM_MAIL_PUSH = MailSystem;
+
+	public const short READ_MAIL = MailRead;
+
+	// The reply to the unlock-mail operation (Message_Mail.RcvUnlockMail).
+	public const short UNLOCK_MAIL_PUSH = MailFrdUnlock;
+
+	// The pushed unlock-request mail (Message_Mail.RcvUnlockPush).
+	public const short UNLOCK_MAIL_REWARD = MailUnlockPush;
+
+	public const short SYSTEM_NOTICE = SystemNoticeGet;
+
+	public const short GET_TRAVAL = GetTraval;
+
+	public const short GET_END_TRAVAL = TravalGetFrdInfos;
+
+	public const short TRAVAL_BEGIN = TravalBegin;
+
+	public const short GET_POST_CARD = TravalGetPostcard;
+
+	public const short GET_LOTTERY = GetLottery;
+
+	public const short BUY_LOTTERY = BuyLottery;
+
+	public const short PLAYER_BUY_VIP = BuyVip;
+
+	public const short PLAYER_VIP_UP = VipLvUp;
+
+	public const short GET_INVITE = GetInviteFrd;
+
+	public const short INVITE_BOX_REWARD = InviteGetReward;
+
+	public const short INVITE_FRIEND_REPAY_VIT = InviteRepay;
+
+	public const short GET_INVITE_REPAY_VIT = InviteGetRepay;
+
+	public const short SHARE_FRIEND_OK = ShareOk;
+
+	public const short MainShipAni = SyncMainShipAni;
+
+	public const short PlayShipUseFault = PlayMainShipAni;
+
+	public const short QQSignAward = QQCheckInEnter;
+
+	public const short QQSignState = QQCheckInGetRwd;
+
+	public const short GET_CAKE_INFO = GetCakeInfo;
+
+	public const short SYS_RACE_MATCH_APPLY = GetCakeInfo;
+
+	public const short CoreBuy = NitroCoreBuy;
+
+	public const short OnBuyCore = NitroCoreBuy;
 }

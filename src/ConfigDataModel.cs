@@ -283,8 +283,7 @@ public class ConfigDataModel : MonoBehaviour
             itemData.initWithXml(se);
             PackCommand(itemData);
 		}
-        // Sub-data is initialised only after every equipment row is packed. This lets InitSubXml
-        // see the complete table.
+        // Derived data (the attribute list) is built once every equipment row is packed.
         PackEquipBaseFinal();		
 		//nitro
 		xml = XmlUtil.readConfigXml(gameConfigMap[GameConfigStr.Nitro]);
@@ -995,6 +994,7 @@ public class ConfigDataModel : MonoBehaviour
 		devilTalkRandomList.Clear();
 		devilTalkLevelDict.Clear();
 		devilTalkFlyRandomList.Clear();
+		devilTalkSingleRandomList.Clear();
 		scoreRewardDict.Clear();
 		leagueRewardList.Clear();
 		tencentVipDict.Clear();
@@ -1049,7 +1049,7 @@ public class ConfigDataModel : MonoBehaviour
     {
         foreach (DataVipTencentReward data in tencentVipDict.Values)
         {
-            if (data.state == DataVipTencentReward.State.Ready)
+            if (data.state == DataVipTencentReward.State.Can)
             {
                 return true;
             }

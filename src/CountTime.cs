@@ -36,7 +36,7 @@ public class CountTime : MonoBehaviour
         isRunning = false;
     }
 
-    public void SetParameter(Func<DateTime> endTime, Func<bool> conditions, Action<TimeSpan> refreshAction, Action timeOutAction)
+    public void SetParameter(Func<DateTime> endTime, Func<bool> conditions, Action<TimeSpan> refreshAction, Action timeOutAction = null)
     {
         this.endTime = endTime;
         this.conditions = conditions;

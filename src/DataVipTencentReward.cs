@@ -15,7 +15,7 @@ public class DataVipTencentReward
     public enum State
     {
         Normal = 0,
-        Ready = 1,
+        Can = 1,
         Already = 2
     }
     public int tencentId { get; set; }

@@ -73,7 +73,7 @@ public static class ExtensionFunction
     /// Accepts destroyed objects through Unity's bool check and only calls SetActive when the state
     /// changes.
     /// </summary>
-    public static void Visible(this Component mono, bool b)
+    public static void Visible(this Component mono, bool b = true)
     {
         if (!mono)
         {
@@ -141,6 +141,11 @@ public static class ExtensionFunction
     }
 
     public static bool DoAction(this MonoBehaviour mono, UnityAction act)
+    {
+        return BpUtil.DoAction(act);
+    }
+
+    public static bool DoAction(this UnityAction act)
     {
         return BpUtil.DoAction(act);
     }

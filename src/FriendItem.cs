@@ -150,7 +150,7 @@ public class FriendItem : UIScriptItem, IItems<FriendInfo>
         Info = info;
         InitItem();
         if (index < 20)
-            ShowFadeInEffect(800, (index + 1) * 0.1F);
+            ShowFadeInEffect(800, (index + 1) * 0.1F, GlobalConstant.ItemDefaultEaseType, GlobalConstant.ItemFadeDuration);
 
         if (GameManager.publisher == Publisher.QQClient)
         {

@@ -326,7 +326,7 @@ public class FriendView : MonoBehaviour
 
             GameManager.DynamicWin.DisplaySecondLayer();
             // The loading layer shown here stays up until the manager's friend fetch finishes.
-            StartCoroutine(Manager.GetFBFriends());
+            StartCoroutine(Manager.GetFBFriends(false));
         }
         else
         {

@@ -202,7 +202,7 @@ public class GameHomeland : MonoBehaviour
 	{
 	}
 
-	public void OnLevelEnter1(bool isElite, int lvId = 0, UnityEngine.Events.UnityAction act = null)
+	public void OnLevelEnter1(bool isElite = false, int lvId = 0, UnityEngine.Events.UnityAction act = null)
 	{
 		Message_Level.SendLevelListOpenMessage(new object[]{lvId, act});
 		ToggleScenceCmr();

@@ -781,7 +781,7 @@ public class GameManager : MonoBehaviour
         isPlayerOnLine = value;
     }
 
-    public static void ChangeSceneToLevel(bool isElite)
+    public static void ChangeSceneToLevel(bool isElite = false)
     {
 
         bool isbackToBg = false;

@@ -80,7 +80,7 @@ public class GrahpicAniSettle : MonoBehaviour
         DoTweenRocationAni(target, 0, duration, 1, 2, 1, callback);
     }
 
-    public void DoTweenRocationAni(Vector3 target, float delay, float duration, int loopNum, int loopType, int esType, TweenCallback oncomplate)
+    public void DoTweenRocationAni(Vector3 target, float delay, float duration, int loopNum, int loopType, int esType, TweenCallback oncomplate = null)
     {
         if (lastTweener != null)
         {
@@ -140,7 +140,7 @@ public class GrahpicAniSettle : MonoBehaviour
     /// With combine true the previous tween is not killed, so a fade can run alongside a scale.
     /// lastTweener then points only at the fade, and a later Kill stops only the fade.
     /// </summary>
-    public void DoTweenFadeAni(float target, float delay, float duration, TweenCallback callback, bool combine)
+    public void DoTweenFadeAni(float target, float delay, float duration, TweenCallback callback = null, bool combine = false)
     {
         if (!combine)
         {

@@ -114,7 +114,7 @@ public static class GuideEventPacker
     /// Each type reads a fixed number of args, so a shorter array throws. Types not listed keep
     /// null args.
     /// </summary>
-    public static DalsarexEvent PackEvent(DalsarexEventType gType, int[] paras)
+    public static DalsarexEvent PackEvent(DalsarexEventType gType, params int[] paras)
     {
 	    DalsarexEvent evt = new DalsarexEvent(gType);
 

@@ -20,6 +20,6 @@ public enum GuideType
 {
     WinLink = 0,
     RewardPop = 1,
-    SystemOpenPop = 2,
+    SystemOpen = 2,
     Count = 3,
 }

@@ -140,7 +140,7 @@ public class HttpClient : MonoBehaviour
 	{
 		if (www.error != null)
 		{
-			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			if (GameManager.CurrState == GameStateType.Create_Player)
 			{
 				if (www.error.IndexOf("500 Internal Server Error") != -1)
 				{
@@ -171,7 +171,7 @@ public class HttpClient : MonoBehaviour
 		}
 		if (!www.isDone)
 		{
-			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			if (GameManager.CurrState == GameStateType.Create_Player)
 			{
 				MessageServerError hashtable6 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.ReconnectServer);
 				GameManager.DynamicWin.ShowServerModule(hashtable6);
@@ -240,7 +240,7 @@ public class HttpClient : MonoBehaviour
 		if (w.error != null)
 		{
 			Debug.Log(w.error);
-			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			if (GameManager.CurrState == GameStateType.Create_Player)
 			{
 				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.ReconnectServer);
 				GameManager.DynamicWin.ShowServerModule(errorArg3);
@@ -279,7 +279,7 @@ public class HttpClient : MonoBehaviour
 		if (w.error != null)
 		{
 			Debug.Log(w.error);
-			if (GameManager.CurrState == GameManager.GameState.CreateRoleScene)
+			if (GameManager.CurrState == GameStateType.Create_Player)
 			{
 				MessageServerError errorArg3 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error0", GameManager.ReconnectServer);
 				GameManager.DynamicWin.ShowServerModule(errorArg3);

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// ModelObjectLoader casts ceil(ladderId / 3) to this: 0 is None (no material sent), ladders 1-3
+/// Bronze, 4-6 Silver, 7-9 Gold.
+/// </summary>
 public enum LadderMatType
 {
     None,

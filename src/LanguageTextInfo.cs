@@ -33,16 +33,6 @@ using UnityEngine;
         King = 2,
         Evolute = 3
     }
-    /// <summary>
-    /// None is 4, not 0, so a default LadderMatType matches no member rather than None.
-    /// </summary>
-    public enum LadderMatType
-    {
-        Bronze=1,
-        Silver=2,
-        Gold=3,
-		None=4
-    }
 
 
     /// <summary>

@@ -105,7 +105,7 @@ public class LevelPoint : MonoBehaviour
     /// Raises the rating marker by 0.5 if it is visible; otherwise raises the ship part, if there
     /// is one.
     /// </summary>
-    public void MoveEvaOrShipUp(float delayTime)
+    public void MoveEvaOrShipUp(float delayTime = 0f)
     {
         if (evaSTrans.gameObject.activeSelf)
         {
@@ -117,7 +117,7 @@ public class LevelPoint : MonoBehaviour
         }
     }
 
-    public void MoveEvaOrShipDown(float delayTime)
+    public void MoveEvaOrShipDown(float delayTime = 0f)
     {
         if (evaSTrans.gameObject.activeSelf)
         {

@@ -55,7 +55,7 @@ public class MainScene : MonoBehaviour
 		AudioManager.GetInstance().PlayBgm("bgm_main", 0.5f);
 		_oldAmbientLight = RenderSettings.ambientLight;
 
-		GameObject effectPrefab = GameAssetManager.getInstance ().LoadPrefab ("iArts/Effect", "Effect_xuanguan_huxi");
+		Object effectPrefab = GameAssetManager.getInstance ().LoadPrefab ("iArts/Effect", "Effect_xuanguan_huxi");
 		_effectLevelPointMark = Instantiate (effectPrefab) as GameObject;
 		_effectLevelPointMark.SetActive (false);
 
@@ -461,8 +461,8 @@ public class MainScene : MonoBehaviour
 		int onRaceAv = GameManager._Player.GetOnRaceAv ();
 		string modelPath = ConfigDataModel.getInstance ().GetRabbitAv (onRaceAv).modelPath;
 		System.Action ac = null;
-		_rabbitController = ModelObjectLoader.Instance.LoadRabbitAvModel (onRaceAv, modelPath, false, out ac);
-		// The action returned through the out parameter has to run right after loading, before the
+		_rabbitController = ModelObjectLoader.Instance.LoadRabbitAvModel (onRaceAv, modelPath, false, ref ac);
+		// The action returned through the ref parameter has to run right after loading, before the
 		// controller is positioned below.
 		ac ();
 

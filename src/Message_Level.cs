@@ -322,7 +322,7 @@ public class Message_Level
 	/// </summary>
 	public static void FillRaceData(int raceId, int lvId, RaceType raceType, ByteMessage bm , RacePlayerInfo restartYourRacePlayerInfo = null)
 	{
-		RaceManager.getInstance().InitRaceData(raceId, lvId, raceType);
+		RaceManager.getInstance().InitRaceData(raceId, lvId, raceType, null);
 		
 		//保存场次信息的data ； 为了在血量没有耗尽的时候按返回键返回游戏场景用的
 		GameManager.getInstance().lastRaceBm = bm;

@@ -461,7 +461,7 @@ public static class Message_Mail
             string fName = msg.readString();
             JalraVio.GalleTec.SendNotification(GameManager._Player.PlayerName, 
                 GameManager._Player.PlayerIcon, fName,
-                "4", string.Empty);
+                "4", string.Empty, null);
         }
     }
 

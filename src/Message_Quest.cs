@@ -54,7 +54,7 @@ public static class Message_Quest
             // The accepted quest is marked locally with a maximum progress value and received
             // status, without waiting for a server record.
             targetQ.param = int.MaxValue;
-            targetQ.status = (byte)QuestStatus.Received;
+            targetQ.status = (byte)QuestInfo.QuestStatus.Received;
             #endregion
             QuestInfoController.Instance.UpdateQuestProcess(targetQ);
             LuaCavManager.RefreshCurrCanvas(UIRootType.Quest);

@@ -101,7 +101,7 @@ public static class Message_Rabbit
         {
             object[] objs = ProtoMsgCheckState.GetParas(CmdConstant.RabbutSummon) as object[];
             RabbitInfo tmp = GameManager._Player.GetRabbit((int)objs[0]);
-            RewardLocalBase rlb = ResourceManager.PackRewardBasePara(new RewardItem(tmp.Id,ResType.Rabbit));
+            RewardLocalBase rlb = ResourceManager.PackRewardBasePara(new RewardItem(tmp.Id,(int)ResType.Rabbit));
             RewardLocalCollection rlc = new RewardLocalCollection(rlb);
             DalsarexEventController.AddRewardInfoToPlan(rlc, LanguageConstantType.tip_buy_success);
             SpawnBase targetCost = (SpawnBase)objs[1];
@@ -208,7 +208,7 @@ public static class Message_Rabbit
             int id = (int)objs[1];
             r.ResetAvState(id);
             byte buyType = (byte)objs[2];
-            RewardLocalBase rlb = ResourceManager.PackRewardBasePara(new RewardItem(id,ResType.RabbitGarment));
+            RewardLocalBase rlb = ResourceManager.PackRewardBasePara(new RewardItem(id,(int)ResType.RabbitGarment));
             RewardLocalCollection rlc = new RewardLocalCollection(rlb);
             DalsarexEventController.AddRewardInfoToPlan(rlc, LanguageConstantType.tip_buy_success);
 

@@ -10,8 +10,12 @@ using UnityEngine;
 		Resource = 2,
 		Speed = 3
 	}
+	/// <summary>
+	/// The server sends 0 or 1; Invalid marks a core not bought with either.
+	/// </summary>
 	public enum CoreBuyType
 	{
+		Invalid = -1,
 		Gold = 0,
 		Diamon = 1
 	}

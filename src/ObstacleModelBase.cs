@@ -356,7 +356,7 @@ public abstract class ObstacleModelBase : MonoBehaviour
     /// 完成触发
     /// </summary>
     /// <param name="isDestory">是否永久摧毁</param>
-    public void FinishTrigger(bool isDestory, float animTime, bool isTriggerObs = false, bool isParent = false)
+    public void FinishTrigger(bool isDestory, float animTime = 0f, bool isTriggerObs = false, bool isParent = false)
     {
         // Only destroyable obstacles or knocked-away ones are removed, and any other call does
         // nothing. isTriggerred is set first, so trigger handlers ignore later contacts.

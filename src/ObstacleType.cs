@@ -1,7 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Values are explicit and not all in listing order; Barrier, 2, follows Wall, 3.
+/// Values are explicit and not all in listing order; Barrier, 2, follows Wall, 3. The config's
+/// obstacle_type is parsed to these numbers. GoldShell, NitroPickupSmall, Tape, Supplement and MP
+/// are the pickup names used by RaceItemModel and PlayerController for Gem, NitroBottle, Cake,
+/// HPBottle and Energy.
 /// </summary>
 public enum ObstacleType
 {
@@ -34,6 +37,11 @@ public enum ObstacleType
     GuideObs =26,
     Boxing=27,
     Energy=28,
+    GoldShell = Gem,
+    NitroPickupSmall = NitroBottle,
+    Tape = Cake,
+    Supplement = HPBottle,
+    MP = Energy,
 	BalanceBeam=99,
     Obstacle=100,
     pitfall=101,

@@ -49,7 +49,7 @@ public class PerfectTrigger : MonoBehaviour
                 return;
             }
 
-            if (obPrefabData.coolType != QTEResult.None)
+            if (obPrefabData.coolType != (int)QTEResult.None)
             {
                 plr.PlayerCool(modelBase.GetGenerateId(), obPrefabData.coolType);
             }

@@ -1620,7 +1620,7 @@ public class PlayerController : MonoBehaviour
         if (hit.collider.CompareTag(DalsarexConstant.TAG_OBSTACLE)) {
             Transform t = hit.collider.transform;
             Vector3 point = t.InverseTransformPoint(hit.point);
-            ObstacleModelBase obsModel = t.GetObstacleModel();
+            ObstacleModelBase obsModel = BpUtil.GetObstacleModel(t);
             ObstacleType obsType = (ObstacleType)obsModel.obstacleType;
             if (obsType == ObstacleType.Wall) {
                 // A big racer smashes walls and counts them as Perfect passes instead of stopping.

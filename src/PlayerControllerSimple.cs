@@ -202,7 +202,7 @@ public class PlayerControllerSimple : MonoBehaviour
 	/// </summary>
 	/// <param name="isSmall">If set to <c>true</c> is small.</param>
 	/// <param name="delay">Delay.</param>
-	public void Teleport(bool isSmall, float delay)
+	public void Teleport(bool isSmall, float delay = 0f)
 	{
 		// 缩放
 		if (isSmall)

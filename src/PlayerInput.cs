@@ -117,7 +117,7 @@ public class PlayerInput : MonoBehaviour {
 
     public void DoBtnStartDown()
     {
-        _playerController.StartRun();
+        _playerController.StartRun(false);
     }
 
     public void OnBtnItemDown()

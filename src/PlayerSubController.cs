@@ -10,7 +10,7 @@ public class PlayerSubController : MonoBehaviour {
     private void Awake() {
         _animator = GetComponent<Animator>();
         _playerEmotion = GetComponent<PlayerEmotion>();
-        _playerEmotion.ShowEmotion(AppearEmotionType.Start);
+        _playerEmotion.ShowEmotion((int)AppearEmotionType.Start);
     }
 
     public void SetPlayerState(PlayerState playerState) {

@@ -102,7 +102,7 @@ public class QuestInfo
                 if (isAchievement)
                 {
                     qCtrl.ResortAchieveContent();
-                    qCtrl.ResetQuestState(QuestType.Achievement);
+                    qCtrl.ResetQuestState(QuestType.Achievement, true);
                 }
                 break;
             case QuestStatus.UnFinished:

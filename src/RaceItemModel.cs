@@ -62,7 +62,7 @@ public class RaceItemModel : ObstacleModelBase
         }
 
         // base.Update is called only for moving items, so circle orbits only run for those.
-        if (obPrefabData != null && obPrefabData.moveType != (int)ObstacleMovementType.None)
+        if (obPrefabData != null && obPrefabData.moveType != (int)ObstalceMoveType.None)
         {
             base.Update();
             if (obPrefabData.moveLoop == 0)

@@ -169,7 +169,7 @@ public class RaceResultEndlessPanel : UIScriptModule
     {
         // The return target is queued before the scene change so the homeland scene can open the
         // cake-ready window on arrival.
-        DalsarexEventController.AddPlan(GuideType.WinLink, new LinkWndPara(UIRootType.CakeReady));
+        DalsarexEventController.AddPlan(GuideType.WinLink, new LinkWndPara(UIRootType.CakeReady, CakeReadyManager.getInstance().GetMatchType));
         // The scene only changes in the reply callback, so a send that never answers leaves the
         // player on this screen.
         Message_Cake.SendCakeInit(CakeReadyManager.getInstance().GetMatchType, () =>

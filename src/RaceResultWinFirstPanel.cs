@@ -127,7 +127,7 @@ public class RaceResultWinFirstPanel : UIScriptModule
         // currentLevelID is set only for normal levels, and only when a chapter entry matches the
         // raced level. Otherwise it keeps its previous value, and that value is what the rank
         // request sends.
-        if (raceInfo.raceType == LevelType.Level)
+        if (raceInfo.raceType == RaceType.Level)
         {
             for (int j = 0; j < info.levelInfoList.Count; j++)
             {
@@ -382,7 +382,7 @@ public class RaceResultWinFirstPanel : UIScriptModule
     private void RetrieveRankInfo(UIScriptBase script)
     {
         bool isFriend = GameManager._Player.HaveFriend();
-        if (isFriend && RaceManager.getInstance().raceInfo.raceType == LevelType.Level)
+        if (isFriend && RaceManager.getInstance().raceInfo.raceType == RaceType.Level)
         {
             //先跳
             Jump2Sec(script);

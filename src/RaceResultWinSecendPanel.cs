@@ -226,7 +226,7 @@ public class RaceResultWinSecendPanel : UIScriptModule
             ExtensionFunction.Visible(uITargetInfo, true);
             UGUITools component = uITargetInfo.GetComponent<UGUITools>();
             component.ReadyX(-500f);
-            component.FlyInX().SetDelay((float)i * 0.5f);
+            component.FlyInX(0.5f).SetDelay((float)i * 0.5f);
             TargetItemList.Add(uITargetInfo);
             uITargetInfo.ShowRaceResultTarget(targetList[i]);
         }
@@ -436,7 +436,7 @@ public class RaceResultWinSecendPanel : UIScriptModule
     public void OnRuntimeUpdate(object arg)
     {
         // Refreshes only the rival row at index 1.
-        RankItemList[1].SetContent();
+        RankItemList[1].SetContent(false);
     }
 
     private void RestAni()

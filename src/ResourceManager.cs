@@ -567,9 +567,9 @@ public static class ResourceManager
                     }
                     else
                     {
-                        RabbitInfo tempInfo =
+                        RabbitInfo rabbitInfo =
                             player.GetRabbit(rabbitId);
-                        tempInfo.ResetAvState(avId);
+                        rabbitInfo.ResetAvState(avId);
                     }
                     item.rewardId = avId;
                     item.rewardNum = 1;

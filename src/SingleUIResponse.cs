@@ -223,8 +223,8 @@ ISubmitHandler, ICancelHandler
     public virtual void OnPointerClick(PointerEventData eventData)
     {
         Excute(EventTriggerType.PointerClick);
-        // The click sound plays after the listener, and only when audioType is not NONE.
-        if(audioType != AudioOriginType.NONE)
+        // The click sound plays after the listener, and only when audioType is not None.
+        if(audioType != AudioOriginType.None)
         {
             AudioManager.GetInstance().Play2DEffect(audioType);
         }

@@ -355,7 +355,7 @@ public class TravalManager : UIScriptBase {
         }
         else
         {
-            Message_Traval.SendMessageTraval(5103, time, infos, frdInfos);
+            Message_Traval.SendMessageTraval(5103, new object[] { time, infos, frdInfos });
         }
     }
 

@@ -123,7 +123,7 @@ public class TreasureView : UIScriptBase
         GameManager.HomelandWin.SetSlotTrans(avPoint, 2.1f);
         Transform slotTrans = GameHomeland.Ghl.SetCmrTarget(GameManager._Player.GetRabbit(_curInfo.lastRabbitId).NowAvId, false);
         ModelObjectLoader.Instance.SetCurNitro(_curInfo.lastCoreId);
-        GameHomeland.Ghl.Toggle3DPlatform();
+        GameHomeland.Ghl.Toggle3DPlatform(true);
         GameManager.HomelandWin.SetModelRotate(ModelQuaternion);
         model3d = ModelObjectLoader.Instance.GetCurrent().transform;
 

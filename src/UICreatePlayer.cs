@@ -111,7 +111,7 @@ public class UICreatePlayer : UIScriptBase
     void FinishHideInput()
     {
         LuaCavManager.PopCavNode();
-        GameManager.HomelandWin.RestMainShipCmr();
+        GameManager.HomelandWin.RestMainShipCmr(true);
         LuaCmdSender.SendLuaCommander(LuaCmdType.ShowTopBar);
     }
 

@@ -54,7 +54,7 @@ public class UIDynamicMsgExcute : UGUIBase
     /// 显示第二层转菊花
     /// </summary>
     /// <param name="vis"></param>
-    public void DisplaySecondLayer(bool vis)
+    public void DisplaySecondLayer(bool vis = true)
     {
         loadingModule.DisplaySecondLayer(vis);
     }

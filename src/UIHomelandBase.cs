@@ -112,7 +112,7 @@ public class UIHomelandBase : MonoBehaviour {
 	/// <summary>
 	/// The camera depth is rounded to a whole number because the parameter is an int.
 	/// </summary>
-	public void SetSlotTrans(Transform targetSlot,float zAxis,int depth){
+	public void SetSlotTrans(Transform targetSlot,float zAxis,int depth = 3){
 		followTarget.slotTrans = targetSlot;
 		followTarget.zViewpointAxis = zAxis;
 		cmr3DForward.depth = depth;

@@ -57,7 +57,7 @@ public class UILadder_LayerList : UIScriptModule
 		// The owner script must be a UILadderExcute; the shop button asks it to switch to the SHOP
 		// module.
 		UILadderExcute uiLadder = script as UILadderExcute;
-		shopResponse.AddArgEvent<int>(uiLadder.OnModuleToggle, (int)LadderExcuteModule.SHOP, UnityEngine.EventSystems.EventTriggerType.PointerClick);
+		shopResponse.AddArgEvent<int>(m => uiLadder.OnModuleToggle(m, false), (int)LadderExcuteModule.SHOP, UnityEngine.EventSystems.EventTriggerType.PointerClick);
 		raceResponse.AddEvent(() => { LuaCavManager.PushCavNode(UIRootType.Endless, RaceOriginType.Ladder); }, UnityEngine.EventSystems.EventTriggerType.PointerClick);
 
 		base.Initialize(script);

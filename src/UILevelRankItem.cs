@@ -137,7 +137,7 @@ public class UILevelRankItem : UIScriptItem
         else
         {
             string str = ExtensionFunction.ReplaceSymbol(ExtensionFunction.GetLanguage("invite_title_27"));
-            LuaCavManager.PushCavNode(UIRootType.TipMessage, MessageArgsFactory.CreateNormalConfirmArg(str, () => { InviteFriendFB(false); }));
+            LuaCavManager.PushCavNode(UIRootType.TipMessage, MessageArgsFactory.CreateNormalConfirmArg(str, () => { InviteFriendFB(false); }, null));
         }
     }
     /// <summary>

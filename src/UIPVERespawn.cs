@@ -35,7 +35,7 @@ public class UIPVERespawn : MonoBehaviour
 	{
 		RaceInfo info = RaceManager.getInstance().raceInfo;
 		// Treasure races send the treasure type in place of a level id.
-		if (info.treasureType == TreasureType.None) {
+		if (info.treasureType == TreasureSpaceType.None) {
 			Message_Level.SendLevelPVERespawnMessage(info.dataLevel.levelId, (int)_loseType, 0);
 		} else {
 			Message_Level.SendLevelPVERespawnMessage((int)info.treasureType, (int)_loseType, 0);
@@ -45,7 +45,7 @@ public class UIPVERespawn : MonoBehaviour
 	private void OnBtnRaise2Click()
 	{
 		RaceInfo info = RaceManager.getInstance().raceInfo;
-		if (info.treasureType == TreasureType.None) {
+		if (info.treasureType == TreasureSpaceType.None) {
 			Message_Level.SendLevelPVERespawnMessage(info.dataLevel.levelId, (int)_loseType, 1);
 		} else {
 			Message_Level.SendLevelPVERespawnMessage((int)info.treasureType, (int)_loseType, 1);

@@ -135,7 +135,7 @@ public class UIPlayerIconItem : UnityEngine.MonoBehaviour
     /// 设置头像和相框
     /// </summary>
     /// <param name="srvUrl"></param>
-    public void SetContent(string srvUrl, string playerId, int vipId, Action<string> callback = null)
+    public void SetContent(string srvUrl, string playerId = "", int vipId = 0, Action<string> callback = null)
     {
         // On null or empty srvUrl neither icon nor frame changes, but click handlers are still
         // replaced below.

@@ -350,6 +350,32 @@ public partial class UIPlayerInfoExcute : UIScriptBase
     }
 
     /// <summary>
+    /// 打开头像选择：第一次打开时按本地头像生成选项，并选中当前头像
+    /// </summary>
+    private void OnIconExchange()
+    {
+        if (infoType != PlayerInfoType.Self)
+        {
+            return;
+        }
+        if (!mIconExchangeInit)
+        {
+            uGUIPlayTool.SyncDynamicScrList(playerIconList, playerTmp, playerTmp.transform.parent, GlobalConstant.PlayerLocalIconPath.Length);
+            uGUIPlayTool.SyncComponentList<UIPlayerIconItem>(playerIconList, iconCmpList);
+            for (int i = 0; i < iconCmpList.Count; i++)
+            {
+                int index = i;
+                iconCmpList[i].SetContent(GlobalConstant.PlayerLocalIconPath[i], (path) => iconGrp.SetActiveToggle(index));
+            }
+            mIconExchangeInit = true;
+        }
+        string current = GameManager._Player.PlayerIcon ?? string.Empty;
+        int selected = System.Array.IndexOf(GlobalConstant.PlayerLocalIconPath, current.StartsWith("0|") ? current.Substring(2) : current);
+        iconGrp.SetActiveToggle(selected < 0 ? 0 : selected);
+        iconSelectGo.SetActive(true);
+    }
+
+    /// <summary>
     /// 头像交换成功
     /// </summary>
     private void OnIconExchangeSucess()

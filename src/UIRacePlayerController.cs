@@ -511,7 +511,7 @@ public class UIRacePlayerController : MonoBehaviour
 		if(raceInfo.raceType!=RaceType.PVP && raceInfo.raceType != RaceType.Ladder)
 		{
 			IsPaused = true;
-			RaceManager.getInstance().PauseRace();
+			RaceManager.getInstance().PauseRace(true);
 		}
 		pauseModule.ShowPauseUI();
 	}

@@ -9,7 +9,19 @@ public enum WinType{
 	/// <summary>
 	/// 弹出
 	/// </summary>
-	Pop
+	Pop,
+	/// <summary>
+	/// Hung on the Aid container (GameManager.AidWin) instead of the window stack
+	/// </summary>
+	Aid,
+	/// <summary>
+	/// Full window: opening it hides every window beneath it
+	/// </summary>
+	Normal,
+	/// <summary>
+	/// Translucent window: the window beneath it stays visible
+	/// </summary>
+	Normal_Translucence
 }
 
 public class UIScriptBase : UGUIBase {

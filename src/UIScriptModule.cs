@@ -98,7 +98,7 @@ public class UIScriptModule : UGUIBase
 	{
 	}
 
-	public void ShowButtonEffect(float delay)
+	public void ShowButtonEffect(float delay = 0f)
 	{
 		StartCoroutine(YiledButtonEffect(delay));
 	}

@@ -14,8 +14,8 @@ public struct ItemOriginArgInfo
 public enum UISystemLinkType
 {
 	/// <summary>
-	/// Values are implicit, from 0 for Equip_forging to 23 for OpenEquipGet. Inserting or
-	/// reordering members shifts every later value.
+	/// Values are implicit, from 0 for Equip_forging to 35 for BoxTreasure. Inserting or
+	/// reordering members shifts every later value; new members go at the end.
 	/// </summary>
 	Equip_forging,
 	Equip_upgrade,
@@ -40,5 +40,17 @@ public enum UISystemLinkType
 	RankTop,
 	ReceiveAssets,
 	OnlyLow,
-	OpenEquipGet//开启道具来源
+	OpenEquipGet,//开启道具来源
+	Portal,
+	Travel,
+	LadderShop,
+	Endless,
+	StarTreasure,
+	Mall,
+	DalsarexPieces,
+	XiaoHuaPieces,
+	SiCongPieces,
+	GoldTreasure,
+	EnergyTreasure,
+	BoxTreasure
 }

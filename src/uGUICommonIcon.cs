@@ -82,7 +82,7 @@ public class uGUICommonIcon : MonoBehaviour, IItems<RewardLocalBase>
         }
 	}
 
-    public void ShowIcon(int resType, int resNum,bool withX)
+    public void ShowIcon(int resType, int resNum,bool withX = true)
     {
         // Unlike the reward overload, _rewardTxt must be assigned here and the background is not
         // changed. A resNum of 12 shows "x12" with withX, otherwise "12".

@@ -11,6 +11,8 @@ namespace JalraVio{
 		public delegate void OnCallback(bool isSuccess, object userData);
 		private delegate void OnApiCallback(string userData);
 		private const string GAME_OBJECT_NAME = "_GalleTecRuntime";
+		// PlayerPrefs key: 1 once the player has been asked to rate the game (GameManager.ChangeSceneToLevel).
+		public const string PREF_LIKE = "PREF_LIKE";
 		
 		public static bool IsDebug = true;
 		
@@ -723,9 +725,9 @@ namespace JalraVio{
 			}
 		}
 		
-		public static void EventLog(string eventType, string[] args = null)
+		public static void EventLog(string eventType, params string[] args)
 		{
-			if (args == null) {
+			if (args == null || args.Length == 0) {
 				args = new string[]{string.Empty};
 			}
 

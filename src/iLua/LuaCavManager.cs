@@ -85,7 +85,7 @@ public class LuaCavManager
         return LoadUIPrefab(uiType, false).luaScript;
     }
 
-    public static GameObject CreateUIPrefab(UIRootType iType, bool hidenBorn)
+    public static GameObject CreateUIPrefab(UIRootType iType, bool hidenBorn = false)
     {
         var rootGo = uGUIPlayTool.Load2DPrefab(iType, uiPrefabDir,hidenBorn);
         return rootGo;
@@ -799,6 +799,17 @@ public class LuaCavManager
     {
         Push,
         Pop
+    }
+
+    /// <summary>
+    /// How many stacked windows PopCavNode(int) closes to leave a given layer.
+    /// </summary>
+    public static class CavPopLayerType
+    {
+        /// <summary>
+        /// The rank window alone, before opening the ladder or PvP from it.
+        /// </summary>
+        public const int POP_RANK = 1;
     }
 }
 

@@ -16,6 +16,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public TouchPhase phase { get; set; }
+        public Vector2 position { get; set; }
     }
 
     public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }

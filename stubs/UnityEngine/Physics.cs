@@ -101,7 +101,7 @@ namespace UnityEngine
         private static readonly HashSet<long> ignored = new HashSet<long>();
         private static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
             long key = Math.Min(layer1, layer2) * 64L + Math.Max(layer1, layer2);
             if (ignore) ignored.Add(key); else ignored.Remove(key);

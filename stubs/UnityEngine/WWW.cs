@@ -127,6 +127,7 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
+        public static string EscapeURL(string s, Encoding e) { return System.Web.HttpUtility.UrlEncode(s, e); }
         public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
     }
 }

@@ -26,6 +26,13 @@ namespace UnityEngine
 
         public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
+        public static Quaternion AngleAxis(float angle, Vector3 axis)
+        {
+            Vector3 n = axis.normalized;
+            double h = angle * Math.PI / 360.0, s = Math.Sin(h);
+            return new Quaternion((float)(n.x * s), (float)(n.y * s), (float)(n.z * s), (float)Math.Cos(h));
+        }
+
         public static Quaternion Euler(Vector3 euler)
         {
             double hx = euler.x * Math.PI / 360.0, hy = euler.y * Math.PI / 360.0, hz = euler.z * Math.PI / 360.0;

@@ -1,8 +1,10 @@
 // Engine stand-in for UnityEngine.UI.Image: keeps its sprite, type and fill amount; nothing is drawn.
 namespace UnityEngine.UI
 {
-    public class Image : MaskableGraphic
+    public class Image : MaskableGraphic, ICanvasRaycastFilter
     {
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
+
         public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 
         [SerializeField] private Sprite m_Sprite;

@@ -1,0 +1,149 @@
+// The screen and the hand: reads console commands (show, click, type, key, wait, quit) and runs the frames.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class GameConsole
+{
+    private readonly Queue<string> _lines = new Queue<string>();
+    private readonly TextWriter _out;
+    private bool _inputEnded;
+
+    public GameConsole(TextReader input, TextWriter output)
+    {
+        _out = output;
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = input.ReadLine()) != null)
+                lock (_lines) _lines.Enqueue(line);
+            lock (_lines) _inputEnded = true;
+        });
+        reader.IsBackground = true;
+        reader.Start();
+    }
+
+    /// <summary>Runs frames and the commands as they come, until quit (or the end of the input).</summary>
+    public void Run()
+    {
+        while (!Engine.QuitRequested)
+        {
+            string line = null;
+            bool ended;
+            lock (_lines)
+            {
+                if (_lines.Count > 0) line = _lines.Dequeue();
+                ended = _inputEnded && _lines.Count == 0;
+            }
+            if (line != null) { Execute(line); continue; }
+            if (ended) break;
+            Engine.RunUntil(null, 1f / Engine.FrameRate);
+        }
+    }
+
+    public void Execute(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        _out.WriteLine("> " + line);
+        string[] parts = line.Split(new[] { ' ' }, 2);
+        string arg = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0])
+        {
+            case "show": Show(arg); break;
+            case "click": Click(arg); break;
+            case "type":
+                int space = arg.IndexOf(' ');
+                Type(space < 0 ? arg : arg.Substring(0, space), space < 0 ? "" : arg.Substring(space + 1));
+                break;
+            case "key":
+                KeyCode key;
+                if (Enum.TryParse(arg, true, out key)) Input.PressKey(key);
+                else _out.WriteLine("unknown key " + arg);
+                Engine.RunUntil(null, 2f / Engine.FrameRate);
+                break;
+            case "wait":
+                Engine.RunUntil(null, float.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            case "quit": Application.Quit(); break;
+            default: _out.WriteLine("commands: show [PATH] | click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | quit"); break;
+        }
+        _out.Flush();
+    }
+
+    /// <summary>The active object at a path of names from its root ("Root/Child/Leaf").</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Trim('/').Split('/');
+        foreach (GameObject root in Engine.Roots())
+        {
+            if (!root.activeInHierarchy || root.name != names[0]) continue;
+            Transform t = root.transform;
+            for (int i = 1; i < names.Length && t != null; i++)
+            {
+                Transform next = null;
+                foreach (Transform c in t)
+                    if (c.name == names[i] && c.gameObject.activeInHierarchy) { next = c; break; }
+                t = next;
+            }
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    private void Show(string path)
+    {
+        if (path.Length == 0)
+        {
+            foreach (GameObject root in Engine.Roots())
+                if (root.activeInHierarchy) Print(root.transform, 0);
+            return;
+        }
+        GameObject go = Find(path);
+        if (go == null) _out.WriteLine("no active object at " + path);
+        else Print(go.transform, 0);
+    }
+
+    private void Print(Transform t, int depth)
+    {
+        StringBuilder b = new StringBuilder(new string(' ', depth * 2)).Append(t.name);
+        foreach (Component c in t.GetComponents<Component>())
+        {
+            if (c is Text) b.Append("  text=\"").Append(((Text)c).text).Append('"');
+            else if (c is InputField) b.Append("  input=\"").Append(((InputField)c).text).Append('"');
+            else if (c is Toggle) b.Append("  on=").Append(((Toggle)c).isOn);
+            else if (c is Slider) b.Append("  value=").Append(((Slider)c).value.ToString(CultureInfo.InvariantCulture));
+        }
+        _out.WriteLine(b.ToString());
+        foreach (Transform child in t)
+            if (child.gameObject.activeSelf) Print(child, depth + 1);
+    }
+
+    private void Click(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) { _out.WriteLine("no active object at " + path); return; }
+        if (EventSystem.current == null) { _out.WriteLine("input is blocked (no enabled EventSystem)"); return; }
+        PointerEventData ped = new PointerEventData(EventSystem.current);
+        ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerClickHandler);
+        Engine.RunUntil(null, 2f / Engine.FrameRate);
+    }
+
+    private void Type(string path, string text)
+    {
+        GameObject go = Find(path);
+        InputField field = go == null ? null : go.GetComponent<InputField>();
+        if (field == null) { _out.WriteLine("no input field at " + path); return; }
+        field.text = text;
+        Engine.RunUntil(null, 2f / Engine.FrameRate);
+    }
+}
