@@ -78,7 +78,10 @@ public class GameConsole
         _out.Flush();
     }
 
-    /// <summary>The active object at a path of names from its root ("Root/Child/Leaf").</summary>
+    /// <summary>
+    /// The active object at a path of names from its root ("Root/Child/Leaf"); "Name#2" is the second active object
+    /// of that name among its siblings (list items are copies with one name).
+    /// </summary>
     public static GameObject Find(string path)
     {
         string[] names = path.Trim('/').Split('/');
@@ -88,9 +91,12 @@ public class GameConsole
             Transform t = root.transform;
             for (int i = 1; i < names.Length && t != null; i++)
             {
+                string name = names[i];
+                int nth = 1, hash = name.LastIndexOf('#');
+                if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
                 Transform next = null;
                 foreach (Transform c in t)
-                    if (c.name == names[i] && c.gameObject.activeInHierarchy) { next = c; break; }
+                    if (c.name == name && c.gameObject.activeInHierarchy && --nth == 0) { next = c; break; }
                 t = next;
             }
             if (t != null) return t.gameObject;
@@ -121,6 +127,8 @@ public class GameConsole
             else if (c is Toggle) b.Append("  on=").Append(((Toggle)c).isOn);
             else if (c is Slider) b.Append("  value=").Append(((Slider)c).value.ToString(CultureInfo.InvariantCulture));
         }
+        // a window that the game closes by moving it far away (LuaCavManager's hide position) is listed, not opened
+        if (t.localPosition.sqrMagnitude >= 4000f * 4000f) { _out.WriteLine(b.Append("  (off-screen)").ToString()); return; }
         _out.WriteLine(b.ToString());
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Print(child, depth + 1);

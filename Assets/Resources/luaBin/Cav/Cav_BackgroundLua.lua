@@ -1,0 +1,83 @@
+-- The hub's main menu (Cav_Background, panel pMain): each button enters its system through GameHomeland.Ghl.On*Enter.
+Cav_BackgroundLua = {}
+local W = Cav_BackgroundLua
+
+local EVT_UPDATA = 1    -- LuaEvtHandlerType.EvtUpdata
+
+local function Ghl()
+    return GameHomeland.Ghl
+end
+
+-- widget name (w<Name> under pMain) -> what its click does
+W.entries = {
+    Level = function() Ghl():OnLevelEnter1(false, 0, nil) end,
+    Endless = function() Ghl():OnEndlessEnter() end,
+    Pvp = function() Ghl():OnPvpEnter() end,
+    Ladder = function() Ghl():OnLadderEnter() end,
+    Cake = function() Ghl():OnCakeEnter() end,
+    Treasure = function() Ghl():OnTreasureMainEnter(false) end,
+    Piece = function() Ghl():OnPieceMainEnter(false) end,
+    Rabbit = function() Ghl():OnRabbitEnter() end,
+    Equip = function() Ghl():OnEquipEnter() end,
+    Core = function() Ghl():OnCoreEnter(0) end,
+    Energy = function() Ghl():OnEnergyEnter() end,
+    Quest = function() Ghl():OnQuestEnter() end,
+    Mail = function() Ghl():OnMailEnter() end,
+    Friend = function() Ghl():OnFriendEnter(0) end,
+    CheckIn = function() Ghl():OnCheckEnter() end,
+    QQCheckIn = function() Ghl():OnQQCheckInEnter() end,
+    Lottery = function() Ghl():OnLotteryEnter() end,
+    Mall = function() Ghl():OnMallEnter() end,
+    Store = function() Ghl():OnStoreEnter(0) end,
+    FirstRecharge = function() Ghl():OnFirstRecharge() end,
+    Vip = function() Ghl():OnVipEnter() end,
+    Travel = function() Ghl():OnTravalEnter() end,
+    Invite = function() Ghl():OnInviteEnter() end,
+    InvtCode = function() Ghl():OnInvtCodeEnter() end,
+    Rank = function() Ghl():OnRankEnter() end,
+    Notice = function() Ghl():OnNoticeEnter() end,
+    SetKey = function() Ghl():OnSetKeyEnter() end,
+    Config = function() Ghl():OnConfigEnter() end,
+}
+
+function W.OnCreate(canvas)
+    W.canvas = canvas
+end
+
+function W.OnMainInit()
+    local panel = W.canvas:arg('Main')
+    W.panel = panel
+    for name, enter in pairs(W.entries) do
+        local widget = panel:arg(name)
+        if widget ~= nil then
+            widget:AddUIButtonEvt(enter, nil)
+        end
+    end
+    W.firstRecharge = panel:arg('FirstRecharge')
+    W.cpmGift = panel:arg('CPMGift')
+    panel:HandleUIDelegateEvt(EVT_UPDATA, W.Refresh)
+    W.inited = true
+    W.cpmGift.Visible = W.hasCPM == true
+    W.Refresh()
+end
+
+function W.Refresh()
+    if not W.inited then
+        return
+    end
+    W.firstRecharge.Visible = not GameManager._Player.flagInfo.isFirstRecharge
+end
+
+-- the CPM gift offer (GalleTecPush.SetCPMGiftBtn)
+function W.SetCPMBtn(hasCPM, durationSec, isFree, rewardId)
+    W.hasCPM = hasCPM
+    if W.inited then
+        W.cpmGift.Visible = hasCPM
+    end
+end
+
+function W.CloseFirstRechargeBtn()
+    if W.inited then
+        W.firstRecharge.Visible = false
+    end
+end

@@ -1,0 +1,33 @@
+// The start: sets the engine stand-in's settings, starts the game-server stand-in (unless --no-server), creates
+// the first scene and runs the frames with the console reading standard input.
+using System;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int port = 18080;
+        string data = Path.GetFullPath("run");
+        bool server = true;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--port") port = int.Parse(args[++i]);
+            else if (args[i] == "--data") data = Path.GetFullPath(args[++i]);
+            else if (args[i] == "--no-server") server = false;
+        }
+        Settings.Apply(port, data);
+        GameServer.Server standIn = null;
+        if (server)
+        {
+            standIn = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(data, "server.log"));
+            standIn.Start();
+        }
+        Engine.LoadNow("GameLogin");
+        new GameConsole(Console.In, Console.Out).Run();
+        System.Threading.Thread.Sleep(300);   // lets the requests sent on quit reach the server stand-in
+        if (standIn != null) standIn.Stop();
+        return 0;
+    }
+}

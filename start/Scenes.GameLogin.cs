@@ -1,0 +1,27 @@
+// Scene "GameLogin": its root objects.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using cn.sharesdk.unity3d;
+
+public static partial class Scenes
+{
+    private static void BuildGameLogin()
+    {
+        new GameObject("MainMenuCtrl").AddComponent<MainMenuCtrl>();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        new GameObject("MiBP").AddComponent<MiBP>();
+        GameObject share = new GameObject("ShareBP");
+        share.AddComponent<ShareSDK>();
+        share.AddComponent<ShareBP>();
+        new GameObject("JPushBP").AddComponent<JPushBP>();
+        // LoginScene with its UI (view Start/LoginScene): patch panel, server choice, and "Offset", the parent of
+        // the login window
+        GameObject root = (GameObject)Object.Instantiate(Resources.Load("Start/LoginScene"));
+        root.name = "LoginScene";
+        LoginScene login = root.GetComponent<LoginScene>();
+        login.publisher = Publisher.NoSDK;
+        login.isLocal = true;
+        login.isShowServer = true;
+        login.isPatch = true;
+    }
+}

@@ -1,0 +1,311 @@
+// The game-server stand-in's replies: for each command the client sends, the frames it reads back (layouts follow the
+// client's Message_* readers field by field). Only what the jobs need; the rest is logged and answered empty.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace GameServer
+{
+    public sealed partial class Server
+    {
+        private static readonly string[] RandomNames = { "Swift Carrot", "Lucky Hopper", "Moon Dash", "Clover Jet", "Berry Bolt", "Sunny Leap" };
+        private const string EncKey = "1234567812345678";    // GameManager.encKey/encIV defaults (no 9992 sent)
+        private readonly Random _random = new Random();
+        private int _raceId = 1000;
+
+        private List<Frame> Command(NameValueCollection form)
+        {
+            int actId;
+            int.TryParse(form["actId"], out actId);
+            switch (actId)
+            {
+                case 9994: return Prewarm(form);
+                case 1000: return Login(form["loginId"]);
+                case 1001: return RoleCreate(form["loginId"], form["userName"]);
+                case 1002: return One(new Frame(1002).Byte(1).Str(RandomName()));
+                case 1014: return ChangeName(form["userId"], form["newUserName"]);
+                case 3023: return LevelShow(form["userId"]);
+                case 8002: return One(RacePrepare());
+                case 9996: return One(new Frame(9996).Byte(1).Short(1).Str("Welcome").Str("Welcome to the carrot race!").Byte(0));
+                case 5020: return One(new Frame(5020).Byte(0));      // FriendLikeReward (hub start): no likes to reward
+                case 9001:
+                    string data = form["exception_bmdata"];
+                    Log("client exception: " + form["exception"] + (data == null ? "" : " (frame " + Convert.FromBase64String(data).Length + " bytes)"));
+                    return new List<Frame>();
+                case 9999:                          // HeartHttp: the reply is not read
+                case 3017: case 3018: case 3019: case 3020: case 3021: case 3022: case 9993:   // race/app reports
+                    return new List<Frame>();
+                default:
+                    Log("no answer for actId " + actId);
+                    return new List<Frame>();
+            }
+        }
+
+        /// <summary>/level.lt: string playerId, int32-length string Base64(AES(inner message)); the inner one starts with its actId.</summary>
+        private List<Frame> Binary(byte[] body)
+        {
+            BinaryReader r = new BinaryReader(new MemoryStream(body));
+            string playerId = Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt16()));
+            string enc = Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt32()));
+            byte[] cipher = Convert.FromBase64String(enc), inner;
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = Encoding.UTF8.GetBytes(EncKey);
+                aes.IV = Encoding.UTF8.GetBytes(EncKey);
+                inner = aes.CreateDecryptor().TransformFinalBlock(cipher, 0, cipher.Length);
+            }
+            short actId = BitConverter.ToInt16(inner, 0);
+            Player p = ById(playerId);
+            if (actId == 3024 && p != null)
+            {
+                p.FinishedIntro = true;                 // LevelShowResult: the intro race is done
+                return One(new Frame(3024).Byte(1));
+            }
+            Log("no answer for level.lt actId " + actId);
+            return new List<Frame>();
+        }
+
+        private static List<Frame> One(Frame f) { return new List<Frame> { f }; }
+
+        private string RandomName() { return RandomNames[_random.Next(RandomNames.Length)]; }
+
+        private Player ById(string playerId) { return _players.FirstOrDefault(p => p.PlayerId == playerId); }
+
+        // 9994 GamePrewarm: byte 1, int patchRandom, int buildVer_Min, string updateURL, short n x ServerInfo
+        // (int id, string name, string url, byte isNew, byte isDefault, byte isOpen), byte isReview.
+        private List<Frame> Prewarm(NameValueCollection form)
+        {
+            string self = "http://127.0.0.1:" + _port;
+            return One(new Frame(9994).Byte(1).Int(_random.Next(1, 100000)).Int(MinBuild).Str(self + "/update")
+                .Short(2)
+                .Int(1).Str("Carrot Valley").Str(self + "/gameserver").Byte(0).Byte(1).Byte(1)
+                .Int(2).Str("Clover Hill").Str(self + "/gameserver2").Byte(1).Byte(0).Byte(1)
+                .Byte(0));
+        }
+
+        // 1000 GameLogin. New login id: byte 2, string name. Known: byte 1 + the profile, then the pushes, EquipPacket last.
+        // No login id: refused (byte 0, which the client passes over) with a 9000 GameAlert naming the word to show.
+        private List<Frame> Login(string loginId)
+        {
+            if (string.IsNullOrEmpty(loginId)) return new List<Frame> { new Frame(1000).Byte(0), new Frame(9000).Str("tip_login_id_empty") };
+            Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
+            if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
+            return new List<Frame>
+            {
+                Profile(p), ItemList(), CoreList(), PlayerAsset(), LevelList(p), QuestList(), SystemUnlock(),
+                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), new Frame(2010).Short(0).Short(0),
+            };
+        }
+
+        // 1001 RoleCreate (loginType, loginId, userName): byte 1, string playerId (CreateRoleRcvNoromal).
+        private List<Frame> RoleCreate(string loginId, string userName)
+        {
+            Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
+            if (p == null)
+            {
+                int next = _players.Select(x => { int n; return int.TryParse(x.PlayerId, out n) ? n : 0; }).DefaultIfEmpty(100000).Max() + 1;
+                p = new Player { LoginId = loginId, PlayerId = next.ToString(), Name = string.IsNullOrEmpty(userName) ? RandomName() : userName };
+                _players.Add(p);
+            }
+            return One(new Frame(1001).Byte(1).Str(p.PlayerId));
+        }
+
+        // 1014 ChangeName (userId, newUserName): byte status (1 = done).
+        private List<Frame> ChangeName(string userId, string name)
+        {
+            Player p = ById(userId);
+            bool ok = p != null && !string.IsNullOrWhiteSpace(name);
+            if (ok)
+            {
+                p.Name = name.Trim();
+                p.Named = true;
+            }
+            return One(new Frame(1014).Byte(ok ? 1 : 0));
+        }
+
+        // 3023 LevelShow: byte 1, int raceId, int levelId, short n x RacePlayerInfo (the player's own racer only).
+        private List<Frame> LevelShow(string userId)
+        {
+            Player p = ById(userId);
+            if (p == null) return One(new Frame(3023).Byte(0));
+            Frame f = new Frame(3023).Byte(1).Int(++_raceId).Int(_data.IntroLevel).Short(1);
+            Racer(f, p);
+            return One(f);
+        }
+
+        // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount),
+        // short m x (byte raceOrigin, int priceResId, int priceAmount).
+        private Frame RacePrepare()
+        {
+            Frame f = new Frame(8002).Short(_data.StartItems.Count);
+            foreach (int id in _data.StartItems) f.Int(id).Int(1);
+            f.Short(3);
+            foreach (int origin in new[] { 1, 4, 5 }) f.Byte(origin).Int(1001).Int(100);
+            return f;
+        }
+
+        private GameData.Rabbit RaceRabbit { get { return _data.Rabbits.FirstOrDefault() ?? new GameData.Rabbit { Id = 1, DefaultAvId = 101, MaxLv = 10 }; } }
+
+        // The login profile (Message_Login.OnRoleLogin), field by field.
+        private Frame Profile(Player p)
+        {
+            Frame f = new Frame(1000).Byte(1)
+                .Int(p.Level).Str(p.Name).Str(p.PlayerId).Str(p.PlayerId).Str("US")   // lv, name, PlayerId, shortUserId, nation
+                .Byte(0).Byte(0).Byte(0).Byte(0);                                    // firstRecharge, 3 first-recharge flags
+            if (!p.FinishedIntro) f.Byte(0);                                         // changeNameType: intro race still to run
+            else if (p.Named) f.Byte(1);                                             // intro done, named
+            else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
+            f.Str("0|1")                                                             // icon (local icon 1)
+                .Byte(0)                                                             // haveFriend
+                .Int(0)                                                              // vipLv (0: no costRecord)
+                .Byte(0)                                                             // first-install guide off (no step/done)
+                .Short(0)                                                            // mail unread counts
+                .Byte(0).Byte(0)                                                     // blueVip reward, isShared
+                .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
+                .Byte(0).Byte(0)                                                     // shared social / daily
+                .Int(5).Byte(1);                                                     // endless keys, endless active
+            // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
+            // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
+            // then the first-recharge rewards (byte type, int id, int num).
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(100).Float(60).Int(10).Int(20).Int(600).Int(86400)
+                .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
+            f.Short(0);                                                              // equip slot unlock conditions
+            f.Int(RaceRabbit.Id);                                                    // onRaceRabbit
+            f.Short(_data.Rabbits.Count);
+            foreach (GameData.Rabbit r in _data.Rabbits) Rabbit(f, r, r.Id == RaceRabbit.Id);
+            return f;
+        }
+
+        private static readonly List<int[]> RabbitProps = new List<int[]> { new[] { 10001, 400 }, new[] { 10031, 10 }, new[] { 10041, 500 }, new[] { 10183, 0 } };
+        private static readonly List<int[]> RabbitMaxProps = new List<int[]> { new[] { 10001, 1000 }, new[] { 10031, 30 }, new[] { 10041, 900 }, new[] { 10183, 2000 } };
+
+        // One rabbit (Message_Login.AnalyzeRabits): int id, int avatar, int top avatar, short n x avatar
+        // (int id, byte own; own: byte timeLimit; else: byte hasTime, byte unlocked, byte discount), byte own,
+        // own: base + level + short skills; not own: byte unlocked, byte discount, base + level.
+        private void Rabbit(Frame f, GameData.Rabbit r, bool own)
+        {
+            List<int> avatars = _data.AvatarsOf(r.Id).ToList();
+            f.Int(r.Id).Int(r.DefaultAvId).Int(r.DefaultAvId).Short(avatars.Count);
+            foreach (int av in avatars)
+            {
+                bool avOwn = own && av == r.DefaultAvId;
+                f.Int(av).Byte(avOwn ? 1 : 0);
+                if (avOwn) f.Byte(0);
+                else f.Byte(0).Byte(1).Byte(0);
+            }
+            f.Byte(own ? 1 : 0);
+            if (!own) f.Byte(1).Byte(0);
+            // MessagePackFactory.SyncRabbitBase: int lv, int quality, int max lv of the quality, int avatar,
+            // short n x byte unlocked equip slot, max property (short n x (int attr, int value)).
+            f.Int(1).Int(1).Int(r.MaxLv > 0 ? r.MaxLv : 10).Int(r.DefaultAvId).Short(1).Byte(0).Pairs(RabbitMaxProps);
+            // SyncRabbitLv: property, byte 1 (not max level), int next quality, short n x (int id, int num) upgrade
+            // cost, byte 0 (no evolution).
+            f.Pairs(RabbitProps).Byte(1).Int(2).Pairs(new List<int[]> { new[] { 1001, 100 } }).Byte(0);
+            if (own) f.Short(0);                                                     // unlocked skills
+        }
+
+        // 2020 ItemList: short n x (int code, int count).
+        private static Frame ItemList() { return new Frame(2020).Short(0); }
+
+        private static readonly List<int[]> CoreProps = new List<int[]> { new[] { 10071, 450 }, new[] { 10211, 100 } };
+        private static readonly List<int[]> CoreNextProps = new List<int[]> { new[] { 10071, 500 }, new[] { 10211, 110 } };
+
+        private int WornCore { get { return _data.Cores.Count > 0 ? _data.Cores[0][0] : 0; } }
+
+        // 8100 CoreList (NitroCoreInfoController.ConstrucstCoreData): int worn, short n x (int id, byte have;
+        // have: int star, int level, property, byte max, [next property, int cost]; else byte purchase type flag).
+        private Frame CoreList()
+        {
+            Frame f = new Frame(8100).Int(WornCore).Short(_data.Cores.Count);
+            foreach (int[] c in _data.Cores)
+            {
+                bool have = c[0] == WornCore;
+                f.Int(c[0]).Byte(have ? 1 : 0);
+                if (have) f.Int(c[1]).Int(1).Pairs(CoreProps).Byte(0).Pairs(CoreNextProps).Int(100);
+                else f.Byte(0);
+            }
+            return f;
+        }
+
+        // 2000 PlayerAsset: short n x (int code, int num); stamina int now, long ms to next point, long server time;
+        // core fatigue short n x (int core, byte 0 = full); core energy int now, int collected today.
+        private Frame PlayerAsset()
+        {
+            int[][] assets = { new[] { 1001, 5000 }, new[] { 1002, 200 }, new[] { 1003, 100 }, new[] { 1012, 5 }, new[] { 1014, 50 } };
+            List<int[]> known = assets.Where(a => _data.Items.Contains(a[0])).ToList();
+            Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            if (WornCore != 0) f.Short(1).Int(WornCore).Byte(0);
+            else f.Short(0);
+            return f.Int(50).Int(0);
+        }
+
+        // 3000 LevelList: short n x chapter (int id, short m x (int level, int sweeps, byte eva, byte stars, int stamina,
+        // int next stamina), byte treasure taken, [int S count, int S needed]). Levels won and the next one are open.
+        private Frame LevelList(Player p)
+        {
+            List<GameData.Level> open = new List<GameData.Level>();
+            bool nextOpened = false;
+            foreach (int chapter in _data.Chapters.Where(c => c != 0))
+                foreach (GameData.Level l in _data.LevelsOf(chapter))
+                {
+                    if (p.Stars.ContainsKey(l.Id)) open.Add(l);
+                    else if (!nextOpened) { open.Add(l); nextOpened = true; }
+                }
+            List<int> chapters = _data.Chapters.Where(c => open.Any(l => l.ChapterId == c)).ToList();
+            Frame f = new Frame(3000).Short(chapters.Count);
+            foreach (int chapter in chapters)
+            {
+                List<GameData.Level> levels = open.Where(l => l.ChapterId == chapter).ToList();
+                f.Int(chapter).Short(levels.Count);
+                foreach (GameData.Level l in levels)
+                {
+                    int stars = p.Stars.ContainsKey(l.Id) ? p.Stars[l.Id] : 0;
+                    f.Int(l.Id).Int(3).Byte(stars).Byte(stars).Int(l.VitCost).Int(l.VitCost);
+                }
+                f.Byte(0).Int(levels.Count(l => p.Stars.ContainsKey(l.Id) && p.Stars[l.Id] == 3)).Int(_data.LevelsOf(chapter).Count());
+            }
+            return f;
+        }
+
+        // 4000 QuestList: short n x (int id, byte status 1 = unfinished, int progress), byte passCount,
+        // byte achievements done, byte rookie quests closed.
+        private Frame QuestList()
+        {
+            Frame f = new Frame(4000).Short(_data.Quests.Count);
+            foreach (int id in _data.Quests) f.Int(id).Byte(1).Int(0);
+            return f.Byte(0).Byte(0).Byte(0);
+        }
+
+        // 6201 SystemUnlock: short n x int open system, short m x int system with a "new" effect.
+        private Frame SystemUnlock()
+        {
+            Frame f = new Frame(6201).Short(_data.SystemUnlocks.Count);
+            foreach (int id in _data.SystemUnlocks) f.Int(id);
+            return f.Short(0);
+        }
+
+        // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
+        private void Racer(Frame f, Player p)
+        {
+            GameData.Rabbit r = RaceRabbit;
+            f.Str(p.Name).Str(p.PlayerId).Str("0|1").Int(0).Short(0)                // name, id, icon, vip, track
+                .Int(r.Id).Int(r.DefaultAvId)                                       // rabbit, avatar
+                .Int(WornCore).Byte(0).Int(1).Int(_data.Cores.Count > 0 ? _data.Cores[0][1] : 1)   // core, broken, level, star
+                .Float(400).Float(400)                                              // hp now, hp total
+                .Float(0.6f).Float(0.1f).Float(5).Float(3)                          // hit duration, accelerate, max/start speed
+                .Float(450).Float(0.8f).Float(10).Float(1)                          // nitro max, jump height, gravity, slide gravity
+                .Float(0).Float(0).Float(0)                                         // hp/exp restore per second, angle speed
+                .Float(0).Float(0).Float(0)                                         // extra gold/score/energy
+                .Int(0).Float(0.3f).Int(50)                                         // start nitro, nitro speed, nitro lost on hit
+                .Float(2).Float(0.2f).Float(90)                                     // start run, QTE lead time, nitro consume speed
+                .Str("")                                                            // replay: none (the player drives)
+                .Short(0).Short(0).Short(0)                                         // start buffs, start items, skills
+                .Short(-50).Short(50).Short(100)                                    // fall damage, combo 1, combo 2
+                .Int(10).Int(20).Int(50).Int(1).Int(2).Int(3);                      // fruit scores, cake factors
+        }
+    }
+}
