@@ -6,9 +6,9 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseTraditional = 41 }
+    public enum SystemLanguage { Chinese = 6, Japanese = 22, Korean = 23, ChineseTraditional = 41 }
 
     public static class Application
     {

@@ -469,11 +469,6 @@ namespace UnityEngine
             invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(e => e.owner == (object)owner && e.method == method);
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in invokes.ToArray())
@@ -633,18 +628,6 @@ namespace UnityEngine
                 if (left > 0) Thread.Sleep((int)left);
             }
             return done != null && done();
-        }
-
-        /// <summary>Destroys every object and clears the frame state (between tests).</summary>
-        public static void Reset()
-        {
-            foreach (GameObject root in Roots()) DestroyNow(root);
-            all.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); loads.Clear();
-            lock (MainThread) MainThread.Clear();
-            Physics.Reset();
-            QuitRequested = false;
-            timeScale = 1f;
-            loadedLevelName = "";
         }
     }
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Escape = 27, Space = 32, Minus = 45, Equals = 61, Backslash = 92,
+        Backspace = 8, Tab = 9, Escape = 27, Space = 32, Minus = 45, Equals = 61, Backslash = 92,
         BackQuote = 96, A = 97, D = 100, S = 115, W = 119, RightArrow = 275, LeftArrow = 276
     }
 
@@ -19,7 +19,7 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Failed = 3 }
 
     public struct LocationInfo
     {

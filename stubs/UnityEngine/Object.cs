@@ -19,8 +19,6 @@ namespace UnityEngine
             set { _name = value ?? ""; }
         }
 
-        public int GetInstanceID() { return instanceId; }
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public override int GetHashCode() { return instanceId; }

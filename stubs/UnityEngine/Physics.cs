@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Sides = 1, Below = 4 }
 
     public class Collider : Component
     {
@@ -92,8 +92,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics
@@ -114,8 +112,6 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             return false;
         }
-
-        internal static void Reset() { contacts.Clear(); ignored.Clear(); }
 
         internal static void Step()
         {

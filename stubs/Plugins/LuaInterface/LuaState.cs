@@ -49,12 +49,6 @@ namespace LuaInterface
     public class LuaTable : NLua.LuaTable
     {
         internal LuaTable(int reference, Lua interpreter) : base(reference, interpreter) { }
-
-        public new object this[string field]
-        {
-            get { Lua lua; TryGet(out lua); return LuaState.Wrap(lua, base[field]); }
-            set { base[field] = value; }
-        }
     }
 
     public class LuaState : IDisposable

@@ -15,7 +15,6 @@ namespace UnityEngine.EventSystems
         PointerClick = 4,
         Drag = 5,
         Drop = 6,
-        Scroll = 7,
         UpdateSelected = 8,
         Select = 9,
         Deselect = 10,

@@ -2,7 +2,7 @@
 // render values that are only kept.
 namespace UnityEngine
 {
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { ExponentialSquared = 3 }
 
     public static class RenderSettings
     {

@@ -5,7 +5,7 @@ namespace UnityEngine.UI
     {
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera) { return true; }
 
-        public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
+        public enum Type { Simple = 0, Sliced = 1, Filled = 3 }
 
         [SerializeField] private Sprite m_Sprite;
         [System.NonSerialized] private Sprite m_OverrideSprite;
