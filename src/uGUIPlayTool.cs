@@ -23,23 +23,18 @@ public static class uGUIPlayTool
     #region 显示隐藏
     public static void ToggleVisible(this GameObject go, bool vis)
     {
-        if (!go)
+        if (go)
         {
-            return;
-        }
-        if (go.activeSelf != vis)
-        {
-            go.SetActive(vis);
+            go.Visible(vis);
         }
     }
 
     public static void ToggleVisible(this Component cmp, bool vis)
     {
-        if (!cmp)
+        if (cmp)
         {
-            return;
+            cmp.Visible(vis);
         }
-        ToggleVisible(cmp.gameObject, vis);
     }
 
     /// <summary>
@@ -666,7 +661,7 @@ public static class uGUIPlayTool
         seconds = Mathf.Max(0, seconds);
         if (fieldCount >= 3)
         {
-            return string.Format("{0:00}:{1:00}:{2:00}", seconds / 3600, seconds / 60 % 60, seconds % 60);
+            return TimeSpanToString(TimeSpan.FromSeconds(seconds));
         }
         if (fieldCount == 2)
         {

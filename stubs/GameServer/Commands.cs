@@ -96,7 +96,7 @@ namespace GameServer
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
             return new List<Frame>
             {
-                Profile(p), ItemList(), CoreList(), PlayerAsset(), LevelList(p), QuestList(), SystemUnlock(),
+                Profile(p), ItemList(), CoreList(), PlayerAsset(p), LevelList(p), QuestList(), SystemUnlock(),
                 new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), new Frame(2010).Short(0).Short(0),
             };
         }
@@ -233,10 +233,9 @@ namespace GameServer
 
         // 2000 PlayerAsset: short n x (int code, int num); stamina int now, long ms to next point, long server time;
         // core fatigue short n x (int core, byte 0 = full); core energy int now, int collected today.
-        private Frame PlayerAsset()
+        private Frame PlayerAsset(Player p)
         {
-            int[][] assets = { new[] { 1001, 5000 }, new[] { 1002, 200 }, new[] { 1003, 100 }, new[] { 1012, 5 }, new[] { 1014, 50 } };
-            List<int[]> known = assets.Where(a => _data.Items.Contains(a[0])).ToList();
+            List<int[]> known = p.Assets.Where(a => _data.Items.Contains(a.Key)).Select(a => new[] { a.Key, a.Value }).ToList();
             Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
             if (WornCore != 0) f.Short(1).Int(WornCore).Byte(0);
             else f.Short(0);

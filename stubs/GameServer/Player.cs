@@ -22,6 +22,8 @@ namespace GameServer
         public int Level = 1;
         /// <summary>Stars of the levels won, by level id.</summary>
         public Dictionary<int, int> Stars = new Dictionary<int, int>();
+        /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
+        public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
 
         internal static List<Player> LoadSeeded()
         {

@@ -42,7 +42,6 @@ namespace UnityEngine
         private static int suspend;
 
         internal static void Register(GameObject go) { all.Add(go); }
-        internal static void RootsChanged() { }
 
         public static IEnumerable<GameObject> AllSceneObjects() { return all.Where(g => !g.destroyed).ToArray(); }
 

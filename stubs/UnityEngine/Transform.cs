@@ -63,7 +63,6 @@ namespace UnityEngine
             }
             bool nowActive = _gameObject.activeInHierarchy;
             if (wasActive != nowActive) Engine.HierarchyActivationChanged(_gameObject, nowActive);
-            Engine.RootsChanged();
         }
 
         private static float Div(float a, float b) { return b == 0f ? a : a / b; }
