@@ -1081,7 +1081,10 @@ public class GameManager : MonoBehaviour
                 RaceManager.getInstance().PauseRace4App();
             }
             Message_Game.SendAppPause(_currState);
-            MiBP.getInstance().MiDataOnPause();
+            if (publisher == Publisher.Mi)
+            {
+                MiBP.getInstance().MiDataOnPause();
+            }
             GalleTec.EventLog("GAME_QUIT");
         }
     }
@@ -1109,7 +1112,10 @@ public class GameManager : MonoBehaviour
                 }
             }
             _pauseTime = 0;
-            MiBP.getInstance().MiDataOnResume();
+            if (publisher == Publisher.Mi)
+            {
+                MiBP.getInstance().MiDataOnResume();
+            }
             GalleTecPush.getInstance().CleanNotification();
             GalleTec.EventLog("GAME_RESUME");
         }

@@ -294,7 +294,10 @@ using Random = System.Random;
                 // GetMaxLvRabbit is used after sorting and assumes at least one rabbit was
                 // received.
                 player.SortRabbits();
-                MiBP.getInstance().MiDataLogin(player.PlayerId, player.GetMaxLvRabbit().NowLv);
+                if (GameManager.publisher == Publisher.Mi)
+                {
+                    MiBP.getInstance().MiDataLogin(player.PlayerId, player.GetMaxLvRabbit().NowLv);
+                }
                 GalleTec.LoginReward(OnGalleTecLoginReward, null);
             }
             else
@@ -371,7 +374,10 @@ using Random = System.Random;
                 // After a successful create, login is sent again with the stored uid and no
                 // loading screen, so the new role is loaded through OnRoleLogin.
                 SendRoleLoginMessage(PlayerPrefs.GetString(GlobalConstant.PLAY_PREF_LOGIN_UID),"",false,GameManager.loginSubType);
-                MiBP.getInstance().MiDataCreatePlayer(result);
+                if (GameManager.publisher == Publisher.Mi)
+                {
+                    MiBP.getInstance().MiDataCreatePlayer(result);
+                }
             }
             else
             {

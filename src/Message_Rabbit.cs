@@ -76,7 +76,7 @@ public static class Message_Rabbit
             //发送角色的人物等级
             RabbitInfo mxLvRbt = GameManager._Player.GetMaxLvRabbit();
             // The level is reported only when this character is the highest-level one.
-            if (mxLvRbt.Id == id) 
+            if (mxLvRbt.Id == id && GameManager.publisher == Publisher.Mi) 
             {
                 MiBP.getInstance().MiDataRoleLevelUpgrade(GameManager._Player.PlayerId , tmp.NowLv);
             }

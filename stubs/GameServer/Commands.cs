@@ -40,6 +40,9 @@ namespace GameServer
                 case 3017: case 3018: case 3019: case 3020: case 3021: case 3022: case 9993:   // race/app reports
                     return new List<Frame>();
                 default:
+                    // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
+                    List<Frame> reply = LevelCommand(actId, form);
+                    if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
             }
