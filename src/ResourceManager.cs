@@ -680,11 +680,11 @@ public static class ResourceManager
                         }
                     }
                     break;
-                case UnlockServerType.Level://关卡解锁:章节Id,关卡id,关卡解锁部分/原因
-                    int chapterId = bm.readInt();
+                case UnlockServerType.Level://关卡解锁:关卡id,体力,下次体力
                     int levelId = bm.readInt();
-                    int lockPart = bm.readInt();
-                    LevelInfoController.Instance.UnlockLevel(chapterId, levelId, lockPart);
+                    int ap = bm.readInt();
+                    int nextAp = bm.readInt();
+                    LevelInfoController.Instance.UnlockLevel(levelId, ap, nextAp);
                     break;
                 case UnlockServerType.LadderShopItem://解锁竞技场商店道具
                     for (int i = 0; i < len; i++)

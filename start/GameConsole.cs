@@ -139,6 +139,13 @@ public class GameConsole
         GameObject go = Find(path);
         if (go == null) { _out.WriteLine("no active object at " + path); return; }
         if (EventSystem.current == null) { _out.WriteLine("input is blocked (no enabled EventSystem)"); return; }
+        // a 3D object (a level point on the map) is tapped, through the scene's tap recognizer
+        if (go.GetComponent<RectTransform>() == null && go.GetComponent<Collider>() != null)
+        {
+            if (!TapRecognizer.Tap(go)) _out.WriteLine("not tappable (collider off): " + path);
+            Engine.RunUntil(null, 2f / Engine.FrameRate);
+            return;
+        }
         PointerEventData ped = new PointerEventData(EventSystem.current);
         ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerDownHandler);
         ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerUpHandler);

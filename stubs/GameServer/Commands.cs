@@ -164,8 +164,9 @@ namespace GameServer
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
             f.Str("0|1")                                                             // icon (local icon 1)
                 .Byte(0)                                                             // haveFriend
-                .Int(0)                                                              // vipLv (0: no costRecord)
-                .Byte(0)                                                             // first-install guide off (no step/done)
+                .Int(p.VipShip);                                                     // vip ship (0: none, no days)
+            if (p.VipShip > 0) f.Int(30);                                            // its days left
+            f.Byte(0)                                                                // first-install guide off (no step/done)
                 .Short(0)                                                            // mail unread counts
                 .Byte(0).Byte(0)                                                     // blueVip reward, isShared
                 .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
@@ -234,29 +235,23 @@ namespace GameServer
             return f;
         }
 
-        // 2000 PlayerAsset: short n x (int code, int num); stamina int now, long ms to next point, long server time;
+        // 2000 PlayerAsset: short n x (int code, int num); stamina int now, long ms to next point (a point per 6 min), long server time;
         // core fatigue short n x (int core, byte 0 = full); core energy int now, int collected today.
         private Frame PlayerAsset(Player p)
         {
             List<int[]> known = p.Assets.Where(a => _data.Items.Contains(a.Key)).Select(a => new[] { a.Key, a.Value }).ToList();
-            Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            Frame f = new Frame(2000).Pairs(known).Int(p.Stamina).Long(p.Stamina < 30 ? 360000 : 0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
             if (WornCore != 0) f.Short(1).Int(WornCore).Byte(0);
             else f.Short(0);
             return f.Int(50).Int(0);
         }
 
-        // 3000 LevelList: short n x chapter (int id, short m x (int level, int sweeps, byte eva, byte stars, int stamina,
-        // int next stamina), byte treasure taken, [int S count, int S needed]). Levels won and the next one are open.
+        // 3000 LevelList: short n x chapter (int id, short m x (int level, int sweeps left, byte eva, byte stars, int stamina,
+        // int next stamina), byte treasure taken, [int S count, int S needed]). Levels won and the next one are open; a
+        // chapter's star-locked last level (its region) only once the region is opened (3012).
         private Frame LevelList(Player p)
         {
-            List<GameData.Level> open = new List<GameData.Level>();
-            bool nextOpened = false;
-            foreach (int chapter in _data.Chapters.Where(c => c != 0))
-                foreach (GameData.Level l in _data.LevelsOf(chapter))
-                {
-                    if (p.Stars.ContainsKey(l.Id)) open.Add(l);
-                    else if (!nextOpened) { open.Add(l); nextOpened = true; }
-                }
+            List<GameData.Level> open = OpenLevels(p);
             List<int> chapters = _data.Chapters.Where(c => open.Any(l => l.ChapterId == c)).ToList();
             Frame f = new Frame(3000).Short(chapters.Count);
             foreach (int chapter in chapters)
@@ -264,11 +259,9 @@ namespace GameServer
                 List<GameData.Level> levels = open.Where(l => l.ChapterId == chapter).ToList();
                 f.Int(chapter).Short(levels.Count);
                 foreach (GameData.Level l in levels)
-                {
-                    int stars = p.Stars.ContainsKey(l.Id) ? p.Stars[l.Id] : 0;
-                    f.Int(l.Id).Int(3).Byte(stars).Byte(stars).Int(l.VitCost).Int(l.VitCost);
-                }
-                f.Byte(0).Int(levels.Count(l => p.Stars.ContainsKey(l.Id) && p.Stars[l.Id] == 3)).Int(_data.LevelsOf(chapter).Count());
+                    f.Int(l.Id).Int(SweepsLeft(p, l.Id)).Byte(Get(p.Evas, l.Id)).Byte(Get(p.Stars, l.Id)).Int(l.VitCost).Int(l.VitCost);
+                if (p.Treasures.Contains(chapter)) f.Byte(1);
+                else f.Byte(0).Int(SCount(p, chapter)).Int(ChapterRow(chapter).RewardRankS);
             }
             return f;
         }

@@ -1,5 +1,6 @@
 // A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars.
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -22,6 +23,20 @@ namespace GameServer
         public int Level = 1;
         /// <summary>Stars of the levels won, by level id.</summary>
         public Dictionary<int, int> Stars = new Dictionary<int, int>();
+        /// <summary>Evaluation of the levels won (4 = S rank), by level id.</summary>
+        public Dictionary<int, int> Evas = new Dictionary<int, int>();
+        /// <summary>Sweeps done today, by level id.</summary>
+        public Dictionary<int, int> Sweeps = new Dictionary<int, int>();
+        /// <summary>Regions (the star-locked last level of a chapter) opened, by region id.</summary>
+        public HashSet<int> Regions = new HashSet<int>();
+        /// <summary>Chapters whose treasure has been taken.</summary>
+        public HashSet<int> Treasures = new HashSet<int>();
+        /// <summary>Friends by player id; those who helped open a region; those asked for help.</summary>
+        public List<string> Friends = new List<string>();
+        public HashSet<string> Helpers = new HashSet<string>(), Asked = new HashSet<string>();
+        public int Stamina = 30;
+        /// <summary>VIP ship id (0: none).</summary>
+        public int VipShip;
         /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
         public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
 
@@ -37,10 +52,23 @@ namespace GameServer
                     FinishedIntro = (string)e.Attribute("intro") == "1",
                     Named = (string)e.Attribute("named") == "1",
                     Level = (int?)e.Attribute("level") ?? 1,
-                    Stars = ((string)e.Attribute("stars") ?? "").Split(',').Where(p => p.Contains('_'))
-                        .ToDictionary(p => int.Parse(p.Split('_')[0]), p => int.Parse(p.Split('_')[1])),
+                    Stars = Split(e, "stars").ToDictionary(p => p[0], p => p[1]),
+                    Evas = Split(e, "stars").Where(p => p.Length > 2).ToDictionary(p => p[0], p => p[2]),
+                    Regions = new HashSet<int>(Split(e, "regions").Select(p => p[0])),
+                    Treasures = new HashSet<int>(Split(e, "treasures").Select(p => p[0])),
+                    Friends = ((string)e.Attribute("friends") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
+                    Helpers = new HashSet<string>(((string)e.Attribute("helpers") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)),
+                    Stamina = (int?)e.Attribute("stamina") ?? 30,
+                    VipShip = (int?)e.Attribute("vip") ?? 0,
                 }).ToList();
             }
+        }
+
+        // "a_b_c,d_e" -> [[a,b,c],[d,e]]
+        private static IEnumerable<int[]> Split(XElement e, string name)
+        {
+            return ((string)e.Attribute(name) ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(p => p.Split('_').Select(int.Parse).ToArray());
         }
     }
 }
