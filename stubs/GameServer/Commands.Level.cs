@@ -9,7 +9,7 @@ namespace GameServer
 {
     public sealed partial class Server
     {
-        private const int MaxSweeps = 3, ResetCost = 10;     // the profile's SystemConstant (sweeps a day, challenge reset cost)
+        private const int MaxSweeps = 3, ResetCost = 20;     // sent in the profile's SystemConstant (sweeps a day, challenge reset cost)
 
         private List<Frame> LevelCommand(int actId, NameValueCollection form)
         {

@@ -175,7 +175,7 @@ namespace GameServer
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
-            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(100).Float(60).Int(10).Int(20).Int(600).Int(86400)
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(100).Float(60).Int(10).Int(ResetCost).Int(600).Int(86400)
                 .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit.Id);                                                    // onRaceRabbit
