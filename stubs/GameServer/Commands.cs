@@ -41,7 +41,7 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
@@ -97,10 +97,11 @@ namespace GameServer
             if (string.IsNullOrEmpty(loginId)) return new List<Frame> { new Frame(1000).Byte(0), new Frame(9000).Str("tip_login_id_empty") };
             Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
+            OwnDefaults(p);
             return new List<Frame>
             {
-                Profile(p), ItemList(), CoreList(), PlayerAsset(p), LevelList(p), QuestList(), SystemUnlock(),
-                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), new Frame(2010).Short(0).Short(0),
+                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(),
+                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), EquipList(p),
             };
         }
 
@@ -151,7 +152,7 @@ namespace GameServer
             return f;
         }
 
-        private GameData.Rabbit RaceRabbit { get { return _data.Rabbits.FirstOrDefault() ?? new GameData.Rabbit { Id = 1, DefaultAvId = 101, MaxLv = 10 }; } }
+        private GameData.Rabbit RaceRabbit(Player p) { return _data.RabbitById(p.Racer) ?? _data.Rabbits.FirstOrDefault() ?? new GameData.Rabbit { Id = 1, DefaultAvId = 101, MaxLv = 10 }; }
 
         // The login profile (Message_Login.OnRoleLogin), field by field.
         private Frame Profile(Player p)
@@ -174,75 +175,31 @@ namespace GameServer
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
-            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(100).Float(60).Int(10).Int(20).Int(600).Int(86400)
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(20).Int(600).Int(86400)
                 .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
             f.Short(0);                                                              // equip slot unlock conditions
-            f.Int(RaceRabbit.Id);                                                    // onRaceRabbit
+            f.Int(RaceRabbit(p).Id);                                                 // onRaceRabbit
             f.Short(_data.Rabbits.Count);
-            foreach (GameData.Rabbit r in _data.Rabbits) Rabbit(f, r, r.Id == RaceRabbit.Id);
-            return f;
-        }
-
-        private static readonly List<int[]> RabbitProps = new List<int[]> { new[] { 10001, 400 }, new[] { 10031, 10 }, new[] { 10041, 500 }, new[] { 10183, 0 } };
-        private static readonly List<int[]> RabbitMaxProps = new List<int[]> { new[] { 10001, 1000 }, new[] { 10031, 30 }, new[] { 10041, 900 }, new[] { 10183, 2000 } };
-
-        // One rabbit (Message_Login.AnalyzeRabits): int id, int avatar, int top avatar, short n x avatar
-        // (int id, byte own; own: byte timeLimit; else: byte hasTime, byte unlocked, byte discount), byte own,
-        // own: base + level + short skills; not own: byte unlocked, byte discount, base + level.
-        private void Rabbit(Frame f, GameData.Rabbit r, bool own)
-        {
-            List<int> avatars = _data.AvatarsOf(r.Id).ToList();
-            f.Int(r.Id).Int(r.DefaultAvId).Int(r.DefaultAvId).Short(avatars.Count);
-            foreach (int av in avatars)
-            {
-                bool avOwn = own && av == r.DefaultAvId;
-                f.Int(av).Byte(avOwn ? 1 : 0);
-                if (avOwn) f.Byte(0);
-                else f.Byte(0).Byte(1).Byte(0);
-            }
-            f.Byte(own ? 1 : 0);
-            if (!own) f.Byte(1).Byte(0);
-            // MessagePackFactory.SyncRabbitBase: int lv, int quality, int max lv of the quality, int avatar,
-            // short n x byte unlocked equip slot, max property (short n x (int attr, int value)).
-            f.Int(1).Int(1).Int(r.MaxLv > 0 ? r.MaxLv : 10).Int(r.DefaultAvId).Short(1).Byte(0).Pairs(RabbitMaxProps);
-            // SyncRabbitLv: property, byte 1 (not max level), int next quality, short n x (int id, int num) upgrade
-            // cost, byte 0 (no evolution).
-            f.Pairs(RabbitProps).Byte(1).Int(2).Pairs(new List<int[]> { new[] { 1001, 100 } }).Byte(0);
-            if (own) f.Short(0);                                                     // unlocked skills
-        }
-
-        // 2020 ItemList: short n x (int code, int count).
-        private static Frame ItemList() { return new Frame(2020).Short(0); }
-
-        private static readonly List<int[]> CoreProps = new List<int[]> { new[] { 10071, 450 }, new[] { 10211, 100 } };
-        private static readonly List<int[]> CoreNextProps = new List<int[]> { new[] { 10071, 500 }, new[] { 10211, 110 } };
-
-        private int WornCore { get { return _data.Cores.Count > 0 ? _data.Cores[0][0] : 0; } }
-
-        // 8100 CoreList (NitroCoreInfoController.ConstrucstCoreData): int worn, short n x (int id, byte have;
-        // have: int star, int level, property, byte max, [next property, int cost]; else byte purchase type flag).
-        private Frame CoreList()
-        {
-            Frame f = new Frame(8100).Int(WornCore).Short(_data.Cores.Count);
-            foreach (int[] c in _data.Cores)
-            {
-                bool have = c[0] == WornCore;
-                f.Int(c[0]).Byte(have ? 1 : 0);
-                if (have) f.Int(c[1]).Int(1).Pairs(CoreProps).Byte(0).Pairs(CoreNextProps).Int(100);
-                else f.Byte(0);
-            }
+            foreach (GameData.Rabbit r in _data.Rabbits) Rabbit(f, p, r);
             return f;
         }
 
         // 2000 PlayerAsset: short n x (int code, int num); stamina int now, long ms to next point, long server time;
-        // core fatigue short n x (int core, byte 0 = full); core energy int now, int collected today.
+        // core fatigue short n x (int core, byte 0 = full | byte 1, int now, long ms to the next point, long server
+        // time); core energy int now, int collected today.
         private Frame PlayerAsset(Player p)
         {
-            List<int[]> known = p.Assets.Where(a => _data.Items.Contains(a.Key)).Select(a => new[] { a.Key, a.Value }).ToList();
-            Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
-            if (WornCore != 0) f.Short(1).Int(WornCore).Byte(0);
-            else f.Short(0);
-            return f.Int(50).Int(0);
+            List<int[]> known = p.Assets.Where(a => _data.Items.ContainsKey(a.Key)).Select(a => new[] { a.Key, a.Value }).ToList();
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(now);
+            f.Short(p.Cores.Count);
+            foreach (KeyValuePair<int, Player.OwnedCore> c in p.Cores)
+            {
+                f.Int(c.Key);
+                if (c.Value.Fatigue >= 100) f.Byte(0);
+                else f.Byte(1).Int(c.Value.Fatigue).Long(FatigueSeconds * 1000L).Long(now);
+            }
+            return f.Int(p.Energy).Int(p.EnergyToday);
         }
 
         // 3000 LevelList: short n x chapter (int id, short m x (int level, int sweeps, byte eva, byte stars, int stamina,
@@ -273,15 +230,6 @@ namespace GameServer
             return f;
         }
 
-        // 4000 QuestList: short n x (int id, byte status 1 = unfinished, int progress), byte passCount,
-        // byte achievements done, byte rookie quests closed.
-        private Frame QuestList()
-        {
-            Frame f = new Frame(4000).Short(_data.Quests.Count);
-            foreach (int id in _data.Quests) f.Int(id).Byte(1).Int(0);
-            return f.Byte(0).Byte(0).Byte(0);
-        }
-
         // 6201 SystemUnlock: short n x int open system, short m x int system with a "new" effect.
         private Frame SystemUnlock()
         {
@@ -293,10 +241,11 @@ namespace GameServer
         // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
         private void Racer(Frame f, Player p)
         {
-            GameData.Rabbit r = RaceRabbit;
+            GameData.Rabbit r = RaceRabbit(p);
+            Player.OwnedCore core = p.Cores.ContainsKey(p.WornCore) ? p.Cores[p.WornCore] : new Player.OwnedCore { Star = 1 };
             f.Str(p.Name).Str(p.PlayerId).Str("0|1").Int(0).Short(0)                // name, id, icon, vip, track
-                .Int(r.Id).Int(r.DefaultAvId)                                       // rabbit, avatar
-                .Int(WornCore).Byte(0).Int(1).Int(_data.Cores.Count > 0 ? _data.Cores[0][1] : 1)   // core, broken, level, star
+                .Int(r.Id).Int(p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId)   // rabbit, avatar
+                .Int(p.WornCore).Byte(0).Int(core.Level).Int(core.Star)             // core, broken, level, star
                 .Float(400).Float(400)                                              // hp now, hp total
                 .Float(0.6f).Float(0.1f).Float(5).Float(3)                          // hit duration, accelerate, max/start speed
                 .Float(450).Float(0.8f).Float(10).Float(1)                          // nitro max, jump height, gravity, slide gravity

@@ -1,5 +1,6 @@
 // The game-server stand-in's view of the config: the ids it sends (rabbits, avatars, chapters, levels, items, cores,
-// quests, system unlocks, start items), read at start from the same config XML as the client (configDatas/*.xml).
+// quests, system unlocks, start items) and the prices, pieces and rewards of the collection, read at start from the
+// same config XML as the client (configDatas/*.xml).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,16 +11,26 @@ namespace GameServer
 {
     public sealed class GameData
     {
-        public sealed class Rabbit { public int Id, DefaultAvId, MaxLv; }
+        public sealed class Rabbit { public int Id, DefaultAvId, MaxLv, ChipId; }
         public sealed class Level { public int Id, ChapterId, VitCost; }
+        /// <summary>An avatar: its price (item code, amount; afterunlock_price) and its attributes (attribute id, value).</summary>
+        public sealed class Avatar { public int Id, RabbitId, PriceCode, Price, TicketPrice; public List<int[]> Attributes; }
+        /// <summary>A bag item: item_type (1: a currency of the player's assets), item_add_num (pieces that make one).</summary>
+        public sealed class Item { public int Id, Type, AddNum; }
+        public sealed class Equip { public int Id, ChipId, ChipCount; public List<int[]> Attributes; }
+        /// <summary>A core; Stars: per star (1-based) the pieces to reach the next star and the gold per durability point.</summary>
+        public sealed class Core { public int Id, PreviousId, ChipId, ChipCount, GoldCost, DiamondCost, DefaultStar; public List<int[]> Properties, Stars = new List<int[]>(); }
+        /// <summary>A quest: task_type (1 achievement, 2 daily), task_target (kind, count), task_ui_reward (type, id, num).</summary>
+        public sealed class Task { public int Id, Type, Target, Count, Weight; public int[] Reward; }
 
         public readonly List<Rabbit> Rabbits = new List<Rabbit>();
-        public readonly List<int[]> Avatars = new List<int[]>();      // (avatar id, rabbit id)
+        public readonly List<Avatar> Avatars = new List<Avatar>();
         public readonly List<int> Chapters = new List<int>();
         public readonly List<Level> Levels = new List<Level>();
-        public readonly HashSet<int> Items = new HashSet<int>();
-        public readonly List<int[]> Cores = new List<int[]>();        // (core id, default star)
-        public readonly List<int> Quests = new List<int>();
+        public readonly Dictionary<int, Item> Items = new Dictionary<int, Item>();
+        public readonly List<Equip> Equips = new List<Equip>();
+        public readonly List<Core> Cores = new List<Core>();
+        public readonly List<Task> Quests = new List<Task>();
         public readonly List<int> SystemUnlocks = new List<int>();
         public readonly List<int> StartItems = new List<int>();
         /// <summary>The intro ("show level") race: 4001 (data contract) or else the first level of no chapter.</summary>
@@ -30,19 +41,36 @@ namespace GameServer
             GameData d = new GameData();
             string dir = Path.Combine(resourcesPath ?? "", "configDatas");
             foreach (XElement e in Rows(dir, "rabbitBaseData.xml", log))
-                d.Rabbits.Add(new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl") });
+                d.Rabbits.Add(new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl"), ChipId = Int(e, "rabbit_chip_id") });
             foreach (XElement e in Rows(dir, "rabbitAvatarData.xml", log))
-                d.Avatars.Add(new[] { Int(e, "avat_id"), Int(e, "rabbit_id") });
+            {
+                int[] price = Ints((string)e.Attribute("afterunlock_price"), '_');
+                d.Avatars.Add(new Avatar { Id = Int(e, "avat_id"), RabbitId = Int(e, "rabbit_id"), PriceCode = price.Length == 2 ? price[0] : 0,
+                    Price = price.Length == 2 ? price[1] : 0, TicketPrice = Int(e, "unlock_ticket_price"), Attributes = Pairs((string)e.Attribute("avat_attribute")) });
+            }
             foreach (XElement e in Rows(dir, "ChapterData.xml", log))
                 d.Chapters.Add(Int(e, "chapter_id"));
             foreach (XElement e in Rows(dir, "LevelData.xml", log))
                 d.Levels.Add(new Level { Id = Int(e, "level_id"), ChapterId = Int(e, "chapter_id"), VitCost = Int(e, "level_vit_cost") });
             foreach (XElement e in Rows(dir, "itemData.xml", log))
-                d.Items.Add(Int(e, "item_id"));
+                d.Items[Int(e, "item_id")] = new Item { Id = Int(e, "item_id"), Type = Int(e, "item_type"), AddNum = Int(e, "item_add_num") };
+            foreach (XElement e in Rows(dir, "equipBaseData.xml", log))
+                d.Equips.Add(new Equip { Id = Int(e, "equip_id"), ChipId = Int(e, "equip_chip_id"), ChipCount = Int(e, "equip_chip_count"), Attributes = Pairs((string)e.Attribute("equip_attribute")) });
             foreach (XElement e in Rows(dir, "coreBaseData.xml", log))
-                d.Cores.Add(new[] { Int(e, "core_id"), Math.Max(1, Int(e, "core_default_star")) });
+                d.Cores.Add(new Core { Id = Int(e, "core_id"), PreviousId = Int(e, "previous_id"), ChipId = Int(e, "core_chip_id"), ChipCount = Int(e, "core_chip_count"),
+                    GoldCost = Int(e, "gold_cost"), DiamondCost = Int(e, "diamon_cost"), DefaultStar = Math.Max(1, Int(e, "core_default_star")),
+                    Properties = Pairs((string)e.Attribute("default_property")) });
+            foreach (XElement e in Rows(dir, "coreStarData.xml", log))
+            {
+                Core core = d.Cores.FirstOrDefault(c => c.Id == Int(e, "core_id"));
+                if (core != null) core.Stars.Add(new[] { Int(e, "upgrade_chip_count"), Int(e, "repair_coin_cost") });
+            }
             foreach (XElement e in Rows(dir, "taskData.xml", log))
-                d.Quests.Add(Int(e, "task_id"));
+            {
+                int[] target = Ints((string)e.Attribute("task_target"), '_');
+                d.Quests.Add(new Task { Id = Int(e, "task_id"), Type = Int(e, "task_type"), Target = target[0], Count = target.Length > 1 ? target[1] : 1,
+                    Weight = Int(e, "task_weight"), Reward = Ints((string)e.Attribute("task_ui_reward"), '_') });
+            }
             foreach (XElement e in Rows(dir, "systemUnlockData.xml", log))
                 d.SystemUnlocks.Add(Int(e, "unlock_system_id"));
             foreach (XElement e in Rows(dir, "startItemData.xml", log))
@@ -57,9 +85,23 @@ namespace GameServer
 
         public IEnumerable<Level> LevelsOf(int chapterId) { return Levels.Where(l => l.ChapterId == chapterId); }
 
-        public IEnumerable<int> AvatarsOf(int rabbitId) { return Avatars.Where(a => a[1] == rabbitId).Select(a => a[0]); }
-
         public Rabbit RabbitById(int id) { return Rabbits.FirstOrDefault(r => r.Id == id); }
+
+        public IEnumerable<Avatar> AvatarsOf(int rabbitId) { return Avatars.Where(a => a.RabbitId == rabbitId); }
+
+        public Core CoreById(int id) { return Cores.FirstOrDefault(c => c.Id == id); }
+
+        /// <summary>"a_b,c_d" as (a, b), (c, d); "a,b" lists as parsed by Ints.</summary>
+        private static List<int[]> Pairs(string list)
+        {
+            return (list ?? "").Split(',').Select(p => Ints(p, '_')).Where(p => p.Length == 2).ToList();
+        }
+
+        private static int[] Ints(string list, char sep)
+        {
+            int v;
+            return (list ?? "").Split(sep).Where(x => int.TryParse(x.Trim(), out v)).Select(x => int.Parse(x.Trim())).ToArray();
+        }
 
         private static IEnumerable<XElement> Rows(string dir, string file, Action<string> log)
         {

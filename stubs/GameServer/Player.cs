@@ -1,4 +1,5 @@
-// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars.
+// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, and
+// the collection (rabbits, pieces, equipment, cores, core energy, quests).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,28 @@ namespace GameServer
         public Dictionary<int, int> Stars = new Dictionary<int, int>();
         /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
         public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
+        /// <summary>Pieces and other bag items by item code (the 2020 ItemList).</summary>
+        public Dictionary<int, int> Items = new Dictionary<int, int>();
+
+        // The collection; the server gives a player without rabbits the config's first rabbit and core (OwnDefaults).
+        public sealed class OwnedRabbit { public int Level = 1, Avatar; public HashSet<int> Avatars = new HashSet<int>(); }
+        public sealed class OwnedEquip { public string Inst; public int Id, Level = 1, Rabbit, Slot; }
+        public sealed class OwnedCore { public int Star, Level = 1, Fatigue = 100; }
+        public sealed class Quest { public int Status = 1, Progress; }
+        public Dictionary<int, OwnedRabbit> Rabbits = new Dictionary<int, OwnedRabbit>();
+        /// <summary>The rabbit chosen to race.</summary>
+        public int Racer;
+        public List<OwnedEquip> Equips = new List<OwnedEquip>();
+        /// <summary>The durability the first core starts with (OwnDefaults).</summary>
+        public int SeedFatigue = 100;
+        public Dictionary<int, OwnedCore> Cores = new Dictionary<int, OwnedCore>();
+        public int WornCore;
+        /// <summary>Core energy now and collected today.</summary>
+        public int Energy = 50, EnergyToday;
+        /// <summary>Quests by id (status 1 unfinished, 2 finished, 3 received); the daily quests in order; refreshes left today.</summary>
+        public Dictionary<int, Quest> Quests = new Dictionary<int, Quest>();
+        public List<int> DailyQuests = new List<int>();
+        public int QuestRefreshes = 3;
 
         internal static List<Player> LoadSeeded()
         {
@@ -37,10 +60,19 @@ namespace GameServer
                     FinishedIntro = (string)e.Attribute("intro") == "1",
                     Named = (string)e.Attribute("named") == "1",
                     Level = (int?)e.Attribute("level") ?? 1,
-                    Stars = ((string)e.Attribute("stars") ?? "").Split(',').Where(p => p.Contains('_'))
-                        .ToDictionary(p => int.Parse(p.Split('_')[0]), p => int.Parse(p.Split('_')[1])),
+                    Stars = Pairs((string)e.Attribute("stars")),
+                    Items = Pairs((string)e.Attribute("items")),
+                    Equips = ((string)e.Attribute("equips") ?? "").Split(',').Where(id => id != "")
+                        .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
+                    SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
                 }).ToList();
             }
+        }
+
+        /// <summary>"a_b,c_d" as a -> b, c -> d.</summary>
+        private static Dictionary<int, int> Pairs(string list)
+        {
+            return (list ?? "").Split(',').Where(p => p.Contains('_')).ToDictionary(p => int.Parse(p.Split('_')[0]), p => int.Parse(p.Split('_')[1]));
         }
     }
 }
