@@ -9,12 +9,22 @@ GuideEventSender = luanet.import_type('GuideEventSender')
 UIRootType = luanet.import_type('UIRootType')
 UIPlayerIconItem = luanet.import_type('UIPlayerIconItem')
 Convert = luanet.import_type('System.Convert')
+ExtensionFunction = luanet.import_type('ExtensionFunction')
 
 -- LuaCavManager.PopCavNode(int removeCounter): the back button's default action
 local popCavNode = luanet.get_method_bysig(LuaCavManager, 'PopCavNode', 'System.Int32')
 
 function PopCanvas(count)
     popCavNode(count or 1)
+end
+
+-- the word of a language id, its {0}, {1}, ... filled in order
+function Word(id, ...)
+    local text = ExtensionFunction.GetLanguage(id)
+    if select('#', ...) > 0 then
+        return string.format((text:gsub('{%d}', '%%s')), ...)
+    end
+    return text
 end
 
 -- the window table of a home canvas by UIRootType value, filled in GameInit
