@@ -295,7 +295,7 @@ public static class ResourceManager
                 localBase.framePath = "Frame/icon_normal";
                 localBase.bgPath = "Frame/icon_bg_mat";
                 localBase.iconPath = "stamina_h";
-                localBase.namePath = config.GetItemInfo(1003).itemName;
+                localBase.namePath = config.GetItemInfo(1010).itemName;
                 break;
             case BpRewardType.Gold:
                 localBase = new ResRewardExpand();
@@ -318,8 +318,8 @@ public static class ResourceManager
                 localBase.framePath = "Frame/icon_normal";
                 localBase.bgPath = "Frame/icon_bg_mat";
                 localBase.iconPath = "carrot";
-                localBase.namePath = config.GetItemInfo(1010).itemName;
-                localBase.des = ExtensionFunction.GetLanguage(config.GetItemInfo(1010).itemDes);
+                localBase.namePath = config.GetItemInfo(1003).itemName;
+                localBase.des = ExtensionFunction.GetLanguage(config.GetItemInfo(1003).itemDes);
                 break;
             case BpRewardType.Energy:
                 localBase = new ResRewardExpand();
