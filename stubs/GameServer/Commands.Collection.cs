@@ -44,7 +44,8 @@ namespace GameServer
                 case 8105: return CoreForge(p, core);
                 case 8106: return CoreRepair(p, core);
                 case 8107: return CoreEvolve(p, core);
-                default: return CoreBuy(p, core);
+                case 8109: return CoreBuy(p, core);
+                default: return null;
             }
         }
 
@@ -120,7 +121,7 @@ namespace GameServer
         }
 
         /// <summary>The equipment slots open to a rabbit: the first, the second from level 5, the third from level 10.</summary>
-        private static List<int> OpenSlots(int level) { return new[] { 0, 5, 10 }.Select((min, slot) => level >= Math.Max(1, min) ? slot : -1).Where(s => s >= 0).ToList(); }
+        private static List<int> OpenSlots(int level) { return new[] { 0, 5, 10 }.Select((min, slot) => level >= min ? slot : -1).Where(s => s >= 0).ToList(); }
 
         // MessagePackFactory.SyncRabbitBase: int lv, int quality, int max lv of the quality, int avatar, short n x byte
         // open equip slot, max property; then SyncRabbitLv: property, byte 1 (not max level) + int next quality +

@@ -196,7 +196,7 @@ namespace GameServer
             foreach (KeyValuePair<int, Player.OwnedCore> c in p.Cores)
             {
                 f.Int(c.Key);
-                if (c.Value.Fatigue >= 100) f.Byte(0);
+                if (c.Value.Fatigue >= MaxFatigue) f.Byte(0);
                 else f.Byte(1).Int(c.Value.Fatigue).Long(FatigueSeconds * 1000L).Long(now);
             }
             return f.Int(p.Energy).Int(p.EnergyToday);

@@ -15,8 +15,8 @@ namespace GameServer
         public sealed class Level { public int Id, ChapterId, VitCost; }
         /// <summary>An avatar: its price (item code, amount; afterunlock_price) and its attributes (attribute id, value).</summary>
         public sealed class Avatar { public int Id, RabbitId, PriceCode, Price, TicketPrice; public List<int[]> Attributes; }
-        /// <summary>A bag item: item_type (1: a currency of the player's assets), item_add_num (pieces that make one).</summary>
-        public sealed class Item { public int Id, Type, AddNum; }
+        /// <summary>A bag item: item_add_num (of a rabbit's piece: the pieces that summon the rabbit).</summary>
+        public sealed class Item { public int Id, AddNum; }
         public sealed class Equip { public int Id, ChipId, ChipCount; public List<int[]> Attributes; }
         /// <summary>A core; Stars: per star (1-based) the pieces to reach the next star and the gold per durability point.</summary>
         public sealed class Core { public int Id, PreviousId, ChipId, ChipCount, GoldCost, DiamondCost, DefaultStar; public List<int[]> Properties, Stars = new List<int[]>(); }
@@ -53,7 +53,7 @@ namespace GameServer
             foreach (XElement e in Rows(dir, "LevelData.xml", log))
                 d.Levels.Add(new Level { Id = Int(e, "level_id"), ChapterId = Int(e, "chapter_id"), VitCost = Int(e, "level_vit_cost") });
             foreach (XElement e in Rows(dir, "itemData.xml", log))
-                d.Items[Int(e, "item_id")] = new Item { Id = Int(e, "item_id"), Type = Int(e, "item_type"), AddNum = Int(e, "item_add_num") };
+                d.Items[Int(e, "item_id")] = new Item { Id = Int(e, "item_id"), AddNum = Int(e, "item_add_num") };
             foreach (XElement e in Rows(dir, "equipBaseData.xml", log))
                 d.Equips.Add(new Equip { Id = Int(e, "equip_id"), ChipId = Int(e, "equip_chip_id"), ChipCount = Int(e, "equip_chip_count"), Attributes = Pairs((string)e.Attribute("equip_attribute")) });
             foreach (XElement e in Rows(dir, "coreBaseData.xml", log))
