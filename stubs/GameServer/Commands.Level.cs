@@ -35,13 +35,11 @@ namespace GameServer
 
         private static int Int(string s) { int v; return int.TryParse(s, out v) ? v : 0; }
 
-        private static int Get(Dictionary<int, int> d, int key) { int v; return d.TryGetValue(key, out v) ? v : 0; }
-
         private int TotalStars(Player p) { return p.Stars.Values.Sum(); }
 
-        private int SweepsLeft(Player p, int levelId) { return MaxSweeps - Get(p.Sweeps, levelId); }
+        private int SweepsLeft(Player p, int levelId) { return MaxSweeps - Has(p.Sweeps, levelId); }
 
-        private int SCount(Player p, int chapter) { return _data.LevelsOf(chapter).Count(l => Get(p.Evas, l.Id) == 4); }
+        private int SCount(Player p, int chapter) { return _data.LevelsOf(chapter).Count(l => Has(p.Evas, l.Id) == 4); }
 
         private GameData.Chapter ChapterRow(int chapter) { return _data.ChapterRows.FirstOrDefault(c => c.Id == chapter) ?? new GameData.Chapter { Id = chapter }; }
 
@@ -91,7 +89,7 @@ namespace GameServer
         {
             GameData.Level level = _data.LevelById(levelId);
             int times = sweepType == 2 ? SweepsLeft(p, levelId) : 1;
-            if (level == null || Get(p.Stars, levelId) < 3 || SweepsLeft(p, levelId) < times || times < 1 || p.Stamina < level.VitCost * times)
+            if (level == null || Has(p.Stars, levelId) < 3 || SweepsLeft(p, levelId) < times || times < 1 || p.Stamina < level.VitCost * times)
                 return One(new Frame(3008).Byte(0));
             List<int[]> rewards = GameData.Rewards(level.UiReward);
             Frame f = new Frame(3008).Byte(1).Short(times);
@@ -102,14 +100,14 @@ namespace GameServer
                 Grant(p, rewards);
             }
             p.Stamina -= level.VitCost * times;
-            p.Sweeps[levelId] = Get(p.Sweeps, levelId) + times;
+            p.Sweeps[levelId] = Has(p.Sweeps, levelId) + times;
             return new List<Frame> { f, PlayerAsset(p) };
         }
 
         // 3013 LevelChanllageReset (levelCode): byte 1 with the reset cost spent; byte 0 without the diamonds.
         private List<Frame> ChallengeReset(Player p, int levelId)
         {
-            if (Get(p.Assets, 1002) < ResetCost || _data.LevelById(levelId) == null) return One(new Frame(3013).Byte(0));
+            if (Has(p.Assets, 1002) < ResetCost || _data.LevelById(levelId) == null) return One(new Frame(3013).Byte(0));
             p.Assets[1002] -= ResetCost;
             return One(new Frame(3013).Byte(1));
         }
@@ -164,10 +162,10 @@ namespace GameServer
             return f;
         }
 
-        /// <summary>Adds rewards to the player's assets by item code (gold 1001, diamonds 1002, ... and items).</summary>
+        /// <summary>Adds rewards (type, code, num) to the player: items (type 5) to the bag, the rest to the assets.</summary>
         private static void Grant(Player p, List<int[]> rewards)
         {
-            foreach (int[] r in rewards) p.Assets[r[1]] = Get(p.Assets, r[1]) + r[2];
+            foreach (int[] r in rewards) Add(r[0] == 5 ? p.Items : p.Assets, r[1], r[2]);
         }
     }
 }

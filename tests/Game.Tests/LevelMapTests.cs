@@ -53,6 +53,7 @@ public class LevelMapTests
     {
         using (GameRun run = new GameRun())
         {
+            run.Server.GetPlayer("racer1").VipShip = 1;       // a ship's level resets
             OpenMap(run, "racer1");
             OpenDetail(run, 1);
             run.Click(Detail + "/wSweepAll");

@@ -1,42 +1,50 @@
--- The reward popup (Cav_RewardPop, panel pReward): its para is a LuaRewardInfo (title and reward collection) that
--- DalsarexEventController queued; OK asks for the next one (FireRewardEvent hands it to Show, or closes the popup).
+-- The reward window (RewardPop, a pop window): DalsarexEventController queues a LuaRewardInfo per reward and pushes
+-- the window with the first; it shows the title and the rewards (or the equipment / core won). OK asks for the next
+-- queued reward (FireRewardEvent calls Show with it) or, with none left, closes the window.
 Cav_RewardPopLua = {}
 local W = Cav_RewardPopLua
 
-local EVT_RENDER = 3    -- LuaEvtHandlerType.EvtRender
-local ConfigDataModel = luanet.import_type('ConfigDataModel')
 local DalsarexEventController = luanet.import_type('DalsarexEventController')
+local ConfigDataModel = luanet.import_type('ConfigDataModel')
+
+local EVT_RENDER = 3                        -- LuaEvtHandlerType.EvtRender
+local OTHER, EQUIP, CORE = 0, 1, 2          -- RewardLuaType
 
 function W.OnCreate(canvas)
     W.canvas = canvas
+    canvas:HandleUIDelegateEvt(EVT_RENDER, function() W.Show(canvas.Para) end)
 end
 
-function W.OnRewardInit()
-    local panel = W.canvas:arg('Reward')
+function W.OnRewardPopInit()
+    local panel = W.canvas:arg('RewardPop')
     W.title = panel:arg('Title')
-    W.rewards = panel:arg('Rewards')
-    panel:arg('Ok'):AddUIButtonEvt(W.OnOk, nil)
-    W.canvas:HandleUIDelegateEvt(EVT_RENDER, function() W.Show(W.canvas.Para) end)
+    W.list = panel:arg('List')
+    panel:arg('Ok'):AddUIButtonEvt(function() DalsarexEventController.FireRewardEvent(W.Show) end, nil)
     W.inited = true
-    W.Show(W.canvas.Para)
+    W.Show(W.info)
 end
 
+-- info: a LuaRewardInfo
 function W.Show(info)
+    W.info = info
     if not W.inited or info == nil then
         return
     end
-    W.title.Txt = info.tittle or ''
     local lines = {}
-    if info.collection ~= nil then
-        local list = info.collection:GetRwdList()
-        for i = 0, list.Count - 1 do
-            local r = list[i]
-            lines[#lines + 1] = ConfigDataModel.getInstance():GetBpWordById(r.namePath) .. ' x' .. r.needNum
+    local kind = Convert.ToInt32(info.type)
+    if kind == EQUIP then
+        lines[1] = Word(ConfigDataModel.getInstance():GetEquipinfo(info.equipId).equipName)
+    elseif kind == CORE then
+        lines[1] = Word(ConfigDataModel.getInstance():GetCoreBaseInfo(info.coreId).coreName)
+    else
+        local rewards = info.collection:GetRwdList()
+        for i = 0, rewards.Count - 1 do
+            lines[#lines + 1] = Word(rewards[i].namePath) .. ' x' .. rewards[i].needNum
         end
     end
-    W.rewards.Txt = table.concat(lines, '\n')
-end
-
-function W.OnOk()
-    DalsarexEventController.FireRewardEvent(W.Show)
+    W.title.Txt = info.tittle or ''
+    W.list:SetDynamicList(#lines)
+    for i, line in ipairs(lines) do
+        W.list:GetNode(i - 1):GetObj('Name').Txt = line
+    end
 end
