@@ -71,7 +71,43 @@ public class PlayerInput : MonoBehaviour {
         }		
     }
 
+    /// <summary>
+    /// The local player's keys press the race buttons they stand for, while those buttons are shown.
+    /// </summary>
     void Update() {
+        if (!_playerController.isPlayer)
+            return;
+        UIRacePlayerController ui = UIRacePlayerController.Instance;
+        if (Input.GetKeyDown(_startKey) && ui.btnStart.gameObject.activeInHierarchy && ui.btnStart.IsEnable)
+            OnBtnStartDown();
+        if (Input.GetKeyDown(_jumpKey) && ui.btnJump.gameObject.activeInHierarchy)
+            OnBtnJumpDown();
+        if (Input.GetKeyUp(_jumpKey))
+            OnBtnJumpUp();
+        if (Input.GetKeyDown(_leftKey) && ui.curveQTE_Imp.leftOptionBtn.gameObject.activeInHierarchy)
+        {
+            _isLeftDown = true;
+            OnBtnLeftDown();
+        }
+        if (Input.GetKeyUp(_leftKey) && _isLeftDown)
+        {
+            _isLeftDown = false;
+            OnBtnLeftUp();
+        }
+        if (Input.GetKeyDown(_rightKey) && ui.curveQTE_Imp.rightOptionBtn.gameObject.activeInHierarchy)
+        {
+            _isRightDown = true;
+            OnBtnRightDown();
+        }
+        if (Input.GetKeyUp(_rightKey) && _isRightDown)
+        {
+            _isRightDown = false;
+            OnBtnRightUp();
+        }
+        if (Input.GetKeyDown(_nitroKey) && ui.nitroModule_Imp.IsCanNitro())
+            OnBtnNitroDown();
+        if (Input.GetKeyUp(_nitroKey))
+            OnBtnNitroUp();
 	}
 
 	void LateUpdate(){

@@ -64,16 +64,19 @@ public class GameConsole
                 Type(space < 0 ? arg : arg.Substring(0, space), space < 0 ? "" : arg.Substring(space + 1));
                 break;
             case "key":
+                // key KEYCODE [SECONDS]: a press, or the key held for the seconds given
+                string[] k = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 KeyCode key;
-                if (Enum.TryParse(arg, true, out key)) Input.PressKey(key);
+                float hold = k.Length > 1 ? float.Parse(k[1], CultureInfo.InvariantCulture) : 0f;
+                if (k.Length > 0 && Enum.TryParse(k[0], true, out key)) Input.PressKey(key, (int)Math.Round(hold * Engine.FrameRate));
                 else _out.WriteLine("unknown key " + arg);
-                Engine.RunUntil(null, 2f / Engine.FrameRate);
+                Engine.RunUntil(null, hold + 2f / Engine.FrameRate);
                 break;
             case "wait":
                 Engine.RunUntil(null, float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
             case "quit": Application.Quit(); break;
-            default: _out.WriteLine("commands: show [PATH] | click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | quit"); break;
+            default: _out.WriteLine("commands: show [PATH] | click PATH | type PATH TEXT | key KEYCODE [SECONDS] | wait SECONDS | quit"); break;
         }
         _out.Flush();
     }

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Input: keys pressed through Input.PressKey (the console's `key KEYCODE`) are down for
-// one frame; there is no mouse or touch, and location services are not enabled.
+// Stand-in for UnityEngine.Input: keys pressed through Input.PressKey (the console's `key KEYCODE [SECONDS]`) go down
+// on the next frame, are held for that many frames (one, or the seconds given) and come up after; there is no mouse
+// or touch, and location services are not enabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -44,19 +45,25 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> queued = new HashSet<KeyCode>();
+        private static readonly Dictionary<KeyCode, int> queued = new Dictionary<KeyCode, int>();
+        private static readonly Dictionary<KeyCode, int> held = new Dictionary<KeyCode, int>();
         private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
         private static readonly LocationService _location = new LocationService();
 
-        /// <summary>Presses a key: it is down (GetKeyDown) for the next frame and released after it.</summary>
-        public static void PressKey(KeyCode key) { lock (queued) queued.Add(key); }
+        /// <summary>Presses a key: it is down (GetKeyDown) on the next frame, held (GetKey) for the given number of
+        /// frames and released (GetKeyUp) on the frame after.</summary>
+        public static void PressKey(KeyCode key, int frames = 1) { lock (queued) queued[key] = System.Math.Max(1, frames); }
 
         internal static void NextFrame()
         {
             down.Clear();
+            up.Clear();
+            foreach (KeyCode k in new List<KeyCode>(held.Keys))
+                if (--held[k] <= 0) { held.Remove(k); up.Add(k); }
             lock (queued)
             {
-                down.UnionWith(queued);
+                foreach (KeyValuePair<KeyCode, int> q in queued) { down.Add(q.Key); held[q.Key] = q.Value; }
                 queued.Clear();
             }
             Event.current = new Event();
@@ -64,6 +71,8 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return held.ContainsKey(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }

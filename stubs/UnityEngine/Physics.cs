@@ -1,6 +1,7 @@
 // Stand-in for the physics that the race needs: colliders with world bounds, trigger contacts raised from
-// overlapping bounds (OnTriggerEnter/Stay/Exit, when one side moves by a CharacterController), and
-// CharacterController.Move, which moves the transform (there is no other collision geometry).
+// overlapping bounds (OnTriggerEnter/Stay/Exit, when one side moves with a CharacterController: its own collider or
+// one under it), and CharacterController.Move, which moves the transform and is stopped by the solid colliders it
+// runs into (OnControllerColliderHit, CollisionFlags.Sides); the ground is the motor's business.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,6 +80,21 @@ namespace UnityEngine
         {
             transform.position += motion;
             collisionFlags = CollisionFlags.None;
+            if (!enabled) return collisionFlags;
+            Bounds mb = bounds;
+            foreach (Collider other in Physics.Solids(this))
+            {
+                Bounds ob = other.bounds;
+                if (!mb.Intersects(ob)) continue;
+                // blocked: the move goes no further ahead, and the hit is reported where the bodies touch
+                transform.position -= new Vector3(motion.x, 0f, motion.z);
+                motion = new Vector3(0f, motion.y, 0f);
+                collisionFlags |= CollisionFlags.Sides;
+                Vector3 c = mb.center;
+                Vector3 point = new Vector3(Mathf.Clamp(c.x, ob.min.x, ob.max.x), Mathf.Clamp(c.y, ob.min.y, ob.max.y), Mathf.Clamp(c.z, ob.min.z, ob.max.z));
+                gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = other, point = point }, SendMessageOptions.DontRequireReceiver);
+                mb = bounds;
+            }
             return collisionFlags;
         }
     }
@@ -113,21 +129,41 @@ namespace UnityEngine
             return false;
         }
 
-        internal static void Step()
+        private static List<Collider> Live()
         {
             List<Collider> live = new List<Collider>();
             foreach (GameObject go in Engine.AllSceneObjects())
                 if (go.activeInHierarchy)
                     foreach (Component c in go.components)
                         if (c is Collider && ((Collider)c).enabled) live.Add((Collider)c);
+            return live;
+        }
+
+        // the CharacterController a collider moves with (its own or its parent's), or null
+        private static CharacterController Carrier(Collider c)
+        {
+            return c as CharacterController ?? c.gameObject.GetComponentInParent<CharacterController>();
+        }
+
+        // the solid colliders a controller can run into: not its own, not triggers, not of an ignored layer pair
+        internal static IEnumerable<Collider> Solids(CharacterController cc)
+        {
+            return Live().Where(o => !o.isTrigger && !(o is CharacterController) && Carrier(o) != cc && !Ignored(o.gameObject.layer, cc.gameObject.layer)).ToList();
+        }
+
+        internal static void Step()
+        {
+            List<Collider> live = Live();
             HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-            foreach (Collider mover in live.Where(c => c is CharacterController))
+            foreach (Collider mover in live.Where(c => Carrier(c) != null))
             {
                 Bounds mb = mover.bounds;
+                CharacterController carrier = Carrier(mover);
                 foreach (Collider other in live)
                 {
-                    if (other == mover || other.gameObject == mover.gameObject || !(other.isTrigger || mover.isTrigger)) continue;
+                    if (Carrier(other) == carrier || !(other.isTrigger || mover.isTrigger)) continue;
                     if (Ignored(other.gameObject.layer, mover.gameObject.layer) || !mb.Intersects(other.bounds)) continue;
+                    if (now.Contains(new KeyValuePair<Collider, Collider>(other, mover))) continue;
                     now.Add(new KeyValuePair<Collider, Collider>(mover, other));
                 }
             }

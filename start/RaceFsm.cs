@@ -1,0 +1,54 @@
+// Stand-in for the PlayMaker graph of scene "GameDemo" (the race's FSM was scene data and is missing): answers the
+// events RaceScene sends through its PlayMakerFSM (the stand-in delivers them as OnFsmEvent) by calling RaceScene's
+// next phase, as the graph's states did: scene show, ready move, ready show, ready pose, count down, racing, result.
+using System.Collections;
+using UnityEngine;
+
+public class RaceFsm : MonoBehaviour
+{
+    private RaceScene _scene;
+
+    void Awake()
+    {
+        _scene = GetComponent<RaceScene>();
+    }
+
+    void OnFsmEvent(string eventName)
+    {
+        switch (eventName)
+        {
+            // the scene is built: once it shows (the loading screen gone), the scene show begins
+            case "FinishInit": StartCoroutine(SceneShow()); break;
+            case "FinishSceneShow": _scene.DoRaceReadyMove(); break;
+            case "FinishReadyMove": _scene.DoRaceReadyShow(); break;
+            // the racers' pose, then the count down
+            case "FinishReadyShow": StartCoroutine(ReadyPose()); break;
+            // after a revive the count down runs again, then the race goes on
+            case "Respawn": _scene.DoRaceReadyCountDown(); break;
+            // the racers' ending pose, then the result
+            case "FinishRacing": StartCoroutine(RaceEnd()); break;
+        }
+    }
+
+    IEnumerator SceneShow()
+    {
+        while (!_scene.isInitDone) yield return null;
+        _scene.SetRaceState(RaceState.SceneShow);
+        _scene.DoSceneShow();
+    }
+
+    IEnumerator ReadyPose()
+    {
+        _scene.DoRaceReadyPose();
+        yield return new WaitForSeconds(1f);
+        _scene.DoRaceReadyCountDown();
+    }
+
+    IEnumerator RaceEnd()
+    {
+        yield return new WaitForSeconds(1f);
+        _scene.ShowPlayerEndingPose(RaceManager.getInstance().yourRacePlayerInfo);
+        yield return new WaitForSeconds(1f);
+        _scene.DoShowRaceResult();
+    }
+}
