@@ -25,8 +25,10 @@ public class RaceFsm : MonoBehaviour
             case "FinishReadyShow": StartCoroutine(ReadyPose()); break;
             // after a revive the count down runs again, then the race goes on
             case "Respawn": _scene.DoRaceReadyCountDown(); break;
-            // the racers' ending pose, then the result
-            case "FinishRacing": StartCoroutine(RaceEnd()); break;
+            // the racers' ending pose, then the result (the intro race has its own ending)
+            case "FinishRacing":
+                if (_scene.raceInfo.raceType != RaceType.ShowLevel) StartCoroutine(RaceEnd());
+                break;
         }
     }
 

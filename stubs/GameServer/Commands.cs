@@ -41,7 +41,7 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? RaceCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
@@ -68,6 +68,7 @@ namespace GameServer
                 p.FinishedIntro = true;                 // LevelShowResult: the intro race is done
                 return One(new Frame(3024).Byte(1));
             }
+            if (actId == 3002 && p != null) return LevelResult(p, inner);
             Log("no answer for level.lt actId " + actId);
             return new List<Frame>();
         }
@@ -130,16 +131,6 @@ namespace GameServer
             return One(new Frame(1014).Byte(ok ? 1 : 0));
         }
 
-        // 3023 LevelShow: byte 1, int raceId, int levelId, short n x RacePlayerInfo (the player's own racer only).
-        private List<Frame> LevelShow(string userId)
-        {
-            Player p = ById(userId);
-            if (p == null) return One(new Frame(3023).Byte(0));
-            Frame f = new Frame(3023).Byte(1).Int(++_raceId).Int(_data.IntroLevel).Short(1);
-            Racer(f, p);
-            return One(f);
-        }
-
         // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount),
         // short m x (byte raceOrigin, int priceResId, int priceAmount).
         private Frame RacePrepare()
@@ -163,7 +154,7 @@ namespace GameServer
             else if (p.Named) f.Byte(1);                                             // intro done, named
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
             f.Str("0|1")                                                             // icon (local icon 1)
-                .Byte(0)                                                             // haveFriend
+                .Byte(p.Friends.Count > 0 ? 1 : 0)                                   // haveFriend
                 .Int(0)                                                              // vipLv (0: no costRecord)
                 .Byte(0)                                                             // first-install guide off (no step/done)
                 .Short(0)                                                            // mail unread counts
@@ -239,7 +230,7 @@ namespace GameServer
         private Frame PlayerAsset(Player p)
         {
             List<int[]> known = p.Assets.Where(a => _data.Items.Contains(a.Key)).Select(a => new[] { a.Key, a.Value }).ToList();
-            Frame f = new Frame(2000).Pairs(known).Int(30).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            Frame f = new Frame(2000).Pairs(known).Int(p.Stamina).Long(0).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
             if (WornCore != 0) f.Short(1).Int(WornCore).Byte(0);
             else f.Short(0);
             return f.Int(50).Int(0);
@@ -288,26 +279,6 @@ namespace GameServer
             Frame f = new Frame(6201).Short(_data.SystemUnlocks.Count);
             foreach (int id in _data.SystemUnlocks) f.Int(id);
             return f.Short(0);
-        }
-
-        // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
-        private void Racer(Frame f, Player p)
-        {
-            GameData.Rabbit r = RaceRabbit;
-            f.Str(p.Name).Str(p.PlayerId).Str("0|1").Int(0).Short(0)                // name, id, icon, vip, track
-                .Int(r.Id).Int(r.DefaultAvId)                                       // rabbit, avatar
-                .Int(WornCore).Byte(0).Int(1).Int(_data.Cores.Count > 0 ? _data.Cores[0][1] : 1)   // core, broken, level, star
-                .Float(400).Float(400)                                              // hp now, hp total
-                .Float(0.6f).Float(0.1f).Float(5).Float(3)                          // hit duration, accelerate, max/start speed
-                .Float(450).Float(0.8f).Float(10).Float(1)                          // nitro max, jump height, gravity, slide gravity
-                .Float(0).Float(0).Float(0)                                         // hp/exp restore per second, angle speed
-                .Float(0).Float(0).Float(0)                                         // extra gold/score/energy
-                .Int(0).Float(0.3f).Int(50)                                         // start nitro, nitro speed, nitro lost on hit
-                .Float(2).Float(0.2f).Float(90)                                     // start run, QTE lead time, nitro consume speed
-                .Str("")                                                            // replay: none (the player drives)
-                .Short(0).Short(0).Short(0)                                         // start buffs, start items, skills
-                .Short(-50).Short(50).Short(100)                                    // fall damage, combo 1, combo 2
-                .Int(10).Int(20).Int(50).Int(1).Int(2).Int(3);                      // fruit scores, cake factors
         }
     }
 }

@@ -12,8 +12,15 @@ namespace GameServer
     {
         public sealed class Rabbit { public int Id, DefaultAvId, MaxLv; }
         public sealed class Level { public int Id, ChapterId, VitCost; }
+        /// <summary>A level's race rules: its three star targets ("targetId_value"), the gold it can give and its
+        /// first-clear rewards ("type_id_num" items).</summary>
+        public sealed class LevelRace { public string[] Targets; public int MaxCoin; public string FirstReward; }
 
         public readonly List<Rabbit> Rabbits = new List<Rabbit>();
+        /// <summary>The devil who races the player in the intro race (rabbit 15, whose boss effects the race code
+        /// keeps): no player's rabbit.</summary>
+        public const int DevilId = 15;
+        public Rabbit Devil;
         public readonly List<int[]> Avatars = new List<int[]>();      // (avatar id, rabbit id)
         public readonly List<int> Chapters = new List<int>();
         public readonly List<Level> Levels = new List<Level>();
@@ -22,6 +29,7 @@ namespace GameServer
         public readonly List<int> Quests = new List<int>();
         public readonly List<int> SystemUnlocks = new List<int>();
         public readonly List<int> StartItems = new List<int>();
+        public readonly Dictionary<int, LevelRace> Races = new Dictionary<int, LevelRace>();
         /// <summary>The intro ("show level") race: 4001 (data contract) or else the first level of no chapter.</summary>
         public int IntroLevel = 4001;
 
@@ -30,7 +38,11 @@ namespace GameServer
             GameData d = new GameData();
             string dir = Path.Combine(resourcesPath ?? "", "configDatas");
             foreach (XElement e in Rows(dir, "rabbitBaseData.xml", log))
-                d.Rabbits.Add(new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl") });
+            {
+                Rabbit r = new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl") };
+                if (r.Id == DevilId) d.Devil = r;
+                else d.Rabbits.Add(r);
+            }
             foreach (XElement e in Rows(dir, "rabbitAvatarData.xml", log))
                 d.Avatars.Add(new[] { Int(e, "avat_id"), Int(e, "rabbit_id") });
             foreach (XElement e in Rows(dir, "ChapterData.xml", log))
@@ -47,6 +59,13 @@ namespace GameServer
                 d.SystemUnlocks.Add(Int(e, "unlock_system_id"));
             foreach (XElement e in Rows(dir, "startItemData.xml", log))
                 d.StartItems.Add(Int(e, "start_item_id"));
+            foreach (XElement e in Rows(dir, "LevelData.xml", log))
+                d.Races[Int(e, "level_id")] = new LevelRace
+                {
+                    Targets = new[] { "level_one_target", "level_two_target", "level_three_target" }.Select(a => (string)e.Attribute(a) ?? "").ToArray(),
+                    MaxCoin = Int(e, "level_max_coin"),
+                    FirstReward = (string)e.Attribute("level_ui_reward") ?? "",
+                };
             if (!d.Levels.Any(l => l.Id == d.IntroLevel))
             {
                 Level intro = d.Levels.FirstOrDefault(l => l.ChapterId == 0);
