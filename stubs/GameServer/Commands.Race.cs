@@ -37,12 +37,10 @@ namespace GameServer
 
         private static int ToInt(string s) { int v; int.TryParse(s, out v); return v; }
 
-        // A level the player may race: one won before, or the first one of the chapters not won yet.
+        // A level the player may race: one of the open levels (won, or the next one).
         private bool CanEnter(Player p, int levelId)
         {
-            if (p.Stars.ContainsKey(levelId)) return true;
-            GameData.Level next = _data.Chapters.Where(c => c != 0).SelectMany(c => _data.LevelsOf(c)).FirstOrDefault(l => !p.Stars.ContainsKey(l.Id));
-            return next != null && next.Id == levelId;
+            return OpenLevels(p).Any(l => l.Id == levelId);
         }
 
         // 3001 LevelEnter (levelId; the level's stamina is spent): byte 1, int raceId, short n x RacePlayerInfo (the
@@ -117,8 +115,8 @@ namespace GameServer
         private List<Frame> FriendRank(Player p, int levelId)
         {
             if (p == null) return One(new Frame(3007).Byte(0));
-            List<Player> ranked = _players.Where(x => x == p || (p.Friends.Contains(x.LoginId) && x.Scores.ContainsKey(levelId)))
-                .OrderByDescending(x => x.Scores.ContainsKey(levelId) ? x.Scores[levelId] : -1).ThenBy(x => x != p).ToList();
+            List<Player> ranked = _players.Where(x => x == p || (p.Friends.Contains(x.PlayerId) && x.Scores.ContainsKey(levelId)))
+                .OrderByDescending(x => x.Scores.ContainsKey(levelId) ? x.Scores[levelId] : -1).ThenBy(x => x == p).ToList();
             Frame f = new Frame(3007).Byte(1).Short(ranked.IndexOf(p) + 1).Short(ranked.Count);
             for (int i = 0; i < ranked.Count; i++)
             {
@@ -138,7 +136,7 @@ namespace GameServer
             Race race;
             if (p == null || !_races.TryGetValue(p.PlayerId, out race)) return One(new Frame(3025).Byte(0).Int(0));
             int price = (full == 1 ? ReviveFull : ReviveSmall) << race.Revives;
-            int diamonds = p.Assets.ContainsKey(1002) ? p.Assets[1002] : 0;
+            int diamonds = Get(p.Assets, 1002);
             if (diamonds < price) return One(new Frame(3025).Byte(0).Int(NotEnoughDiamonds));
             p.Assets[1002] = diamonds - price;
             race.Revives++;
@@ -203,19 +201,24 @@ namespace GameServer
             int[] met = (rules == null ? new string[0] : rules.Targets).Select(t => finished && TargetMet(t, res) ? 1 : 0).ToArray();
             int stars = met.Sum();
             bool firstWin = stars > 0 && !p.Stars.ContainsKey(res.LevelId);
-            if (stars > 0) p.Stars[res.LevelId] = Math.Max(stars, p.Stars.ContainsKey(res.LevelId) ? p.Stars[res.LevelId] : 0);
+            int grade = stars == 3 ? 4 : stars;                                     // 4: S rank
+            if (stars > 0)
+            {
+                p.Stars[res.LevelId] = Math.Max(stars, Get(p.Stars, res.LevelId));
+                p.Evas[res.LevelId] = Math.Max(grade, Get(p.Evas, res.LevelId));
+            }
             int worse = _players.Count(x => x != p && x.Scores.ContainsKey(res.LevelId) && x.Scores[res.LevelId] < res.Score);
             int others = _players.Count(x => x != p && x.Scores.ContainsKey(res.LevelId));
-            if (finished) p.Scores[res.LevelId] = Math.Max(res.Score, p.Scores.ContainsKey(res.LevelId) ? p.Scores[res.LevelId] : 0);
+            if (finished) p.Scores[res.LevelId] = Math.Max(res.Score, Get(p.Scores, res.LevelId));
             List<int[]> rewards = new List<int[]>();
             int gold = Math.Min(res.Gold, rules == null ? 0 : rules.MaxCoin);
             if (gold > 0) rewards.Add(new[] { 1, 1001, gold });
             List<int[]> first = firstWin && rules != null
                 ? rules.FirstReward.Split(',').Where(s => s.Count(c => c == '_') == 2).Select(s => s.Split('_').Select(int.Parse).ToArray()).ToList()
                 : new List<int[]>();
-            foreach (int[] item in rewards.Concat(first)) p.Assets[item[1]] = (p.Assets.ContainsKey(item[1]) ? p.Assets[item[1]] : 0) + item[2];
+            foreach (int[] item in rewards.Concat(first)) p.Assets[item[1]] = Get(p.Assets, item[1]) + item[2];
             Frame f = new Frame(3002).Byte(1).Byte(met.ElementAtOrDefault(0)).Byte(met.ElementAtOrDefault(1)).Byte(met.ElementAtOrDefault(2))
-                .Byte(stars).Int(res.Score).Float(res.RunTime).Byte(stars)
+                .Byte(stars).Int(res.Score).Float(res.RunTime).Byte(grade)
                 .Int(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(0).Int(0)
                 .Int(others == 0 ? 100 : 100 * worse / others);
             f.Short(rewards.Count);
