@@ -25,7 +25,15 @@ namespace GameServer
         /// <summary>A quest: task_type (1 achievement, 2 daily), task_target (kind, count), task_ui_reward (type, id, num).</summary>
         public sealed class Task { public int Id, Type, Target, Count, Weight; public int[] Reward; }
 
+        /// <summary>A level's race rules: its three star targets ("targetId_value"), the gold it can give and its
+        /// first-clear rewards ("type_id_num" items).</summary>
+        public sealed class LevelRace { public string[] Targets; public int MaxCoin; public string FirstReward; }
+
         public readonly List<Rabbit> Rabbits = new List<Rabbit>();
+        /// <summary>The devil who races the player in the intro race (rabbit 15, whose boss effects the race code
+        /// keeps): no player's rabbit.</summary>
+        public const int DevilId = 15;
+        public Rabbit Devil;
         public readonly List<Avatar> Avatars = new List<Avatar>();
         public readonly List<int> Chapters = new List<int>();
         public readonly List<Chapter> ChapterRows = new List<Chapter>();
@@ -37,6 +45,7 @@ namespace GameServer
         public readonly List<Task> Quests = new List<Task>();
         public readonly List<int> SystemUnlocks = new List<int>();
         public readonly List<int> StartItems = new List<int>();
+        public readonly Dictionary<int, LevelRace> Races = new Dictionary<int, LevelRace>();
         /// <summary>The intro ("show level") race: 4001 (data contract) or else the first level of no chapter.</summary>
         public int IntroLevel = 4001;
 
@@ -45,7 +54,11 @@ namespace GameServer
             GameData d = new GameData();
             string dir = Path.Combine(resourcesPath ?? "", "configDatas");
             foreach (XElement e in Rows(dir, "rabbitBaseData.xml", log))
-                d.Rabbits.Add(new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl"), ChipId = Int(e, "rabbit_chip_id") });
+            {
+                Rabbit r = new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl"), ChipId = Int(e, "rabbit_chip_id") };
+                if (r.Id == DevilId) d.Devil = r;
+                else d.Rabbits.Add(r);
+            }
             foreach (XElement e in Rows(dir, "rabbitAvatarData.xml", log))
             {
                 int[] price = Ints((string)e.Attribute("afterunlock_price"), '_');
@@ -84,6 +97,13 @@ namespace GameServer
                 d.SystemUnlocks.Add(Int(e, "unlock_system_id"));
             foreach (XElement e in Rows(dir, "startItemData.xml", log))
                 d.StartItems.Add(Int(e, "start_item_id"));
+            foreach (XElement e in Rows(dir, "LevelData.xml", log))
+                d.Races[Int(e, "level_id")] = new LevelRace
+                {
+                    Targets = new[] { "level_one_target", "level_two_target", "level_three_target" }.Select(a => (string)e.Attribute(a) ?? "").ToArray(),
+                    MaxCoin = Int(e, "level_max_coin"),
+                    FirstReward = (string)e.Attribute("level_ui_reward") ?? "",
+                };
             if (!d.Levels.Any(l => l.Id == d.IntroLevel))
             {
                 Level intro = d.Levels.FirstOrDefault(l => l.ChapterId == 0);
