@@ -29,7 +29,7 @@ namespace GameServer
                 case 1002: return One(new Frame(1002).Byte(1).Str(RandomName()));
                 case 1014: return ChangeName(form["userId"], form["newUserName"]);
                 case 3023: return LevelShow(form["userId"]);
-                case 8002: return One(RacePrepare());
+                case 8002: return One(RacePrepare(ById(form["userId"])));
                 case 9996: return One(new Frame(9996).Byte(1).Short(1).Str("Welcome").Str("Welcome to the carrot race!").Byte(0));
                 case 5020: return One(new Frame(5020).Byte(0));      // FriendLikeReward (hub start): no likes to reward
                 case 9001:
@@ -41,7 +41,7 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? RaceCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? ModesCommand(actId, form) ?? RaceCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
@@ -68,7 +68,7 @@ namespace GameServer
                 p.FinishedIntro = true;                 // LevelShowResult: the intro race is done
                 return One(new Frame(3024).Byte(1));
             }
-            if (actId == 3002 && p != null) return LevelResult(p, inner);
+            if (actId == 3002 && p != null) return ModeResult(p, inner) ?? LevelResult(p, inner);
             Log("no answer for level.lt actId " + actId);
             return new List<Frame>();
         }
@@ -132,12 +132,12 @@ namespace GameServer
             return One(new Frame(1014).Byte(ok ? 1 : 0));
         }
 
-        // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount),
-        // short m x (byte raceOrigin, int priceResId, int priceAmount).
-        private Frame RacePrepare()
+        // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount: the
+        // player's), short m x (byte raceOrigin, int priceResId, int priceAmount).
+        private Frame RacePrepare(Player p)
         {
             Frame f = new Frame(8002).Short(_data.StartItems.Count);
-            foreach (int id in _data.StartItems) f.Int(id).Int(1);
+            foreach (int id in _data.StartItems) f.Int(id).Int(p == null ? 0 : Has(p.StartItems, id));
             f.Short(3);
             foreach (int origin in new[] { 1, 4, 5 }) f.Byte(origin).Int(1001).Int(100);
             return f;
@@ -163,7 +163,7 @@ namespace GameServer
                 .Byte(0).Byte(0)                                                     // blueVip reward, isShared
                 .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
                 .Byte(0).Byte(0)                                                     // shared social / daily
-                .Int(5).Byte(1);                                                     // endless keys, endless active
+                .Int(p.EndlessKeys).Byte(1);                                         // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).

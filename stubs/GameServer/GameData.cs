@@ -1,6 +1,7 @@
 // The game-server stand-in's view of the config: the ids it sends (rabbits, avatars, chapters, levels, items, cores,
-// quests, system unlocks, start items) and the prices, pieces and rewards of the collection, read at start from the
-// same config XML as the client (configDatas/*.xml).
+// quests, system unlocks, start items), the prices, pieces and rewards of the collection, and the modes' rows (start
+// item prices, ladder layers and shop, score rewards), read at start from the same config XML as the client
+// (configDatas/*.xml).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +30,16 @@ namespace GameServer
         /// first-clear rewards ("type_id_num" items).</summary>
         public sealed class LevelRace { public string[] Targets; public int MaxCoin; public string FirstReward; }
 
+        /// <summary>A ladder layer (ladderLevelData): type 2 is the king layer (a score, no stars); the stars that lift a
+        /// player to the next layer, whether a loss costs a star, and the treasure of reaching it (ladder_ui_level_reward).</summary>
+        public sealed class Ladder { public int Id, Type, Stars; public bool LoseStar; public string Reward; }
+        /// <summary>A ladder shop row: what it gives ("type_id_num"), its price in ladder points (carrots) and the layer
+        /// it needs (unlock_condition "1_layer").</summary>
+        public sealed class LadderShop { public int Id, Price, NeedLayer; public string Item; }
+        /// <summary>A score reward tier (score_type: a treasure space type or a piece run's rabbit id; above score_min,
+        /// below score_max or -1 for no top).</summary>
+        public sealed class ScoreReward { public int Type, Min, Max; public string Reward; }
+
         public readonly List<Rabbit> Rabbits = new List<Rabbit>();
         /// <summary>The devil who races the player in the intro race (rabbit 15, whose boss effects the race code
         /// keeps): no player's rabbit.</summary>
@@ -45,6 +56,12 @@ namespace GameServer
         public readonly List<Task> Quests = new List<Task>();
         public readonly List<int> SystemUnlocks = new List<int>();
         public readonly List<int> StartItems = new List<int>();
+        /// <summary>Start item prices by start item id: (item code, amount) of start_item_price; (0, 0) for the treasure
+        /// (start_item_type 3), priced by the race mode.</summary>
+        public readonly Dictionary<int, int[]> StartItemPrices = new Dictionary<int, int[]>();
+        public readonly List<Ladder> Ladders = new List<Ladder>();
+        public readonly List<LadderShop> LadderShops = new List<LadderShop>();
+        public readonly List<ScoreReward> ScoreRewards = new List<ScoreReward>();
         public readonly Dictionary<int, LevelRace> Races = new Dictionary<int, LevelRace>();
         /// <summary>The intro ("show level") race: 4001 (data contract) or else the first level of no chapter.</summary>
         public int IntroLevel = 4001;
@@ -96,7 +113,23 @@ namespace GameServer
             foreach (XElement e in Rows(dir, "systemUnlockData.xml", log))
                 d.SystemUnlocks.Add(Int(e, "unlock_system_id"));
             foreach (XElement e in Rows(dir, "startItemData.xml", log))
+            {
                 d.StartItems.Add(Int(e, "start_item_id"));
+                int[] price = Ints((string)e.Attribute("start_item_price"), '_');
+                d.StartItemPrices[Int(e, "start_item_id")] = Int(e, "start_item_type") != 3 && price.Length == 2 ? price : new[] { 0, 0 };
+            }
+            foreach (XElement e in Rows(dir, "ladderLevelData.xml", log))
+                d.Ladders.Add(new Ladder { Id = Int(e, "ladder_id"), Type = Int(e, "ladder_type"), Stars = Int(e, "ladder_level_star"),
+                    LoseStar = Int(e, "ladder_is_lose_star") == 1, Reward = (string)e.Attribute("ladder_ui_level_reward") });
+            foreach (XElement e in Rows(dir, "ladderStoreData.xml", log))
+            {
+                int[] need = Ints((string)e.Attribute("unlock_condition"), '_');
+                d.LadderShops.Add(new LadderShop { Id = Int(e, "ladder_store_id"), Price = Int(e, "ladder_item_price"),
+                    NeedLayer = need.Length == 2 ? need[1] : 0, Item = (string)e.Attribute("ladder_conver_item") });
+            }
+            foreach (XElement e in Rows(dir, "scoreRewardData.xml", log))
+                d.ScoreRewards.Add(new ScoreReward { Type = Int(e, "score_type"), Min = Int(e, "score_min"), Max = Int(e, "score_max"),
+                    Reward = (string)e.Attribute("score_ui_reward") });
             foreach (XElement e in Rows(dir, "LevelData.xml", log))
                 d.Races[Int(e, "level_id")] = new LevelRace
                 {

@@ -1,5 +1,6 @@
 // A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level, level stars and scores,
-// stamina, friends, and the collection (rabbits, pieces, equipment, cores, core energy, quests).
+// stamina, friends, the collection (rabbits, pieces, equipment, cores, core energy, quests) and the modes (endless
+// keys and bests, start items, the cake league, the ladder, treasure spaces and piece runs).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -65,6 +66,25 @@ namespace GameServer
         public List<int> DailyQuests = new List<int>();
         public int QuestRefreshes = 3;
 
+        // The modes (Commands.Modes.cs).
+        /// <summary>Endless keys held; start items held by start item id.</summary>
+        public int EndlessKeys = 5;
+        public Dictionary<int, int> StartItems = new Dictionary<int, int>();
+        /// <summary>Best endless score and distance.</summary>
+        public int EndlessBest;
+        public float EndlessBestDistance;
+        /// <summary>Cake league: the group and the best score of this round (endless runs in the league's match types).</summary>
+        public int CakeGroup = 1, CakeScore;
+        /// <summary>Ladder: layer (ladder_id), stars on it, score on the king layer, streak and best streak, races and
+        /// wins; the layer whose treasure may be opened (0: none); shop rows exchanged this season.</summary>
+        public int LadderId = 1, LadderStar, LadderScore, LadderStreak, LadderBestStreak, LadderRaces, LadderWins, LadderTreasure;
+        public HashSet<int> LadderBought = new HashSet<int>();
+        /// <summary>Treasure runs left today by space type (1 gold, 2 energy); piece runs left today; best scores by
+        /// space type, or by rabbit id + 100 for a rabbit's piece run.</summary>
+        public Dictionary<int, int> TreasureRuns = new Dictionary<int, int> { { 1, 3 }, { 2, 3 } };
+        public int PieceRuns = 5;
+        public Dictionary<int, int> TreasureBest = new Dictionary<int, int>();
+
         internal static List<Player> LoadSeeded()
         {
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("players.xml"))
@@ -90,6 +110,12 @@ namespace GameServer
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
                     Scores = Split(e, "scores").ToDictionary(p => p[0], p => p[1]),
+                    StartItems = Split(e, "startItems").ToDictionary(p => p[0], p => p[1]),
+                    EndlessBest = (int?)e.Attribute("endlessBest") ?? 0,
+                    EndlessBestDistance = (float?)e.Attribute("endlessDistance") ?? 0,
+                    CakeScore = (int?)e.Attribute("cake") ?? 0,
+                    LadderId = (int?)e.Attribute("ladder") ?? 1,
+                    LadderStar = (int?)e.Attribute("ladderStar") ?? 0,
                 }).ToList();
             }
         }
