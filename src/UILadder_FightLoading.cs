@@ -34,7 +34,7 @@ public class UILadder_FightLoading : UIScriptModule {
 		               LadderInfoManager.Instance.GetLadderBase(), 0);
 
 		uGUIPlayTool.ToggleVisible(rivalGo, false);
-		matchMach.ReCalWorkRate();
+		matchMach.ReCalWorkRate(true);
 		isRivalArrive = false;
 		uGUIPlayTool.ToggleVisible(effectGo, true);
 	}

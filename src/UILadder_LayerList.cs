@@ -58,7 +58,7 @@ public class UILadder_LayerList : UIScriptModule
 		// module.
 		UILadderExcute uiLadder = script as UILadderExcute;
 		shopResponse.AddArgEvent<int>(m => uiLadder.OnModuleToggle(m, false), (int)LadderExcuteModule.SHOP, UnityEngine.EventSystems.EventTriggerType.PointerClick);
-		raceResponse.AddEvent(() => { LuaCavManager.PushCavNode(UIRootType.Endless, RaceOriginType.Ladder); }, UnityEngine.EventSystems.EventTriggerType.PointerClick);
+		raceResponse.AddEvent(() => { LuaCavManager.PushCavNode(UIRootType.RacePrepare, RaceOriginType.Ladder); }, UnityEngine.EventSystems.EventTriggerType.PointerClick);
 
 		base.Initialize(script);
 	}

@@ -45,7 +45,7 @@ public class UIPvp_Main : UIScriptModule {
 		{
 			int onceResCode = ResourceManager.GetResCode(resType);
 			GameManager._Player.SetPvpEnterCode(onceResCode);
-			LuaCavManager.PushCavNode(UIRootType.Endless, RaceOriginType.Pvp);
+			LuaCavManager.PushCavNode(UIRootType.RacePrepare, RaceOriginType.Pvp);
 		}
 	}
 }

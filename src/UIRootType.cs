@@ -63,4 +63,9 @@ public enum UIRootType
     DynamicMessage = 54,
     AidWin = 55,
     PopWIn = 56,
+    /// <summary>
+    /// The race preparation that reads its RaceOriginType (UIRacePrepareExcute), opened by the ladder and PvP; the
+    /// hub's and the cake league's endless run open Endless (EndlessView).
+    /// </summary>
+    RacePrepare = 57,
 }
