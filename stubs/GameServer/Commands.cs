@@ -43,6 +43,8 @@ namespace GameServer
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
                     List<Frame> reply = LevelCommand(actId, form);
                     if (reply != null) return reply;
+                    reply = ShopCommand(actId, form);
+                    if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
             }
@@ -97,9 +99,10 @@ namespace GameServer
             if (string.IsNullOrEmpty(loginId)) return new List<Frame> { new Frame(1000).Byte(0), new Frame(9000).Str("tip_login_id_empty") };
             Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
+            _lastLogin = p;
             return new List<Frame>
             {
-                Profile(p), ItemList(), CoreList(), PlayerAsset(p), LevelList(p), QuestList(), SystemUnlock(),
+                Profile(p), ItemList(), CoreList(), PlayerAsset(p), LevelList(p), QuestList(), SystemUnlock(), CheckInPush(p),
                 new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), new Frame(2010).Short(0).Short(0),
             };
         }
@@ -164,17 +167,19 @@ namespace GameServer
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
             f.Str("0|1")                                                             // icon (local icon 1)
                 .Byte(0)                                                             // haveFriend
-                .Int(0)                                                              // vipLv (0: no costRecord)
+                .Int(p.VipShip);                                                     // VIP ship (0: none) [+ days left]
+            if (p.VipShip != 0) f.Int(VipDaysLeft(p));
+            f
                 .Byte(0)                                                             // first-install guide off (no step/done)
                 .Short(0)                                                            // mail unread counts
-                .Byte(0).Byte(0)                                                     // blueVip reward, isShared
-                .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
+                .Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                // blueVip reward, isShared
+                .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
                 .Byte(0).Byte(0)                                                     // shared social / daily
                 .Int(5).Byte(1);                                                     // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
-            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(100).Float(60).Int(10).Int(20).Int(600).Int(86400)
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(3).Int(100).Float(60).Int(10).Int(20).Int(Shop.GoldFreeSeconds).Int(Shop.DiamondFreeSeconds)
                 .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit.Id);                                                    // onRaceRabbit

@@ -1,6 +1,7 @@
 // The game-server stand-in (see README): a plain HTTP server on 127.0.0.1 for <base>/demo.do (url-encoded form with
 // actId, userId, ...) and <base>/level.lt (binary body), answering in the client's frames (Frames.cs), plus the patch
-// (update XML and pieces, Patch.cs). Players live in memory (Player.cs); the replies are in Commands.cs.
+// (update XML and pieces, Patch.cs), and the GalleTec web service's sign-in book (GalleTec.cs). Players live in memory
+// (Player.cs); the replies are in Commands.cs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -125,6 +126,13 @@ namespace GameServer
                 byte[] piece = _patch.Pieces[Path.GetFileName(path)];
                 Reply(ctx, 200, piece, "application/octet-stream");
                 Log("GET " + path + " -> piece " + piece.Length + " bytes");
+            }
+            else if (IsGalleTec(path))
+            {
+                string json;
+                lock (_lock) json = GalleTecApi(path);
+                Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
+                Log("POST " + ctx.Request.Url.Host + path + " -> " + Short(json));
             }
             else
             {
