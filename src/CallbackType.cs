@@ -1,4 +1,5 @@
-/// <summary>GalleTec's pending-callback kinds; (int) of each is its distinct listen-pack id.</summary>
+/// <summary>GalleTec's pending-callback kinds; (int) of each is its listen-pack id. The sign-in calls register their
+/// pack as SignIn and their replies look it up as QuerySignIn: one pack, one id.</summary>
 public enum CallbackType
 {
     GalletecAuth = 0,
@@ -13,7 +14,7 @@ public enum CallbackType
     Notification = 9,
     RefreshNotification = 10,
     SignIn = 11,
-    QuerySignIn = 12,
+    QuerySignIn = SignIn,
     InviteReward = 13,
     LoginReward = 14,
     Recall = 15,

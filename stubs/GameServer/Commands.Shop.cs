@@ -22,6 +22,7 @@ namespace GameServer
             Player p = ById(form["userId"]);
             switch (actId)
             {
+                case 2000: return p == null ? null : One(PlayerAsset(p));   // PlayerAsset refresh (after a GalleTec sign-in)
                 case 6101: return CheckInReward(p);
                 case 1015: return QQCheckIn(p);
                 case 1016: return QQCheckInClaim(p, Num(form["id"]));
