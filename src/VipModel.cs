@@ -41,9 +41,8 @@ public class VipModel
     }
     public void SetVip(int id, int days)
     {
-        // The id argument is not stored; VipShipId is set to zero here, so MyVipInfo is always the
-        // empty DataVip.
-        VipShipId = 0;
+        // Ship 0 is no membership: MyVipInfo is then the empty DataVip.
+        VipShipId = id;
         VipLeftDays = days;
         MyVipInfo = VipShipId == 0 ? vip : ConfigDataModel.getInstance().GetVipData(id);
     }
