@@ -58,6 +58,7 @@ namespace LuaInterface
         public LuaState()
         {
             _lua = new Lua();
+            _lua.State.Encoding = Encoding.UTF8;    // strings keep their non-ASCII text through Lua
             _lua.LoadCLRPackage();
             HookObjectArguments(_lua);
             _lua.RegisterFunction("__luastate_print", typeof(LuaState).GetMethod("Print", BindingFlags.Static | BindingFlags.NonPublic));
