@@ -169,8 +169,7 @@ namespace GameServer
                 .Byte(0)                                                             // haveFriend
                 .Int(p.VipShip);                                                     // VIP ship (0: none) [+ days left]
             if (p.VipShip != 0) f.Int(VipDaysLeft(p));
-            f
-                .Byte(0)                                                             // first-install guide off (no step/done)
+            f.Byte(0)                                                                // first-install guide off (no step/done)
                 .Short(0)                                                            // mail unread counts
                 .Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                // blueVip reward, isShared
                 .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left

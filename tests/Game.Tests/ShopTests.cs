@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using Xunit;
 
@@ -58,15 +59,20 @@ public class ShopTests
     {
         using (GameRun run = new GameRun())
         {
+            GameServer.ShopData shop = GameServer.ShopData.Load();
+            List<int> goldWins = shop.Prizes.Where(x => x.Pool == "gold").Select(x => x.Reward.StartsWith("1_1001_") ? int.Parse(x.Reward.Split('_')[2]) : 0).ToList();
             GameServer.Player p = AtHub(run);
             run.Click(Hub + "Cav_BackgroundLua/Main/wLottery");
             Assert.True(Shows(run, Hub + "Cav_Lottery/Bottom/GoldFree", "5/5"));
             run.Click(Hub + "Cav_Lottery/Bottom/GoldOne");
             Assert.True(Shows(run, Pop + "Cav_PopLotteryRwd/One", "Name"));
-            Assert.Equal(5000, p.Assets[1001]);
+            Assert.Contains(p.Assets[1001] - 5000, goldWins);                      // free: only the prize counts
             Assert.Contains("后免费", run.Run("show " + Hub + "Cav_Lottery/Bottom/GoldTime"));
+            int before = p.Assets[1001];
             run.Click(Pop + "Cav_PopLotteryRwd/ReBuy");
-            Assert.True(Shows(run, TopBar + "wGold", "\"4000\""));
+            Assert.True(run.WaitUntil(() => p.Assets[1001] != before, 20));
+            Assert.Contains(p.Assets[1001] - before + shop.GoldCost, goldWins);   // paid this time
+            Assert.True(Shows(run, TopBar + "wGold", "\"" + p.Assets[1001] + "\""));
             run.Click(Hub + "Cav_Lottery/Bottom/DiamondTen");
             Assert.True(Shows(run, Pop + "Cav_TipMessage", "Not enough diamonds."));
             Assert.Equal(200, p.Assets[1002]);
