@@ -41,7 +41,7 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? ShopCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
@@ -98,9 +98,10 @@ namespace GameServer
             Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
             OwnDefaults(p);
+            _lastLogin = p;
             return new List<Frame>
             {
-                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(),
+                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p),
                 new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), EquipList(p),
             };
         }
@@ -165,18 +166,18 @@ namespace GameServer
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
             f.Str("0|1")                                                             // icon (local icon 1)
                 .Byte(0)                                                             // haveFriend
-                .Int(p.VipShip);                                                     // vip ship (0: none, no days)
-            if (p.VipShip > 0) f.Int(30);                                            // its days left
+                .Int(p.VipShip);                                                     // VIP ship (0: none) [+ days left]
+            if (p.VipShip != 0) f.Int(VipDaysLeft(p));
             f.Byte(0)                                                                // first-install guide off (no step/done)
                 .Short(0)                                                            // mail unread counts
-                .Byte(0).Byte(0)                                                     // blueVip reward, isShared
-                .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
+                .Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                // blueVip reward, isShared
+                .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
                 .Byte(0).Byte(0)                                                     // shared social / daily
                 .Int(5).Byte(1);                                                     // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
-            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(600).Int(86400)
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(Shop.GoldFreeSeconds).Int(Shop.DiamondFreeSeconds)
                 .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit(p).Id);                                                 // onRaceRabbit
