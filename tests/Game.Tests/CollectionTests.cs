@@ -10,8 +10,8 @@ public class CollectionTests
     private static void ToHub(GameRun run, string id)
     {
         run.LogIn(id);
-        Assert.True(run.WaitUntil(() => run.Run("show " + Pop).Contains("Cav_PopSysNotice"), 40));
-        run.Click(Pop + "Cav_PopSysNotice/Black");
+        Assert.True(run.WaitUntil(() => run.Run("show " + Pop).Contains("Cav_SignIn"), 40));   // the day's sign-in opens at login
+        run.Click(Pop + "Cav_SignIn/Black");
     }
 
     private static bool Shows(GameRun run, string path, string text)
