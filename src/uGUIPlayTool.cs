@@ -205,7 +205,7 @@ public static class uGUIPlayTool
     /// <summary>
     /// Instantiates the window prefab dir/Cav_&lt;type&gt; and names the copy after the prefab (the
     /// Lua window name follows it). The copy is built inactive so no Awake runs before it is
-    /// named; hidenBorn leaves it inactive until it is first shown.
+    /// named; hidenBorn, or a prefab saved inactive (the race result), leaves it inactive until it is first shown.
     /// </summary>
     public static GameObject Load2DPrefab(UIRootType type, string dir, bool hidenBorn)
     {
@@ -221,7 +221,7 @@ public static class uGUIPlayTool
         GameObject go = Object.Instantiate(prefab) as GameObject;
         prefab.SetActive(prefabActive);
         go.name = name;
-        if (!hidenBorn)
+        if (!hidenBorn && prefabActive)
         {
             go.SetActive(true);
         }

@@ -19,7 +19,10 @@ public class RaceFsm : MonoBehaviour
         {
             // the scene is built: once it shows (the loading screen gone), the scene show begins
             case "FinishInit": StartCoroutine(SceneShow()); break;
-            case "FinishSceneShow": _scene.DoRaceReadyMove(); break;
+            // the racers walk to the start line; a lone racer instead drops onto it (PlayerController.DoReadyShow)
+            case "FinishSceneShow":
+                if (_scene.raceInfo.totalPlayerCount > 1) _scene.DoRaceReadyMove();
+                break;
             case "FinishReadyMove": _scene.DoRaceReadyShow(); break;
             // the racers' pose, then the count down
             case "FinishReadyShow": StartCoroutine(ReadyPose()); break;
