@@ -38,4 +38,10 @@ public class BpInt
     {
         SetValue(GetValue() + delta);
     }
+
+    /// <summary>The value as text (the results write a stat straight into a label).</summary>
+    public override string ToString()
+    {
+        return GetValue().ToString();
+    }
 }

@@ -150,7 +150,8 @@ public class SplinePathWaypoints : MonoBehaviour
     /// <summary>
     /// The first waypoint is a key waypoint and each key's step (or defaultSteps when it has none)
     /// says how many waypoints on the next key is. Event waypoints attach to the path waypoint at
-    /// their eventWpIndex, which becomes an EVENT waypoint unless it is a key.
+    /// their eventWpIndex, which becomes an EVENT waypoint unless it is a key. Path waypoints face
+    /// along the path.
     /// </summary>
     public void Init(bool isShow)
     {
@@ -193,6 +194,13 @@ public class SplinePathWaypoints : MonoBehaviour
                 next = allWpGoList[0];
             }
             wp.distToNextWp = next != null ? Vector3.Distance(wp.transform.position, next.transform.position) : 0;
+            // A waypoint faces along the path (to the next one, the last one on from the one before): the racers
+            // count a waypoint passed once they are beyond its plane.
+            Vector3 along = next != null ? next.transform.position - wp.transform.position
+                : (i > 0 ? wp.transform.position - allWpGoList[i - 1].transform.position : Vector3.zero);
+            if (along != Vector3.zero) {
+                wp.transform.rotation = Quaternion.LookRotation(along);
+            }
             if (finishLineWpIndex == -1 && wp.isFinishLine) {
                 finishLineWpIndex = i;
             }

@@ -104,7 +104,7 @@ namespace GameServer
             f.Short(0).Int(_players.Max(x => x.EndlessBest));
             EndlessFriends(f, p);
             return One(f.Str("1_1_2_2_3").Str("1_1_1_2_2").Int(EndlessRevivePrice)
-                .Float(50).Float(10).Float(30).Float(30).Str("").Short(0));
+                .Float(40).Float(10).Float(5).Float(20).Str("").Short(0));
         }
 
         // The friends who have run the endless track, as markers on it: short n x (string id, string name, string icon,
