@@ -26,7 +26,7 @@ namespace GameServer
         /// treasure space type), the league match type, revives taken, the ladder rival, a piece run's rabbit.</summary>
         private sealed class ModeRace { public int Id, Level, MatchType, Revives, Rabbit; public Player Rival; }
         private readonly Dictionary<string, ModeRace> _modeRaces = new Dictionary<string, ModeRace>();
-        /// <summary>Each player's ladder rival from the last match (6002), and the track they race on.</summary>
+        /// <summary>Each player's ladder rival from the last match (6002).</summary>
         private readonly Dictionary<string, Player> _ladderRivals = new Dictionary<string, Player>();
 
         private List<Frame> ModesCommand(int actId, NameValueCollection form)
@@ -256,6 +256,10 @@ namespace GameServer
             return f.Byte(p.LadderStreak >= 2 ? 1 : 0);
         }
 
+        /// <summary>The ladder's track: the first level of the config's first chapter, open to every player (the lose
+        /// window prices a retry from the player's own level list).</summary>
+        private int LadderTrack { get { return _data.Levels.Where(l => l.ChapterId != 0).Select(l => l.Id).DefaultIfEmpty(0).First(); } }
+
         // 6002 LadderRivalMatch: the rival is the other player on the nearest layer (then stars). Reply: byte 1, string
         // the player's nation, string the rival's, int the track's level, string rival id, string name, string icon, int
         // vip, LadderRankInfo of the rival. No other player: byte 0.
@@ -269,9 +273,6 @@ namespace GameServer
             LadderRankInfo(f, rival);
             return f;
         }
-
-        /// <summary>The ladder's track: the first level of the config's first chapter.</summary>
-        private int LadderTrack { get { return _data.Levels.Where(l => l.ChapterId != 0).Select(l => l.Id).DefaultIfEmpty(0).First(); } }
 
         // 3001 LevelEnter for the ladder (levelId 998, after a match): the ladder's stamina is spent. Reply: byte 1, int
         // raceId, short 2 x RacePlayerInfo (the player's racer, the rival's), short 0 rabbit properties. Without a
