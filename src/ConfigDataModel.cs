@@ -987,8 +987,11 @@ public class ConfigDataModel : MonoBehaviour
 		inviteRewards.Clear();
         shipBgAni.Clear();
 		chapterDict.Clear();
+		chapterList.Clear();
         ufoItemDict.Clear();//UFO道具
         coreBaseDict.Clear();
+        coreStarDict.Clear();
+        Array.Clear(storeInfoGrp, 0, storeInfoGrp.Length);
         mallDict.Clear();
         shipBgUpAni.Clear();
 		devilTalkRandomList.Clear();

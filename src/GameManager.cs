@@ -528,10 +528,10 @@ public class GameManager : MonoBehaviour
                     localLanguage = 2;
                     break;
                 case SystemLanguage.Korean:
-                    localLanguage = 5;
+                    localLanguage = 4;
                     break;
                 case SystemLanguage.Japanese:
-                    localLanguage = 4;
+                    localLanguage = 5;
                     break;
                 default:
                     localLanguage = 3;

@@ -30,7 +30,7 @@ namespace GameServer
                 case 1014: return ChangeName(form["userId"], form["newUserName"]);
                 case 3023: return LevelShow(form["userId"]);
                 case 8002: return One(RacePrepare());
-                case 9996: return One(new Frame(9996).Byte(1).Short(1).Str("Welcome").Str("Welcome to the carrot race!").Byte(0));
+                case 9996: return One(Notices());
                 case 5020: return One(new Frame(5020).Byte(0));      // FriendLikeReward (hub start): no likes to reward
                 case 9001:
                     string data = form["exception_bmdata"];
@@ -43,6 +43,7 @@ namespace GameServer
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
                     List<Frame> reply = LevelCommand(actId, form);
                     if (reply != null) return reply;
+                    if ((reply = SocialCommand(actId, form)) != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
             }
@@ -97,11 +98,14 @@ namespace GameServer
             if (string.IsNullOrEmpty(loginId)) return new List<Frame> { new Frame(1000).Byte(0), new Frame(9000).Str("tip_login_id_empty") };
             Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
-            return new List<Frame>
+            List<Frame> frames = new List<Frame>
             {
                 Profile(p), ItemList(), CoreList(), PlayerAsset(p), LevelList(p), QuestList(), SystemUnlock(),
-                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), new Frame(2010).Short(0).Short(0),
+                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()),
             };
+            if (p.GuideOn && p.GuideDone && p.GuideStage < LastGuideStage) frames.Add(new Frame(8010).Int(p.GuideStage + 1));   // the next tutorial stage
+            frames.Add(new Frame(2010).Short(0).Short(0));
+            return frames;
         }
 
         // 1001 RoleCreate (loginType, loginId, userName): byte 1, string playerId (CreateRoleRcvNoromal).
@@ -162,12 +166,15 @@ namespace GameServer
             if (!p.FinishedIntro) f.Byte(0);                                         // changeNameType: intro race still to run
             else if (p.Named) f.Byte(1);                                             // intro done, named
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
-            f.Str("0|1")                                                             // icon (local icon 1)
-                .Byte(0)                                                             // haveFriend
-                .Int(0)                                                              // vipLv (0: no costRecord)
-                .Byte(0)                                                             // first-install guide off (no step/done)
-                .Short(0)                                                            // mail unread counts
-                .Byte(0).Byte(0)                                                     // blueVip reward, isShared
+            f.Str(p.Icon)                                                            // icon ("0|n": local icon n)
+                .Byte(p.Friends.Count > 0 ? 1 : 0)                                   // haveFriend
+                .Int(0);                                                             // vipLv (0: no costRecord)
+            if (p.GuideOn) f.Byte(1).Int(p.GuideStage).Byte(p.GuideDone ? 1 : 0);   // home tutorial: stage, saved
+            else f.Byte(0);
+            int[] mailTypes = p.Mails.Where(m => !m.Read).Select(m => m.Type).Distinct().ToArray();
+            f.Short(mailTypes.Length);                                               // unread mail: byte type, int count
+            foreach (int t in mailTypes) f.Byte(t).Int(p.Mails.Count(m => !m.Read && m.Type == t));
+            f.Byte(0).Byte(0)                                                        // blueVip reward, isShared
                 .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
                 .Byte(0).Byte(0)                                                     // shared social / daily
                 .Int(5).Byte(1);                                                     // endless keys, endless active

@@ -1,5 +1,7 @@
-// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars.
+// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, and the
+// social state (icon, friends, mail, likes, invites, ranks, home tutorial stage, gift codes used).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,6 +26,39 @@ namespace GameServer
         public Dictionary<int, int> Stars = new Dictionary<int, int>();
         /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
         public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
+        /// <summary>Portrait: "0|n" is local icon n.</summary>
+        public string Icon = "0|1";
+        /// <summary>Player ids of the friends.</summary>
+        public List<string> Friends = new List<string>();
+        public List<Mail> Mails = new List<Mail>();
+        /// <summary>Player ids that liked this player.</summary>
+        public List<string> LikedBy = new List<string>();
+        /// <summary>Friends asked for stamina today (5013).</summary>
+        public List<string> AskedVit = new List<string>();
+        /// <summary>Stamina gifts still to receive / give today.</summary>
+        public int GiftsToReceive = 5, GiftsToGive = 5;
+        /// <summary>The player whose invite code this one entered (6302), or null.</summary>
+        public string InvitedBy;
+        /// <summary>Invite boxes opened, as "inviteePlayerId_boxId".</summary>
+        public List<string> InviteBoxesOpened = new List<string>();
+        /// <summary>Best endless distance and ladder points (rankings).</summary>
+        public int EndlessBest, LadderScore;
+        /// <summary>Home tutorial: on, the stage reached and whether it is done (login guide flag).</summary>
+        public bool GuideOn, GuideDone;
+        public int GuideStage;
+        public List<string> GiftCodesUsed = new List<string>();
+
+        /// <summary>A mail in a player's box: 1 friend request, 2 stamina gift or ask, 3 system (notice or rewards), 4 level unlock ask.</summary>
+        public sealed class Mail
+        {
+            public string Id, From;
+            public int Type;
+            public int SysType, LevelId;
+            public string Title, Content;
+            public List<int[]> Rewards = new List<int[]>();   // (reward type, id, count)
+            public bool Read, Ask;
+            public long Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
 
         internal static List<Player> LoadSeeded()
         {
@@ -39,8 +74,29 @@ namespace GameServer
                     Level = (int?)e.Attribute("level") ?? 1,
                     Stars = ((string)e.Attribute("stars") ?? "").Split(',').Where(p => p.Contains('_'))
                         .ToDictionary(p => int.Parse(p.Split('_')[0]), p => int.Parse(p.Split('_')[1])),
+                    Icon = (string)e.Attribute("icon") ?? "0|1",
+                    Friends = List(e, "friends"),
+                    LikedBy = List(e, "likedBy"),
+                    InvitedBy = (string)e.Attribute("invitedBy"),
+                    EndlessBest = (int?)e.Attribute("endless") ?? 0,
+                    LadderScore = (int?)e.Attribute("ladder") ?? 0,
+                    GuideOn = e.Attribute("guide") != null,
+                    GuideStage = (int?)e.Attribute("guide") ?? 0,
+                    Mails = e.Elements("mail").Select(m => new Mail
+                    {
+                        Id = (string)m.Attribute("id"), Type = (int)m.Attribute("type"), From = (string)m.Attribute("from"),
+                        SysType = (int?)m.Attribute("sys") ?? 0, LevelId = (int?)m.Attribute("level") ?? 0,
+                        Title = (string)m.Attribute("title"), Content = (string)m.Attribute("content"), Ask = (string)m.Attribute("ask") == "1",
+                        Rewards = ((string)m.Attribute("rewards") ?? "").Split(',').Where(r => r.Contains('_'))
+                            .Select(r => r.Split('_').Select(int.Parse).ToArray()).ToList(),
+                    }).ToList(),
                 }).ToList();
             }
+        }
+
+        private static List<string> List(XElement e, string name)
+        {
+            return ((string)e.Attribute(name) ?? "").Split(',').Where(x => x.Length > 0).ToList();
         }
     }
 }
