@@ -13,5 +13,5 @@ public class SysNoticeInfoBase
 {
 	public SysNoticeTabType TabType;
 	public SysNoticeJumpType JumpType;
-	public bool HaveBtn;
+	public bool HaveBtn = true;
 }

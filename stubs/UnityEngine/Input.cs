@@ -6,8 +6,10 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        Backspace = 8, Tab = 9, Escape = 27, Space = 32, Minus = 45, Equals = 61, Backslash = 92,
-        BackQuote = 96, A = 97, D = 100, S = 115, W = 119, RightArrow = 275, LeftArrow = 276
+        Backspace = 8, Tab = 9, Escape = 27, Space = 32, Minus = 45, Equals = 61, Backslash = 92, BackQuote = 96,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
