@@ -9,7 +9,8 @@ using UnityEngine.UI;
 public class UIBPToggleGroup : MonoBehaviour
 {
     /// <summary>
-    /// In display order; when left empty, the child toggles in hierarchy order.
+    /// In display order; when left empty, the active child toggles in hierarchy order (an inactive template of a list
+    /// of toggles is not one of them).
     /// </summary>
     public Toggle[] toggles;
 
@@ -19,7 +20,7 @@ public class UIBPToggleGroup : MonoBehaviour
         {
             if (toggles == null || toggles.Length == 0)
             {
-                toggles = GetComponentsInChildren<Toggle>(true);
+                toggles = GetComponentsInChildren<Toggle>();
             }
             return toggles;
         }
