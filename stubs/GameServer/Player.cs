@@ -82,8 +82,9 @@ namespace GameServer
                     LadderScore = (int?)e.Attribute("ladder") ?? 0,
                     GuideOn = e.Attribute("guide") != null,
                     GuideStage = (int?)e.Attribute("guide") ?? 0,
-                    Mails = e.Elements("mail").Select(m => new Mail
+                    Mails = e.Elements("mail").Select((m, i) => new Mail
                     {
+                        Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - i * 60000L,    // a minute apart, the first newest
                         Id = (string)m.Attribute("id"), Type = (int)m.Attribute("type"), From = (string)m.Attribute("from"),
                         SysType = (int?)m.Attribute("sys") ?? 0, LevelId = (int?)m.Attribute("level") ?? 0,
                         Title = (string)m.Attribute("title"), Content = (string)m.Attribute("content"), Ask = (string)m.Attribute("ask") == "1",

@@ -1,4 +1,10 @@
 -- The hub's main menu (Cav_Background, panel pMain): each button enters its system through GameHomeland.Ghl.On*Enter.
+-- The mail button's red dot shows while there is unread mail; the mail seen in the mail window is marked read (5012)
+-- when the hub shows again.
+local Message_Mail = luanet.import_type('Message_Mail')
+local NotificationDelegateCenter = luanet.import_type('NotificationDelegateCenter')
+local CmdMessage = luanet.import_type('CmdMessage')
+
 Cav_BackgroundLua = {}
 local W = Cav_BackgroundLua
 
@@ -22,7 +28,10 @@ W.entries = {
     Core = function() Ghl():OnCoreEnter(0) end,
     Energy = function() Ghl():OnEnergyEnter() end,
     Quest = function() Ghl():OnQuestEnter() end,
-    Mail = function() Ghl():OnMailEnter() end,
+    Mail = function()
+        W.mailSeen = true
+        Ghl():OnMailEnter()
+    end,
     Friend = function() Ghl():OnFriendEnter(0) end,
     CheckIn = function() Ghl():OnCheckEnter() end,
     QQCheckIn = function() Ghl():OnQQCheckInEnter() end,
@@ -55,7 +64,14 @@ function W.OnMainInit()
     end
     W.firstRecharge = panel:arg('FirstRecharge')
     W.cpmGift = panel:arg('CPMGift')
+    W.mailDot = panel:arg('MailDot')
     panel:HandleUIDelegateEvt(EVT_UPDATA, W.Refresh)
+    -- the read mail's reply (Message_Mail.RcvReadMail) has changed the unread counts; once per notification center
+    local center = NotificationDelegateCenter.getInstance()
+    if HubMailReadCenter ~= center then
+        HubMailReadCenter = center
+        center:AddObserver(CmdMessage.getCmd(5012), function(note) Cav_BackgroundLua.Refresh() end)
+    end
     W.inited = true
     W.cpmGift.Visible = W.hasCPM == true
     W.Refresh()
@@ -66,6 +82,11 @@ function W.Refresh()
         return
     end
     W.firstRecharge.Visible = not GameManager._Player.flagInfo.isFirstRecharge
+    if W.mailSeen and LuaCavManager.Current == nil then
+        W.mailSeen = false
+        Message_Mail.ReadMail()
+    end
+    W.mailDot.Visible = GameManager._Player:GetNoReadMail() > 0
 end
 
 -- the CPM gift offer (GalleTecPush.SetCPMGiftBtn)
