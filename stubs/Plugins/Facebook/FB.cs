@@ -1,5 +1,6 @@
 // Stand-in for the Facebook Unity SDK v6 (global FB and FBResult, namespace Facebook). No network: Init succeeds,
-// Login signs in a fixed local test user, Feed and AppRequest succeed, API answers empty-but-valid Graph JSON.
+// Login signs in a fixed local test user, Feed and AppRequest succeed, API answers empty-but-valid Graph JSON (the
+// friends batch: the test user's one friend who plays).
 // Callbacks run on the next frame, as the SDK's would.
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,7 +25,7 @@ public class FBResult
 
 public static class FB
 {
-    private const string UserID = "100000000000001";
+    private const string UserID = "100000000000001", FriendID = "100000000000002";
     private static int lastID;
 
     public static bool IsInitialized { get; private set; }
@@ -67,10 +68,13 @@ public static class FB
         Answer(callback, text);
     }
 
-    // Only the Graph batch request posts a form; it answers one empty batch entry.
+    // Only the Graph batch request (the user's friends who play) posts a form; it answers one batch entry: the test
+    // user's one friend who plays.
     public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData)
     {
-        Answer(callback, "[{\"code\":200,\"body\":\"{\\\"data\\\":[]}\"}]");
+        string friends = "{\"data\":[{\"id\":\"" + FriendID + "\",\"name\":\"Test Friend\","
+            + "\"picture\":{\"data\":{\"url\":\"http://avatar.example/test_friend.png\"}}}]}";
+        Answer(callback, MiniJSON.jsonEncode(new System.Collections.ArrayList { new System.Collections.Hashtable { { "code", 200 }, { "body", friends } } }));
     }
 
     private static void Answer(FacebookDelegate callback, string text)

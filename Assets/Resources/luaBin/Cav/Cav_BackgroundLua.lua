@@ -33,6 +33,7 @@ W.entries = {
         Ghl():OnMailEnter()
     end,
     Friend = function() Ghl():OnFriendEnter(0) end,
+    FriendAdd = function() Ghl():OnFriendEnter(1) end,
     CheckIn = function() Ghl():OnCheckEnter() end,
     QQCheckIn = function() Ghl():OnQQCheckInEnter() end,
     Lottery = function() Ghl():OnLotteryEnter() end,
