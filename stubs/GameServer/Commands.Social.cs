@@ -349,14 +349,15 @@ namespace GameServer
             return f;
         }
 
-        // 8011 GuideComplete (guideStage): the stage is saved; the reply pushes the next one (8010 GuideStagePush: int
-        // stage) until the stage that ends the tutorial.
+        // 8011 GuideComplete (guideStage): the stage is saved and the reply pushes the next one (8010 GuideStagePush:
+        // int stage); the push of the stage that ends the tutorial ends it for the player.
         private List<Frame> GuideSaved(Player p, int stage)
         {
-            if (!p.GuideOn || stage < p.GuideStage) return new List<Frame>();
+            if (!p.GuideOn || stage < p.GuideStage || stage >= LastGuideStage) return new List<Frame>();
             p.GuideStage = stage;
             p.GuideDone = true;
-            return stage < LastGuideStage ? One(new Frame(8010).Int(stage + 1)) : new List<Frame>();
+            p.GuideOn = stage + 1 < LastGuideStage;
+            return One(new Frame(8010).Int(stage + 1));
         }
     }
 }

@@ -60,7 +60,11 @@ function W.OnMainInit()
     for name, enter in pairs(W.entries) do
         local widget = panel:arg(name)
         if widget ~= nil then
-            widget:AddUIButtonEvt(enter, nil)
+            -- the window opened is announced to the home tutorial (a window that waits for the server announces itself)
+            widget:AddUIButtonEvt(function()
+                enter()
+                GameManager.SendCurrWndShowEvent()
+            end, nil)
         end
     end
     W.firstRecharge = panel:arg('FirstRecharge')
