@@ -126,6 +126,7 @@ public class GameConsole
             else if (c is InputField) b.Append("  input=\"").Append(((InputField)c).text).Append('"');
             else if (c is Toggle) b.Append("  on=").Append(((Toggle)c).isOn);
             else if (c is Slider) b.Append("  value=").Append(((Slider)c).value.ToString(CultureInfo.InvariantCulture));
+            else if (c is AudioSource) b.Append("  playing=").Append(((AudioSource)c).isPlaying);
         }
         // a window that the game closes by moving it far away (LuaCavManager's hide position) is listed, not opened
         if (t.localPosition.sqrMagnitude >= 4000f * 4000f) { _out.WriteLine(b.Append("  (off-screen)").ToString()); return; }

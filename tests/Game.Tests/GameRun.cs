@@ -82,6 +82,14 @@ public sealed class GameRun : IDisposable
         Click("LoginScene/Offset/Cav_LoginRootLua/Login/wLogin");
     }
 
+    /// <summary>Sends a console line and returns whether the program then ends (quits) within the seconds.</summary>
+    public bool Exits(string line, float seconds)
+    {
+        _game.StandardInput.WriteLine(line);
+        _game.StandardInput.Flush();
+        return _game.WaitForExit((int)(seconds * 1000));
+    }
+
     public string Prefs { get { string p = Path.Combine(Data, "playerprefs.txt"); return File.Exists(p) ? File.ReadAllText(p) : ""; } }
 
     private static int FreePort()
