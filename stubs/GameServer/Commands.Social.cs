@@ -47,7 +47,10 @@ namespace GameServer
                 case 6300: return One(Invites(p));
                 case 6301: return OpenInviteBox(p, ById(form["reciveFriendId"]), ParseInt(form["reciveBoxCode"]));
                 case 6302: return Repay(p, form["userShortId"]);
-                case 6304: return One(new Frame(6304).Byte(1).Triples(_social.RepayRewards));
+                case 6304:
+                    Frame repay = new Frame(6304).Byte(1).Short(_social.RepayRewards.Count);
+                    foreach (int[] r in _social.RepayRewards) repay.Byte(r[0]).Int(r[1]).Int(r[2]);
+                    return One(repay);
                 case 8200: return GiftCode(p, (form["exchangeCode"] ?? "").Trim());
                 case 3003: return One(Rank(p, ParseInt(form["type"])));
                 case 8011: return GuideSaved(p, ParseInt(form["guideStage"]));
@@ -250,6 +253,7 @@ namespace GameServer
                 if (p.GiftsToReceive <= 0) return false;
                 p.GiftsToReceive--;
             }
+            else if (m.Type == 4) from.Helpers.Add(p.PlayerId);                     // helps open the friend's region (3009)
             return true;
         }
 
@@ -262,12 +266,11 @@ namespace GameServer
             return new List<Frame> { new Frame(5008).Byte(1), Reward(p, m.Rewards) };
         }
 
-        // 5000 RewardList (short n x (byte type, int id, int count)); the player's currencies grow by them.
+        // The rewards go to the player (Commands.Level.cs: Grant) and come back in a 5000 RewardList.
         private static Frame Reward(Player p, List<int[]> rewards)
         {
-            foreach (int[] r in rewards)
-                p.Assets[r[1]] = (p.Assets.ContainsKey(r[1]) ? p.Assets[r[1]] : 0) + r[2];
-            return new Frame(5000).Triples(rewards);
+            Grant(p, rewards);
+            return RewardList(rewards);
         }
 
         // 6300 GetInviteFrd: byte 1, byte bound to an inviter, short n x invitee (string id, string icon, int vip, byte 0,

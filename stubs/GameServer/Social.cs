@@ -27,8 +27,8 @@ namespace GameServer
             XElement root;
             using (Stream st = Assembly.GetExecutingAssembly().GetManifestResourceStream("social.xml"))
                 root = XDocument.Load(st).Root;
-            s.GiftCodes = root.Elements("giftCode").Select(e => new GiftCode { Code = (string)e.Attribute("code"), Rewards = Rewards((string)e.Attribute("rewards")) }).ToList();
-            s.RepayRewards = Rewards((string)root.Element("repay").Attribute("rewards"));
+            s.GiftCodes = root.Elements("giftCode").Select(e => new GiftCode { Code = (string)e.Attribute("code"), Rewards = GameData.Rewards((string)e.Attribute("rewards")) }).ToList();
+            s.RepayRewards = GameData.Rewards((string)root.Element("repay").Attribute("rewards"));
             s.Notices = root.Elements("notice").Select(e => new Notice
             {
                 Title = (string)e.Attribute("title"), Content = (string)e.Attribute("content"),
@@ -42,26 +42,10 @@ namespace GameServer
             s.InviteBoxes = root.Elements("inviteBox").Select(e => new InviteBox
             {
                 Id = (int)e.Attribute("id"), Level = (int)e.Attribute("level"),
-                Rewards = Rewards(boxRewards.ContainsKey((int)e.Attribute("id")) ? boxRewards[(int)e.Attribute("id")] : ""),
+                Rewards = GameData.Rewards(boxRewards.ContainsKey((int)e.Attribute("id")) ? boxRewards[(int)e.Attribute("id")] : ""),
             }).ToList();
             return s;
         }
 
-        /// <summary>"type_id_count,..." (the config's reward form) as (type, id, count) triples.</summary>
-        public static List<int[]> Rewards(string s)
-        {
-            return (s ?? "").Split(',').Where(r => r.Count(c => c == '_') == 2).Select(r => r.Split('_').Select(int.Parse).ToArray()).ToList();
-        }
-    }
-
-    internal static class RewardFrames
-    {
-        /// <summary>short n, then n (byte type, int id, int count): the readers' reward lists.</summary>
-        public static Frame Triples(this Frame f, IList<int[]> rewards)
-        {
-            f.Short(rewards.Count);
-            foreach (int[] r in rewards) f.Byte(r[0]).Int(r[1]).Int(r[2]);
-            return f;
-        }
     }
 }

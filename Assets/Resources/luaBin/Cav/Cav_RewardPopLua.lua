@@ -1,47 +1,42 @@
--- The reward popup (UIRootType.RewardPop, queued by DalsarexEventController.AddRewardInfoToPlan): the title and the
--- rewards of the LuaRewardInfo it was pushed with; Close shows the next queued reward or closes the popup.
-local DalsarexEventController = luanet.import_type('DalsarexEventController')
-local ExtensionFunction = luanet.import_type('ExtensionFunction')
-
+-- The reward popup (Cav_RewardPop, panel pReward): its para is a LuaRewardInfo (title and reward collection) that
+-- DalsarexEventController queued; OK asks for the next one (FireRewardEvent hands it to Show, or closes the popup).
 Cav_RewardPopLua = {}
 local W = Cav_RewardPopLua
 
 local EVT_RENDER = 3    -- LuaEvtHandlerType.EvtRender
+local ConfigDataModel = luanet.import_type('ConfigDataModel')
+local DalsarexEventController = luanet.import_type('DalsarexEventController')
 
 function W.OnCreate(canvas)
     W.canvas = canvas
-    canvas:HandleUIDelegateEvt(EVT_RENDER, W.Render)
 end
 
-function W.OnRewardPopInit()
-    local panel = W.canvas:arg('RewardPop')
+function W.OnRewardInit()
+    local panel = W.canvas:arg('Reward')
     W.title = panel:arg('Title')
-    W.items = panel:arg('Items')
-    panel:arg('Close'):AddUIButtonEvt(W.OnClose, nil)
+    W.rewards = panel:arg('Rewards')
+    panel:arg('Ok'):AddUIButtonEvt(W.OnOk, nil)
+    W.canvas:HandleUIDelegateEvt(EVT_RENDER, function() W.Show(W.canvas.Para) end)
     W.inited = true
-    W.Render()
-end
-
--- each show: the reward the popup was pushed with
-function W.Render()
-    if W.inited and W.canvas.Para ~= nil then
-        W.Show(W.canvas.Para)
-    end
+    W.Show(W.canvas.Para)
 end
 
 function W.Show(info)
+    if not W.inited or info == nil then
+        return
+    end
     W.title.Txt = info.tittle or ''
     local lines = {}
     if info.collection ~= nil then
-        local list = info.collection:GetRwdListSimple()
+        local list = info.collection:GetRwdList()
         for i = 0, list.Count - 1 do
             local r = list[i]
-            lines[#lines + 1] = ExtensionFunction.GetLanguage(r.namePath) .. ' x' .. r.needNum
+            lines[#lines + 1] = ConfigDataModel.getInstance():GetBpWordById(r.namePath) .. ' x' .. r.needNum
         end
     end
-    W.items.Txt = table.concat(lines, '\n')
+    W.rewards.Txt = table.concat(lines, '\n')
 end
 
-function W.OnClose()
+function W.OnOk()
     DalsarexEventController.FireRewardEvent(W.Show)
 end
