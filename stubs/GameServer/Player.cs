@@ -1,6 +1,7 @@
 // A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, the
-// collection (rabbits, pieces, equipment, cores, core energy, quests) and the shop's state (lottery free draws, VIP ship,
-// QQ blue VIP and its claimed gifts, travel).
+// collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery free draws, VIP ship,
+// QQ blue VIP and its claimed gifts, travel) and the social state (icon, friends, mail, likes, invites, ranks, home
+// tutorial stage, gift codes used).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -88,6 +89,37 @@ namespace GameServer
         public List<int> TravelRabbits = new List<int>();
         public HashSet<string> TravelFriendsTaken = new HashSet<string>();
         public DateTime TravelFriendsDay;
+        /// <summary>Portrait: "0|n" is local icon n.</summary>
+        public string Icon = "0|1";
+        public List<Mail> Mails = new List<Mail>();
+        /// <summary>Player ids that liked this player.</summary>
+        public List<string> LikedBy = new List<string>();
+        /// <summary>Friends asked for stamina today (5013).</summary>
+        public List<string> AskedVit = new List<string>();
+        /// <summary>Stamina gifts still to receive / give today.</summary>
+        public int GiftsToReceive = 5, GiftsToGive = 5;
+        /// <summary>The player whose invite code this one entered (6302), or null.</summary>
+        public string InvitedBy;
+        /// <summary>Invite boxes opened, as "inviteePlayerId_boxId".</summary>
+        public List<string> InviteBoxesOpened = new List<string>();
+        /// <summary>Best endless distance and ladder points (rankings).</summary>
+        public int EndlessBest, LadderScore;
+        /// <summary>Home tutorial: on, the stage reached and whether it is done (login guide flag).</summary>
+        public bool GuideOn, GuideDone;
+        public int GuideStage;
+        public List<string> GiftCodesUsed = new List<string>();
+
+        /// <summary>A mail in a player's box: 1 friend request, 2 stamina gift or ask, 3 system (notice or rewards), 4 level unlock ask.</summary>
+        public sealed class Mail
+        {
+            public string Id, From;
+            public int Type;
+            public int SysType, LevelId;
+            public string Title, Content;
+            public List<int[]> Rewards = new List<int[]>();   // (reward type, id, count)
+            public bool Read, Ask;
+            public long Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
 
         internal static List<Player> LoadSeeded()
         {
@@ -114,6 +146,22 @@ namespace GameServer
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
                     QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
+                    Icon = (string)e.Attribute("icon") ?? "0|1",
+                    LikedBy = ((string)e.Attribute("likedBy") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
+                    InvitedBy = (string)e.Attribute("invitedBy"),
+                    EndlessBest = (int?)e.Attribute("endless") ?? 0,
+                    LadderScore = (int?)e.Attribute("ladder") ?? 0,
+                    GuideOn = e.Attribute("guide") != null,
+                    GuideStage = (int?)e.Attribute("guide") ?? 0,
+                    Mails = e.Elements("mail").Select((m, i) => new Mail
+                    {
+                        Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - i * 60000L,    // a minute apart, the first newest
+                        Id = (string)m.Attribute("id"), Type = (int)m.Attribute("type"), From = (string)m.Attribute("from"),
+                        SysType = (int?)m.Attribute("sys") ?? 0, LevelId = (int?)m.Attribute("level") ?? 0,
+                        Title = (string)m.Attribute("title"), Content = (string)m.Attribute("content"), Ask = (string)m.Attribute("ask") == "1",
+                        Rewards = ((string)m.Attribute("rewards") ?? "").Split(',').Where(r => r.Contains('_'))
+                            .Select(r => r.Split('_').Select(int.Parse).ToArray()).ToList(),
+                    }).ToList(),
                 }).ToList();
             }
         }
