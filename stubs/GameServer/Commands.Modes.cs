@@ -15,7 +15,7 @@ namespace GameServer
         private const int KeyCost = 1;                          // GlobalConstant.Endless_Key_Cost
         private const int EndlessRevivePrice = 10, EndlessReviveSeconds = 20;   // diamonds (doubling with each revive), seconds given
         private const int LadderStamina = 5;                    // the profile's SystemConstant (ladder stamina)
-        private const int LadderWinPoints = 20, LadderLosePoints = 5, KingScoreStep = 10;
+        private const int LadderWinPoints = 20, LadderLosePoints = 5;
         private const int CakeUpRanks = 3;                      // the top of a league group moves up
         private const int TreasureAp = 6;                       // stamina a treasure or piece run costs
         private const int TreasureGold = 1, TreasureEnergy = 2, TreasureBox = 3;
@@ -211,7 +211,7 @@ namespace GameServer
         private GameData.Ladder Layer(int id) { return _data.Ladders.FirstOrDefault(l => l.Id == id) ?? new GameData.Ladder { Id = id, Stars = 3 }; }
 
         // LadderRankInfo: byte 1 (a layer with stars), byte layer, byte stars, int layer id | byte 2 (the king layer),
-        // short rank among its players, short score, int layer id.
+        // short rank among its players by ladder points, short ladder points, int layer id.
         private void LadderRankInfo(Frame f, Player p)
         {
             if (Layer(p.LadderId).Type == 2)
@@ -295,8 +295,8 @@ namespace GameServer
 
         // LevelResult 3002 of a ladder race (level.lt, level 998). A win (first over the line) adds a star, or with the
         // layer's stars full lifts the player to the next layer, whose treasure may then be opened; a loss takes a star
-        // where the layer says so; on the king layer the score moves instead. Ladder points (carrots): 20 a win, 5 a
-        // loss. Reply: byte 1, byte won, byte on a streak, LadderRankInfo before, LadderRankInfo after, string id x 2,
+        // where the layer says so; the king layer has no stars. Ladder points, to spend in the ladder's shop (carrots)
+        // and the ladder board's score: 20 a win, 5 a loss. Reply: byte 1, byte won, byte on a streak, LadderRankInfo before, LadderRankInfo after, string id x 2,
         // float run time, int points, short n x reward (byte type, int id, int num), string rival id, string rival name,
         // float 0 (the rival's time is not known here), int the rival's points; then 2000 PlayerAsset.
         private List<Frame> LadderResult(Player p, ModeRace race, RaceResult res)
@@ -308,17 +308,20 @@ namespace GameServer
             if (won) { p.LadderWins++; p.LadderStreak++; p.LadderBestStreak = Math.Max(p.LadderBestStreak, p.LadderStreak); }
             else p.LadderStreak = 0;
             GameData.Ladder layer = Layer(p.LadderId);
-            if (layer.Type == 2) p.LadderScore = Math.Max(0, p.LadderScore + (won ? KingScoreStep : -KingScoreStep));
-            else if (won && p.LadderStar < layer.Stars) p.LadderStar++;
-            else if (won && _data.Ladders.Any(l => l.Id == p.LadderId + 1))
+            if (layer.Type != 2)
             {
-                p.LadderId++;
-                p.LadderStar = 0;
-                p.LadderTreasure = p.LadderId;
+                if (won && p.LadderStar < layer.Stars) p.LadderStar++;
+                else if (won && _data.Ladders.Any(l => l.Id == p.LadderId + 1))
+                {
+                    p.LadderId++;
+                    p.LadderStar = 0;
+                    p.LadderTreasure = p.LadderId;
+                }
+                else if (!won && layer.LoseStar && p.LadderStar > 0) p.LadderStar--;
             }
-            else if (!won && layer.LoseStar && p.LadderStar > 0) p.LadderStar--;
             int points = won ? LadderWinPoints : LadderLosePoints;
             Add(p.Assets, 1003, points);
+            p.LadderScore += points;
             LadderRankInfo(f, p);
             f.Str(p.PlayerId).Str(p.PlayerId).Float(res.RunTime).Int(points)
                 .Short(1).Byte(9).Int(1003).Int(points)

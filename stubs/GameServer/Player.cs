@@ -1,7 +1,8 @@
 // A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level, level stars and scores,
-// stamina, friends, the collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery
-// free draws, VIP ship, QQ blue VIP and its claimed gifts, travel) and the modes (endless keys and bests, start items,
-// the cake league, the ladder, treasure spaces and piece runs).
+// stamina, the collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery free draws,
+// VIP ship, QQ blue VIP and its claimed gifts, travel), the social state (icon, friends, mail, likes, invites, ranks,
+// home tutorial stage, gift codes used) and the modes (endless keys, start items, the cake league, the ladder's layer,
+// treasure spaces and piece runs).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -91,19 +92,49 @@ namespace GameServer
         public List<int> TravelRabbits = new List<int>();
         public HashSet<string> TravelFriendsTaken = new HashSet<string>();
         public DateTime TravelFriendsDay;
+        /// <summary>Portrait: "0|n" is local icon n.</summary>
+        public string Icon = "0|1";
+        public List<Mail> Mails = new List<Mail>();
+        /// <summary>Player ids that liked this player.</summary>
+        public List<string> LikedBy = new List<string>();
+        /// <summary>Friends asked for stamina today (5013).</summary>
+        public List<string> AskedVit = new List<string>();
+        /// <summary>Stamina gifts still to receive / give today.</summary>
+        public int GiftsToReceive = 5, GiftsToGive = 5;
+        /// <summary>The player whose invite code this one entered (6302), or null.</summary>
+        public string InvitedBy;
+        /// <summary>Invite boxes opened, as "inviteePlayerId_boxId".</summary>
+        public List<string> InviteBoxesOpened = new List<string>();
+        /// <summary>Best endless score and ladder points (rankings; the ladder's races add to the points).</summary>
+        public int EndlessBest, LadderScore;
+        /// <summary>Home tutorial: on, the stage reached and whether it is done (login guide flag).</summary>
+        public bool GuideOn, GuideDone;
+        public int GuideStage;
+        public List<string> GiftCodesUsed = new List<string>();
+
+        /// <summary>A mail in a player's box: 1 friend request, 2 stamina gift or ask, 3 system (notice or rewards), 4 level unlock ask.</summary>
+        public sealed class Mail
+        {
+            public string Id, From;
+            public int Type;
+            public int SysType, LevelId;
+            public string Title, Content;
+            public List<int[]> Rewards = new List<int[]>();   // (reward type, id, count)
+            public bool Read, Ask;
+            public long Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        }
 
         // The modes (Commands.Modes.cs).
         /// <summary>Endless keys held; start items held by start item id.</summary>
         public int EndlessKeys = 5;
         public Dictionary<int, int> StartItems = new Dictionary<int, int>();
-        /// <summary>Best endless score and distance.</summary>
-        public int EndlessBest;
+        /// <summary>The best endless run's distance (the friends' markers on the track).</summary>
         public float EndlessBestDistance;
         /// <summary>Cake league: the group and the best score of this round (endless runs in the league's match types).</summary>
         public int CakeGroup = 1, CakeScore;
-        /// <summary>Ladder: layer (ladder_id), stars on it, score on the king layer, streak and best streak, races and
-        /// wins; the layer whose treasure may be opened (0: none); shop rows exchanged this season.</summary>
-        public int LadderId = 1, LadderStar, LadderScore, LadderStreak, LadderBestStreak, LadderRaces, LadderWins, LadderTreasure;
+        /// <summary>Ladder: layer (ladder_id), stars on it, streak and best streak, races and wins; the layer whose
+        /// treasure may be opened (0: none); shop rows exchanged this season.</summary>
+        public int LadderId = 1, LadderStar, LadderStreak, LadderBestStreak, LadderRaces, LadderWins, LadderTreasure;
         public HashSet<int> LadderBought = new HashSet<int>();
         /// <summary>Treasure runs left today by space type (1 gold, 2 energy); piece runs left today; best scores by
         /// space type, or by rabbit id + 100 for a rabbit's piece run.</summary>
@@ -137,12 +168,27 @@ namespace GameServer
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
                     Scores = Split(e, "scores").ToDictionary(p => p[0], p => p[1]),
                     StartItems = Split(e, "startItems").ToDictionary(p => p[0], p => p[1]),
-                    EndlessBest = (int?)e.Attribute("endlessBest") ?? 0,
                     EndlessBestDistance = (float?)e.Attribute("endlessDistance") ?? 0,
                     CakeScore = (int?)e.Attribute("cake") ?? 0,
-                    LadderId = (int?)e.Attribute("ladder") ?? 1,
+                    LadderId = (int?)e.Attribute("ladderLayer") ?? 1,
                     LadderStar = (int?)e.Attribute("ladderStar") ?? 0,
                     QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
+                    Icon = (string)e.Attribute("icon") ?? "0|1",
+                    LikedBy = ((string)e.Attribute("likedBy") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
+                    InvitedBy = (string)e.Attribute("invitedBy"),
+                    EndlessBest = (int?)e.Attribute("endless") ?? 0,
+                    LadderScore = (int?)e.Attribute("ladder") ?? 0,
+                    GuideOn = e.Attribute("guide") != null,
+                    GuideStage = (int?)e.Attribute("guide") ?? 0,
+                    Mails = e.Elements("mail").Select((m, i) => new Mail
+                    {
+                        Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - i * 60000L,    // a minute apart, the first newest
+                        Id = (string)m.Attribute("id"), Type = (int)m.Attribute("type"), From = (string)m.Attribute("from"),
+                        SysType = (int?)m.Attribute("sys") ?? 0, LevelId = (int?)m.Attribute("level") ?? 0,
+                        Title = (string)m.Attribute("title"), Content = (string)m.Attribute("content"), Ask = (string)m.Attribute("ask") == "1",
+                        Rewards = ((string)m.Attribute("rewards") ?? "").Split(',').Where(r => r.Contains('_'))
+                            .Select(r => r.Split('_').Select(int.Parse).ToArray()).ToList(),
+                    }).ToList(),
                 }).ToList();
             }
         }
