@@ -20,6 +20,28 @@ public class ModesTests
         return run.WaitUntil(() => run.Run("show " + path).Contains(text), seconds);
     }
 
+    private const string Result = "RaceScene/UI/ResultUI/Cav_RaceResult/";
+
+    /// <summary>Taps the race screen once the scene has shown (the tap that starts a lone racer's race hides it).</summary>
+    private static void StartRace(GameRun run)
+    {
+        Assert.True(Shows(run, "RaceScene/UI/RaceUI", "Screen", 40));
+        Assert.True(run.WaitUntil(() => run.Run("click RaceScene/UI/RaceUI/Screen", "wait 1", "show RaceScene/UI/RaceUI").IndexOf("  Screen") < 0, 30));
+    }
+
+    /// <summary>Starts the race once its scene shows (a tap on the screen) and waits for the endless run's time to run
+    /// out; gives up the revive, and goes from the first result layer to the endless one.</summary>
+    private static void RunEndless(GameRun run)
+    {
+        StartRace(run);
+        Assert.True(Shows(run, "RaceScene/UI/ResultEndless/Detail1", "Give up", 120));
+        run.Click("RaceScene/UI/ResultEndless/Detail1/GiveUp");
+        Assert.True(Shows(run, Result + "WinFirst", "Endless result", 20));
+        run.Click(Result + "WinFirst/Tap");
+        run.Click(Result + "WinFirst/Tap");
+        Assert.True(Shows(run, Result + "Endless", "Distance"));
+    }
+
     [Fact]
     public void B8_TheEndlessRunBuysAStartItemAndSpendsAKeyAndTheItemsOnEntering()
     {
@@ -35,12 +57,17 @@ public class ModesTests
             Assert.Contains("text=\"4200\"", run.Run("show " + TopBar + "wGold"));
             run.Click(w + "Go");
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=999"), 15));
-            Assert.True(Shows(run, "RaceScene", "RaceUI", 30));
             GameServer.Player p = run.Server.GetPlayer("racer1");
             Assert.Equal(4, p.EndlessKeys);
             Assert.Equal(1, p.StartItems[1]);
             Assert.Equal(0, p.StartItems[2]);
-            Assert.Equal(4200, p.Assets[1001]);
+            RunEndless(run);
+            Assert.Contains("Best: 1200", run.Run("show " + Result + "Endless/Up"));   // racer1's best stands
+            Assert.True(p.Assets[1001] > 4200);
+            Assert.True(Shows(run, Result + "Endless/Down/Rewards", "x" + (p.Assets[1001] - 4200) + "\""));   // the gold collected, given
+            Assert.True(p.EndlessBestDistance > 0);
+            run.Click(Result + "Endless/Down/Back");
+            Assert.True(Shows(run, TopBar + "wGold", "text=\"" + p.Assets[1001] + "\"", 30));
         }
     }
 
@@ -84,6 +111,12 @@ public class ModesTests
             run.Click(Hub + "Cav_Endless/Go");
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=999"), 15));
             Assert.Contains("matchType=1", run.ServerLog.Substring(run.ServerLog.IndexOf("levelId=999") - 200));
+            RunEndless(run);
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            Assert.True(p.CakeScore > 0);                                   // the league run's score is the round's
+            Assert.Contains("text=\"" + p.CakeScore + "\"", run.Run("show " + Result + "Endless/Up/Score"));
+            run.Click(Result + "Endless/Down/Back");                          // back asks for the league again
+            Assert.True(run.WaitUntil(() => run.ServerLog.LastIndexOf("actId=3032") > run.ServerLog.IndexOf("level.lt"), 20));
         }
     }
 
@@ -131,7 +164,22 @@ public class ModesTests
             run.Click(Pop + "Cav_PopTreasureReward/Close");
             run.Click(ready + "Go");
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=1 "), 15));
-            Assert.Equal(24, run.Server.GetPlayer("racer1").Stamina);
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            Assert.Equal(24, p.Stamina);
+            StartRace(run);
+            Assert.True(Shows(run, Result + "Treasure", "Back", 90));       // the space's time runs out or its end is reached
+            string result = run.Run("show " + Result + "Treasure");
+            Assert.Contains("Gold+10%", result);                              // the worn core's star
+            Assert.Equal(2, p.TreasureRuns[1]);
+            Assert.True(p.TreasureBest[1] > 0);
+            Assert.True(p.Assets[1001] > 5000);                               // the gold collected with its bonus, and the tier's
+            run.Click(Result + "Treasure/Back");
+            Assert.True(Shows(run, TopBar + "wGold", "text=\"" + p.Assets[1001] + "\"", 30));
+            run.Click(Hub + "Cav_BackgroundLua/Main/wPiece");
+            const string pieces = Hub + "Cav_PieceMain/";
+            Assert.True(Shows(run, pieces + "List", "Dalsarex"));            // 30 of its pieces held: open
+            Assert.Contains("Collect chips to unlock Xiaohua.", run.Run("show " + pieces + "List"));
+            Assert.Contains("Runs left: 5", run.Run("show " + pieces + "Runs"));
         }
     }
 }
