@@ -1,6 +1,8 @@
-// Stand-in for a view's animator controller (an asset, missing) where the code waits for a clip's animation event:
-// each entry "parameter=value:seconds:Message" calls Message on this object, as the clip's event did, the given
-// seconds after the Animator's int parameter took that value.
+// Stand-in for a view's animator controller (an asset, missing) where the code waits for a clip's end: each entry
+// "parameter=value:seconds:what" (an int parameter taking that value) or "trigger:seconds:what" (a trigger being set)
+// plays a clip of that many seconds, at whose end "what" happens: a message sent to this object, as the clip's
+// animation event did, or "hide", a clip that ends with the object switched off.
+using System.Globalization;
 using UnityEngine;
 
 public class AnimatorClipEvents : MonoBehaviour
@@ -25,20 +27,31 @@ public class AnimatorClipEvents : MonoBehaviour
         {
             string[] e = events[i].Split(':');
             string[] cond = e[0].Split('=');
-            int value = _animator.GetInteger(cond[0]);
-            if (value != _values[i])
+            if (cond.Length == 1)
             {
-                _values[i] = value;
-                _times[i] = value == int.Parse(cond[1]) ? 0f : -1f;
-                continue;
+                if (_animator.GetBool(cond[0]))
+                {
+                    _animator.SetBool(cond[0], false);
+                    _times[i] = 0f;
+                    continue;
+                }
+            }
+            else
+            {
+                int value = _animator.GetInteger(cond[0]);
+                if (value != _values[i])
+                {
+                    _values[i] = value;
+                    _times[i] = value == int.Parse(cond[1]) ? 0f : -1f;
+                    continue;
+                }
             }
             if (_times[i] < 0f) continue;
             _times[i] += Time.deltaTime;
-            if (_times[i] >= float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture))
-            {
-                _times[i] = -1f;
-                SendMessage(e[2]);
-            }
+            if (_times[i] < float.Parse(e[1], CultureInfo.InvariantCulture)) continue;
+            _times[i] = -1f;
+            if (e[2] == "hide") gameObject.SetActive(false);
+            else SendMessage(e[2]);
         }
     }
 }

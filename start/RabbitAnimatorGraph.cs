@@ -1,12 +1,12 @@
 // Stand-in for the racers' animator controller and its clips (assets, missing): sits beside the Animator on a race
 // rabbit's PlayerModel, plays the state that the playerState parameter names (DalsarexConstant.ANIMATION_STATE), and
 // at the end of the clips that carry events calls them on the racer (PlayerController on the parent): the ready show,
-// the start run, the landing, the climb's phases and the throw.
+// the start run, the landing, the stumble (back to running), the climb's phases and the throw.
 using UnityEngine;
 
 public class RabbitAnimatorGraph : MonoBehaviour
 {
-    private const float READY_SHOW = 1.5f, START_RUN = 0.5f, LANDING = 0.5f, CLIMB_PHASE = 0.3f, THROW = 0.3f;
+    private const float READY_SHOW = 1.5f, START_RUN = 0.5f, LANDING = 0.5f, STUMBLE = 0.8f, CLIMB_PHASE = 0.3f, THROW = 0.3f;
 
     private Animator _animator;
     private int _state = int.MinValue;
@@ -35,6 +35,7 @@ public class RabbitAnimatorGraph : MonoBehaviour
             case PlayerState.ReadyShow: ClipEnd(READY_SHOW, "FinishReadyShow"); break;
             case PlayerState.StartRun: ClipEnd(START_RUN, "FinishStartRun"); break;
             case PlayerState.Landing2: ClipEnd(LANDING, "FinishLanding2"); break;
+            case PlayerState.Stumble: ClipEnd(STUMBLE, "PlayerRun"); break;
             case PlayerState.Climbing:
                 if (_animator.GetInteger(DalsarexConstant.ANIMATOR_PARAM_CLIMB_STATE) == (int)ClimbState.Hang)
                 {

@@ -7,6 +7,7 @@ using UnityEngine;
 public class RaceFsm : MonoBehaviour
 {
     private RaceScene _scene;
+    private Coroutine _raceEnd;
 
     void Awake()
     {
@@ -26,11 +27,14 @@ public class RaceFsm : MonoBehaviour
             case "FinishReadyMove": _scene.DoRaceReadyShow(); break;
             // the racers' pose, then the count down
             case "FinishReadyShow": StartCoroutine(ReadyPose()); break;
-            // after a revive the count down runs again, then the race goes on
-            case "Respawn": _scene.DoRaceReadyCountDown(); break;
+            // after a revive the count down runs again (the race's end is called off), then the race goes on
+            case "Respawn":
+                if (_raceEnd != null) StopCoroutine(_raceEnd);
+                _scene.DoRaceReadyCountDown();
+                break;
             // the racers' ending pose, then the result (the intro race has its own ending)
             case "FinishRacing":
-                if (_scene.raceInfo.raceType != RaceType.ShowLevel) StartCoroutine(RaceEnd());
+                if (_scene.raceInfo.raceType != RaceType.ShowLevel) _raceEnd = StartCoroutine(RaceEnd());
                 break;
         }
     }

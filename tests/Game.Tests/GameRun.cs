@@ -17,16 +17,18 @@ public sealed class GameRun : IDisposable
     private readonly StringBuilder _output = new StringBuilder();
     private int _marks;
 
-    public GameRun(Action<GameServer.Server> setup = null)
+    /// <param name="args">more start options (e.g. --race-debug); prepare fills the data folder before the start</param>
+    public GameRun(Action<GameServer.Server> setup = null, string args = null, Action<string> prepare = null)
     {
         TestEnv.Init();
         int port = FreePort();
         Data = Directory.CreateTempSubdirectory("game-run-").FullName;
+        if (prepare != null) prepare(Data);
         Server = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(Data, "server.log"));
         if (setup != null) setup(Server);
         Server.Start();
         string start = Path.Combine(TestEnv.Repo, "start", "bin", "Debug", "net10.0", "Start.dll");
-        ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(start) + "\" --no-server --port " + port + " --data \"" + Data + "\"")
+        ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(start) + "\" --no-server --port " + port + " --data \"" + Data + "\" " + args)
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };
