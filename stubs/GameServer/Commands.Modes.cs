@@ -150,7 +150,7 @@ namespace GameServer
         // friend this run passed | byte 0, int score, int 0 extra score, string "", int gold, int 0 extra gold, string
         // "", short 0 reward boxes, byte 1 + (int the player's new place among friends from 0, string name, string icon,
         // int score) of that friend | byte 0; then 2000 PlayerAsset.
-        private List<Frame> EndlessResult(Player p, ModeRace race, RaceResult res)
+        private List<Frame> EndlessResult(Player p, ModeRace race, RaceResult res, int[] afterGold)
         {
             int oldBest = p.EndlessBest;
             List<Player> runners = _players.Where(x => x != p && x.EndlessBest > 0).ToList();
@@ -163,7 +163,7 @@ namespace GameServer
             if (race.MatchType == 1 || race.MatchType == 2) p.CakeScore = Math.Max(p.CakeScore, res.Score);
             Add(p.Assets, 1001, res.Gold);
             Frame f = new Frame(3002).Byte(1).Int(0).Byte(bestDistance ? 2 : 1).Float(res.Distance)
-                .Int(res.Watermelons).Int(res.Pineapples).Int(res.Apples).Int(0).Int(res.Combo)
+                .Int(afterGold[1]).Int(afterGold[2]).Int(afterGold[3]).Int(0).Int(res.Combo)
                 .Int(runners.Count == 0 ? 100 : 100 * worse / runners.Count)
                 .Byte(bestScore ? 2 : 1).Int(oldBest).Byte(0);
             if (passed == null) f.Byte(0);
@@ -433,10 +433,10 @@ namespace GameServer
         // more each 1000 points); a run is counted. Reply: byte 1, byte 0 (no double gold), int score, int score with
         // bonus, int gold/energy given, short n x reward (byte type, int id, int num), byte a new best, float the
         // gold/energy bonus; then 2000 PlayerAsset.
-        private List<Frame> TreasureResult(Player p, ModeRace race, RaceResult res)
+        private List<Frame> TreasureResult(Player p, ModeRace race, RaceResult res, int energy)
         {
             int total = (int)(res.Score * (1 + ScoreBonus(p)));
-            int gathered = (int)((race.Level == TreasureGold ? res.Gold : res.Energy) * (1 + ExtraBonus(p)));
+            int gathered = (int)((race.Level == TreasureGold ? res.Gold : energy) * (1 + ExtraBonus(p)));
             if (race.Level == TreasureGold) Add(p.Assets, 1001, gathered);
             else p.Energy += gathered;
             List<int[]> rewards = new List<int[]>();
@@ -463,18 +463,25 @@ namespace GameServer
 
         // ---- The modes' results (level.lt 3002) ----
 
+        /// <summary>The result's fields after the gold that the modes read: int energy, watermelons, pineapples, apples.</summary>
+        private static int[] AfterGold(byte[] inner, RaceResult res)
+        {
+            return Enumerable.Range(0, 4).Select(i => BitConverter.ToInt32(inner, res.AfterGold + 4 * i)).ToArray();
+        }
+
         /// <summary>The result of a mode race (endless, ladder, treasure); null for a level's race (Commands.Race.cs).</summary>
         private List<Frame> ModeResult(Player p, byte[] inner)
         {
-            RaceResult res = ReadResult(inner);
             ModeRace race;
-            if (!_modeRaces.TryGetValue(p.PlayerId, out race) || race.Id != res.RaceId) return null;
+            if (!_modeRaces.TryGetValue(p.PlayerId, out race)) return null;
+            RaceResult res = ReadResult(inner);
+            if (race.Id != res.RaceId) return null;
             if (race.Level != res.LevelId) return One(new Frame(3002).Byte(4));
             _modeRaces.Remove(p.PlayerId);
             _settledRaces.Add(res.RaceId);
-            if (race.Level == EndlessLevel) return EndlessResult(p, race, res);
+            if (race.Level == EndlessLevel) return EndlessResult(p, race, res, AfterGold(inner, res));
             if (race.Level == LadderLevel) return LadderResult(p, race, res);
-            return TreasureResult(p, race, res);
+            return TreasureResult(p, race, res, AfterGold(inner, res)[0]);
         }
     }
 }

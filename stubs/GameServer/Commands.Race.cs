@@ -154,7 +154,9 @@ namespace GameServer
         /// <summary>The plain LevelResult / LevelShowResult message (Message_Level.SendLevelResultMessage), as read here.</summary>
         private sealed class RaceResult
         {
-            public int RaceId, LevelId, MatchType, RabbitId, Rank, Jumps, Nitros, Score, Gold, Energy, Watermelons, Pineapples, Apples, Combo;
+            public int RaceId, LevelId, Rank, Jumps, Nitros, Score, Gold, Combo;
+            /// <summary>Where the fields after the gold begin (energy, fruit counts, ...; Commands.Modes.cs reads them).</summary>
+            public int AfterGold;
             public bool CompletedLoop;
             public float RunTime, Hp, Distance;
         }
@@ -166,8 +168,7 @@ namespace GameServer
             r.ReadInt16();                                                          // actId
             res.RaceId = r.ReadInt32();
             res.LevelId = r.ReadInt32();
-            res.MatchType = r.ReadInt32();
-            res.RabbitId = r.ReadInt32();                                           // a piece run's rabbit
+            r.ReadInt32(); r.ReadInt32();                                           // match type, rabbit id
             r.ReadBytes(r.ReadInt32());                                             // the player's replay
             res.CompletedLoop = r.ReadByte() == 1;
             res.Combo = r.ReadInt32();                                              // max combo
@@ -182,10 +183,7 @@ namespace GameServer
             res.Distance = r.ReadSingle();
             res.Score = r.ReadInt32();
             res.Gold = r.ReadInt32();
-            res.Energy = r.ReadInt32();
-            res.Watermelons = r.ReadInt32();
-            res.Pineapples = r.ReadInt32();
-            res.Apples = r.ReadInt32();
+            res.AfterGold = (int)r.BaseStream.Position;
             return res;
         }
 

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Net.Http;
 using Xunit;
 
 // Jobs B8, B9, B11, B12 (endless run, cake league, ladder, treasure spaces and piece runs), each from the hub's button,
@@ -20,7 +23,7 @@ public class ModesTests
         return run.WaitUntil(() => run.Run("show " + path).Contains(text), seconds);
     }
 
-    private const string Result = "RaceScene/UI/ResultUI/Cav_RaceResult/";
+    private const string Result = "RaceScene/UI/ResultUI/Cav_RaceResult/", Hud = "RaceScene/UI/RaceUI";
 
     /// <summary>Taps the race screen once the scene has shown (the tap that starts a lone racer's race hides it).</summary>
     private static void StartRace(GameRun run)
@@ -144,6 +147,8 @@ public class ModesTests
             Assert.True(Shows(run, w + "Fight/Rival/Name", "Newbie"));
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=998"), 15));
             Assert.Equal(25, p.Stamina);
+            StartRace(run);
+            Assert.True(Shows(run, Hud + "/CenterUp/Progress", "Newbie", 20));      // the rival races the first level with the player
         }
     }
 
@@ -181,5 +186,64 @@ public class ModesTests
             Assert.Contains("Collect chips to unlock Xiaohua.", run.Run("show " + pieces + "List"));
             Assert.Contains("Runs left: 5", run.Run("show " + pieces + "Runs"));
         }
+    }
+    // A ladder race's result as the client sends it (SendLevelResultMessage up to the gold), encrypted, for a player who
+    // came in first and finished.
+    private static byte[] LadderWin(string playerId, int raceId)
+    {
+        ByteMessage inner = new ByteMessage(CmdConstant.LevelResult);
+        inner.writeInt(raceId);
+        inner.writeInt(998);
+        inner.writeInt(0);
+        inner.writeInt(0);
+        inner.writeBigString("");
+        inner.writeByte(1);
+        inner.writeInt(0);
+        inner.writeByte(1);
+        inner.writeFloat(30f);
+        inner.writeFloat(0f);
+        for (int i = 0; i < 9; i++) { if (i == 4 || i == 8) inner.writeFloat(0f); else inner.writeInt(0); }
+        inner.writeFloat(400f);
+        inner.writeFloat(56f);
+        inner.writeInt(0);
+        inner.writeInt(0);
+        ByteMessage body = new ByteMessage();
+        body.writeString(playerId);
+        body.writeBigString(Encryption.Encrypt(inner.getData(), GameManager.encKey, GameManager.encIV));
+        return body.getData();
+    }
+
+    [Fact]
+    public void B11_AWinOnAFullLayerLiftsThePlayerWhoseNewLayersTreasureOpensOnce()
+    {
+        TestEnv.Init();
+        int port = 18970 + Environment.ProcessId % 9;
+        GameServer.Server server = new GameServer.Server(port, UnityEngine.Engine.ResourcesPath, Path.Combine(TestEnv.Scratch, "ladder.log"));
+        server.Start();
+        try
+        {
+            System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+            string url = "http://127.0.0.1:" + port + "/gameserver/";
+            Func<string, byte[]> act = form => http.PostAsync(url + "demo.do", new StringContent("userId=100001&" + form,
+                System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Content.ReadAsByteArrayAsync().Result;
+            GameServer.Player p = server.GetPlayer("racer1");                  // layer 1, its 3 stars full
+            Assert.Equal(1, act("actId=6002")[6]);
+            ByteMessage entered = new ByteMessage(act("actId=3001&levelId=998"));
+            entered.readInt();
+            entered.readShort();
+            Assert.Equal(1, entered.readByte());
+            int raceId = entered.readInt();
+            byte[] result = http.PostAsync(url + "level.lt", new ByteArrayContent(LadderWin("100001", raceId))).Result.Content.ReadAsByteArrayAsync().Result;
+            Assert.Equal(1, result[6]);
+            Assert.Equal(1, result[7]);                                        // won
+            Assert.Equal(2, p.LadderId);
+            Assert.Equal(0, p.LadderStar);
+            Assert.Equal(2, p.LadderTreasure);
+            Assert.Equal(120, p.Assets[1003]);
+            Assert.Equal(1, act("actId=6004")[6]);
+            Assert.Equal(5400, p.Assets[1001]);                                // layer 2's treasure: 400 gold
+            Assert.Equal(0, act("actId=6004")[6]);
+        }
+        finally { server.Stop(); }
     }
 }
