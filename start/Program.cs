@@ -11,17 +11,20 @@ public static class Program
         int port = 18080;
         string data = Path.GetFullPath("run");
         bool server = true;
+        int pvpTcp = 0, pvpUdp = 0;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--port") port = int.Parse(args[++i]);
             else if (args[i] == "--data") data = Path.GetFullPath(args[++i]);
             else if (args[i] == "--no-server") server = false;
+            else if (args[i] == "--pvp-tcp-port") pvpTcp = int.Parse(args[++i]);
+            else if (args[i] == "--pvp-udp-port") pvpUdp = int.Parse(args[++i]);
         }
         Settings.Apply(port, data);
         GameServer.Server standIn = null;
         if (server)
         {
-            standIn = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(data, "server.log"));
+            standIn = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(data, "server.log")) { PvpTcpPort = pvpTcp, PvpUdpPort = pvpUdp };
             standIn.Start();
         }
         Engine.LoadNow("GameLogin");

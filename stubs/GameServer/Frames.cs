@@ -1,5 +1,6 @@
 // The game-server stand-in's frame writer: builds reply frames as the client's ByteMessage reads them
-// ([int32 len][int16 actId][payload], len = 2 + payload length, little-endian; strings int16 byte length + UTF-8).
+// ([int32 len][int16 actId][payload], len = 2 + payload length, little-endian; strings int16 byte length + UTF-8;
+// on the PvP sockets len = 6 + payload length, the prefix included).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,9 @@ namespace GameServer
             return this;
         }
 
+        /// <summary>Bytes as they are (the rest of a client's frame that the PvP side relays).</summary>
+        public Frame Bytes(byte[] b) { return Raw(b); }
+
         private Frame Raw(byte[] b) { _body.Write(b, 0, b.Length); return this; }
 
         public byte[] Payload { get { return _body.ToArray(); } }
@@ -49,6 +53,14 @@ namespace GameServer
             ms.Write(BitConverter.GetBytes(ActId), 0, 2);
             ms.Write(payload, 0, payload.Length);
             return ms.ToArray();
+        }
+
+        /// <summary>The frame as sent on the PvP sockets (SocketClient/BpUdpClient.SplitPackage): the length counts its own 4 bytes.</summary>
+        public byte[] ToSocketBytes()
+        {
+            byte[] b = ToBytes();
+            BitConverter.GetBytes(b.Length).CopyTo(b, 0);
+            return b;
         }
     }
 }

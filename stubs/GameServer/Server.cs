@@ -1,6 +1,7 @@
 // The game-server stand-in (see README): a plain HTTP server on 127.0.0.1 for <base>/demo.do (url-encoded form with
 // actId, userId, ...) and <base>/level.lt (binary body), answering in the client's frames (Frames.cs), plus the patch
-// (update XML and pieces, Patch.cs). Players live in memory (Player.cs); the replies are in Commands.cs.
+// (update XML and pieces, Patch.cs), and the PvP sockets (Pvp.cs). Players live in memory (Player.cs); the replies are in
+// Commands.cs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -46,12 +47,14 @@ namespace GameServer
             _listener.Start();
             _thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
             _thread.Start();
+            StartPvp();
             Log("started on 127.0.0.1:" + _port + ", config " + Path.Combine(_resourcesPath ?? "", "configDatas"));
         }
 
         public void Stop()
         {
             if (_listener == null) return;
+            StopPvp();
             _listener.Close();
             _listener = null;
             _thread.Join(2000);
