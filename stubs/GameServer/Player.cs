@@ -1,5 +1,5 @@
-// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, and
-// the collection (rabbits, pieces, equipment, cores, core energy, quests).
+// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level, level stars and scores,
+// stamina, friends, and the collection (rabbits, pieces, equipment, cores, core energy, quests).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,8 @@ namespace GameServer
         public int Stamina = 30;
         /// <summary>VIP ship id (0: none).</summary>
         public int VipShip;
+        /// <summary>Best race score by level id (the friends' ranking on a level).</summary>
+        public Dictionary<int, int> Scores = new Dictionary<int, int>();
         /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
         public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
         /// <summary>Pieces and other bag items by item code (the 2020 ItemList).</summary>
@@ -87,6 +89,7 @@ namespace GameServer
                     Equips = ((string)e.Attribute("equips") ?? "").Split(',').Where(id => id != "")
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
+                    Scores = Split(e, "scores").ToDictionary(p => p[0], p => p[1]),
                 }).ToList();
             }
         }

@@ -224,7 +224,7 @@ namespace GameServer
                     Log("PvP " + conn.Player.PlayerId + " act " + BitConverter.ToInt32(act, 10));
                     ToRoom(conn.Room, new Frame(7005).Long(Now()).Bytes(act));
                     break;
-                case 7008: RaceResult(conn, r); break;
+                case 7008: PvpRaceResult(conn, r); break;
                 case 7012: Send(conn, new Frame(7012).Long(Now())); break;     // PVP_SERVER_TIME: long server time (ms)
                 case 9997: Log("PvP heartbeat " + r.Str()); break;            // HeartSocket (string playerId): not answered
                 default: Log("PvP: no answer for actId " + r.ActId); break;
@@ -323,6 +323,7 @@ namespace GameServer
                         Replay run = _replays.FirstOrDefault();
                         Player rival = _players.FirstOrDefault(x => x != c.Player && x.FinishedIntro);
                         if (run == null || rival == null) { Log("PvP: no replay rival for " + c.Player.PlayerId); continue; }
+                        OwnDefaults(rival);
                         OpenRoom(new List<PvpConn> { c }, new PvpBot { Rival = rival, Run = run });
                     }
                     foreach (PvpRoom room in _pvpRooms.Where(x => x.Bot != null && x.Started && !x.Bot.Done).ToList())
@@ -348,7 +349,7 @@ namespace GameServer
                 List<Player> order = new List<Player> { c.Player };
                 order.AddRange(racers.Where(x => x != c.Player));
                 Frame f = new Frame(7003).Int(room.Level).Str(room.Id).Int(room.RaceId).Short(order.Count);
-                foreach (Player x in order) PvpRacer(f, x, racers.IndexOf(x) + 1);
+                foreach (Player x in order) Racer(f, x, racers.IndexOf(x) + 1);
                 f.Short(order.Count - 1);
                 foreach (Player x in order.Skip(1)) f.Str(x.PlayerId).Str(x.Name).Str("0|1").Int(x.VipShip).Str("US");
                 Send(c, f.Short(0), PlayerAsset(c.Player));
@@ -433,7 +434,7 @@ namespace GameServer
 
         // 7008 PVP_MATCH_RESULT (string roomId, int raceId, float run time, float HP, short n x (string obstacle, int count)):
         // the player's run; the result once every run is in (TryDecide).
-        private void RaceResult(PvpConn conn, PvpReader r)
+        private void PvpRaceResult(PvpConn conn, PvpReader r)
         {
             string roomId = r.Str();
             int raceId = r.Int();
@@ -467,12 +468,6 @@ namespace GameServer
                 Send(c, f, PlayerAsset(c.Player));
             }
             Log("PvP " + room.Id + " result: " + string.Join(", ", runs.Select((x, i) => (i + 1) + " " + x.Id + " " + x.Time.ToString("0.00", CultureInfo.InvariantCulture) + (x.Finished ? "" : " (out)"))));
-        }
-
-        // One RacePlayerInfo of a PvP racer on its track (TODO after the race merge: the track).
-        private void PvpRacer(Frame f, Player p, int track)
-        {
-            Racer(f, p);
         }
 
         /// <summary>A reward's type byte for a currency code (RewardItem.rewardType: 1 gold, 2 diamonds).</summary>
