@@ -209,6 +209,10 @@ public class BpUdpClient
 			{
 				Thread.ResetAbort();
 			}
+			catch (PlatformNotSupportedException)
+			{
+				// no Thread.Abort on this runtime: the receive thread ends with its closed socket
+			}
 		}
 		_receiveThread = null;
 		_udp = null;

@@ -277,6 +277,10 @@ public class SocketClient
             {
                 System.Threading.Thread.ResetAbort();
             }
+            catch (PlatformNotSupportedException)
+            {
+                // no Thread.Abort on this runtime: the receive thread ends with its closed socket
+            }
         }
         _receiveThread = null;
         _sc = null;

@@ -28,7 +28,7 @@ public class UIPvp_FightLoading : UIScriptModule {
 		uGUIPlayTool.ToggleVisible(rivalGo, false);
 
 		//start to match
-		matchMach.ReCalWorkRate();
+		matchMach.ReCalWorkRate(true);
 		isRivalArrive = false;
 		uGUIPlayTool.ToggleVisible(effectGo, true);
 	}

@@ -129,6 +129,8 @@ public class GameConsole
             else if (c is InputField) b.Append("  input=\"").Append(((InputField)c).text).Append('"');
             else if (c is Toggle) b.Append("  on=").Append(((Toggle)c).isOn);
             else if (c is Slider) b.Append("  value=").Append(((Slider)c).value.ToString(CultureInfo.InvariantCulture));
+            // a racer (its character controller) shows where it is on the track
+            else if (c is CharacterController) b.Append("  at=").Append(string.Join(",", new[] { t.position.x, t.position.y, t.position.z }.Select(v => v.ToString("0.0", CultureInfo.InvariantCulture))));
         }
         // a window that the game closes by moving it far away (LuaCavManager's hide position) is listed, not opened
         if (t.localPosition.sqrMagnitude >= 4000f * 4000f) { _out.WriteLine(b.Append("  (off-screen)").ToString()); return; }

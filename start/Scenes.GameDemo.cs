@@ -26,6 +26,8 @@ public static partial class Scenes
         leader.AddComponent<CharacterMotor>();
         leader.AddComponent<SplineInputSimple>().isCamLeader = true;
         leader.AddComponent<CameraLeaderController>();
+        // the PvP race's network (PVPNetwork turns itself off in other races)
+        new GameObject("PVPNetwork").AddComponent<PVPNetwork>();
     }
 
     /// <summary>

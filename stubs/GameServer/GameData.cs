@@ -13,7 +13,7 @@ namespace GameServer
     public sealed class GameData
     {
         public sealed class Rabbit { public int Id, DefaultAvId, MaxLv, ChipId; }
-        public sealed class Level { public int Id, ChapterId, VitCost; public string UiReward; }
+        public sealed class Level { public int Id, ChapterId, VitCost; public string UiReward, Wp; }
         public sealed class Chapter { public int Id, RewardRankS; public string UiReward; }
         public sealed class Region { public int Id, LevelIdStart, FriendStar, LevelStar; }
         /// <summary>An avatar: its price (item code, amount; afterunlock_price) and its attributes (attribute id, value).</summary>
@@ -90,7 +90,8 @@ namespace GameServer
             foreach (XElement e in Rows(dir, "levelRegionData.xml", log))
                 d.Regions.Add(new Region { Id = Int(e, "region_id"), LevelIdStart = Int(e, "region_level_id_start"), FriendStar = Int(e, "region_friend_star"), LevelStar = Int(e, "region_level_star") });
             foreach (XElement e in Rows(dir, "LevelData.xml", log))
-                d.Levels.Add(new Level { Id = Int(e, "level_id"), ChapterId = Int(e, "chapter_id"), VitCost = Int(e, "level_vit_cost"), UiReward = (string)e.Attribute("level_ui_reward") });
+                d.Levels.Add(new Level { Id = Int(e, "level_id"), ChapterId = Int(e, "chapter_id"), VitCost = Int(e, "level_vit_cost"), UiReward = (string)e.Attribute("level_ui_reward"),
+                    Wp = (string)e.Attribute("level_wp") });
             foreach (XElement e in Rows(dir, "itemData.xml", log))
                 d.Items[Int(e, "item_id")] = new Item { Id = Int(e, "item_id"), AddNum = Int(e, "item_add_num") };
             foreach (XElement e in Rows(dir, "equipBaseData.xml", log))

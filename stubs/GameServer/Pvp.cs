@@ -16,6 +16,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace GameServer
 {
@@ -73,6 +74,8 @@ namespace GameServer
             public float RunTime;
             public List<float[]> Acts = new List<float[]>();   // distance, time, type, x, y, z, qte, wp, speed
             public List<string> Ext = new List<string>();
+            /// <summary>The level's track (its wpxml path waypoints): x, y, z and the length run up to each.</summary>
+            public List<float[]> Waypoints = new List<float[]>();
 
             public static Replay Parse(string fileName, string text)
             {
@@ -106,7 +109,11 @@ namespace GameServer
             Assembly a = Assembly.GetExecutingAssembly();
             foreach (string res in a.GetManifestResourceNames().Where(n => n.StartsWith("replays/")))
                 using (StreamReader r = new StreamReader(a.GetManifestResourceStream(res)))
-                    _replays.Add(Replay.Parse(res, r.ReadToEnd()));
+                {
+                    Replay replay = Replay.Parse(res, r.ReadToEnd());
+                    replay.Waypoints = Track(_data.LevelById(replay.Level));
+                    _replays.Add(replay);
+                }
             _pvpTcp = new TcpListener(IPAddress.Loopback, PvpTcpPort);
             _pvpTcp.Start();
             PvpTcpPort = ((IPEndPoint)_pvpTcp.LocalEndpoint).Port;
@@ -410,26 +417,46 @@ namespace GameServer
             ToRoomUdp(room, f);
         }
 
-        /// <summary>The replay rival's distance and place (x, y, z) at a race time: between two acts in proportion, before
-        /// the first at its place, after the last on along the last stretch at the last act's speed.</summary>
+        /// <summary>A level's track as RaceScene reads it (wpxml/<level_wp>.xml: the waypoints named with the root's
+        /// wp_prefix_name, in order), each point with the length run up to it.</summary>
+        private List<float[]> Track(GameData.Level level)
+        {
+            List<float[]> path = new List<float[]>();
+            string file = level == null ? null : Path.Combine(_resourcesPath ?? "", "wpxml", level.Wp + ".xml");
+            if (file == null || !File.Exists(file)) return path;
+            XElement root = XDocument.Load(file).Root;
+            string prefix = (string)root.Attribute("wp_prefix_name") ?? "wp_";
+            foreach (XElement wp in root.Elements("wp").Where(e => ((string)e.Attribute("wp_name") ?? "").StartsWith(prefix)))
+            {
+                float x = (float)wp.Attribute("pos_x"), y = (float)wp.Attribute("pos_y"), z = (float)wp.Attribute("pos_z");
+                float[] last = path.LastOrDefault();
+                float run = last == null ? 0 : last[3] + (float)Math.Sqrt((x - last[0]) * (x - last[0]) + (y - last[1]) * (y - last[1]) + (z - last[2]) * (z - last[2]));
+                path.Add(new[] { x, y, z, run });
+            }
+            return path;
+        }
+
+        /// <summary>The replay rival's distance run and place (x, y, z) at a race time: the distance between two acts in
+        /// proportion (after the last act on to the track's end at the run time), the place that far along the track.</summary>
         private static float[] BotAt(Replay run, float t)
         {
-            List<float[]> acts = run.Acts;
-            if (acts.Count == 0) return new float[4];
+            List<float[]> acts = run.Acts, path = run.Waypoints;
+            float d;
             int i = acts.FindLastIndex(a => a[1] <= t);
-            if (i < 0) return new[] { acts[0][0], acts[0][3], acts[0][4], acts[0][5] };
-            float[] a0 = acts[i];
-            if (i + 1 < acts.Count)
+            if (i < 0) d = acts.Count > 0 ? acts[0][0] : 0;
+            else if (i + 1 < acts.Count) d = acts[i][0] + (acts[i + 1][0] - acts[i][0]) * (t - acts[i][1]) / Math.Max(acts[i + 1][1] - acts[i][1], 1e-3f);
+            else
             {
-                float[] a1 = acts[i + 1];
-                float k = a1[1] > a0[1] ? (t - a0[1]) / (a1[1] - a0[1]) : 1;
-                return new[] { a0[0] + (a1[0] - a0[0]) * k, a0[3] + (a1[3] - a0[3]) * k, a0[4] + (a1[4] - a0[4]) * k, a0[5] + (a1[5] - a0[5]) * k };
+                float end = path.Count > 0 ? path[path.Count - 1][3] : acts[i][0];
+                d = acts[i][0] + (end - acts[i][0]) * Math.Min(1, (t - acts[i][1]) / Math.Max(run.RunTime - acts[i][1], 1e-3f));
             }
-            float[] prev = i > 0 ? acts[i - 1] : new[] { 0, 0, 0, a0[3], a0[4], a0[5] - 1 };
-            float dx = a0[3] - prev[3], dy = a0[4] - prev[4], dz = a0[5] - prev[5];
-            float len = (float)Math.Sqrt(dx * dx + dy * dy + dz * dz), go = a0[8] * (t - a0[1]);
-            if (len <= 0) { dx = 0; dy = 0; dz = 1; len = 1; }
-            return new[] { a0[0] + go, a0[3] + dx / len * go, a0[4] + dy / len * go, a0[5] + dz / len * go };
+            if (path.Count == 0) return i < 0 ? new[] { d, 0f, 0f, 0f } : new[] { d, acts[i][3], acts[i][4], acts[i][5] };
+            int k = path.FindLastIndex(p => p[3] <= d);
+            if (k < 0) k = 0;
+            if (k + 1 >= path.Count) return new[] { d, path[k][0], path[k][1], path[k][2] };
+            float[] p0 = path[k], p1 = path[k + 1];
+            float f = (d - p0[3]) / Math.Max(p1[3] - p0[3], 1e-3f);
+            return new[] { d, p0[0] + (p1[0] - p0[0]) * f, p0[1] + (p1[1] - p0[1]) * f, p0[2] + (p1[2] - p0[2]) * f };
         }
 
         // 7008 PVP_MATCH_RESULT (string roomId, int raceId, float run time, float HP, short n x (string obstacle, int count)):
