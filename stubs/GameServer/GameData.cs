@@ -1,6 +1,7 @@
 // The game-server stand-in's view of the config: the ids it sends (rabbits, avatars, chapters, levels, items, cores,
-// quests, system unlocks, start items), the prices, pieces and rewards of the collection, and the modes' rows (start
-// item prices, ladder layers and shop, score rewards), read at start from the same config XML as the client
+// quests, system unlocks, start items), the prices, pieces and rewards of the collection, the shop's rows (mall, store
+// packages, VIP ships, sign-in and QQ rewards, travel) and the modes' rows (start item prices, ladder layers and shop,
+// score rewards), read at start from the same config XML as the client
 // (configDatas/*.xml).
 using System;
 using System.Collections.Generic;
@@ -25,6 +26,12 @@ namespace GameServer
         public sealed class Core { public int Id, PreviousId, ChipId, ChipCount, GoldCost, DiamondCost, DefaultStar; public List<int[]> Properties, Stars = new List<int[]>(); }
         /// <summary>A quest: task_type (1 achievement, 2 daily), task_target (kind, count), task_ui_reward (type, id, num).</summary>
         public sealed class Task { public int Id, Type, Target, Count, Weight; public int[] Reward; }
+        /// <summary>A mall good (shopData) or store package (storeData): the reward "type_id_num", the price item and amount.</summary>
+        public sealed class Good { public int Id, Type, PriceItem, Price; public string Reward; public bool Special; }
+        public sealed class Ship { public int Id, Price, Days; }
+        public sealed class Tencent { public int Id, Type, Level; public string Reward; }
+        /// <summary>A trip (travelData): its length in seconds, gold, equip stones and experience per rabbit, the extra reward.</summary>
+        public sealed class Travel { public int Id, Seconds, BaseGold, BaseStone, BaseExp; public float GoldRate, StoneRate, ExpRate; public string Reward; }
 
         /// <summary>A level's race rules: its three star targets ("targetId_value"), the gold it can give and its
         /// first-clear rewards ("type_id_num" items).</summary>
@@ -63,6 +70,14 @@ namespace GameServer
         public readonly List<LadderShop> LadderShops = new List<LadderShop>();
         public readonly List<ScoreReward> ScoreRewards = new List<ScoreReward>();
         public readonly Dictionary<int, LevelRace> Races = new Dictionary<int, LevelRace>();
+        public readonly List<Good> Mall = new List<Good>();
+        public readonly List<Good> Store = new List<Good>();
+        public readonly List<Ship> Ships = new List<Ship>();
+        /// <summary>The daily sign-in rewards, day by day ("type_id_num").</summary>
+        public readonly List<string> Signs = new List<string>();
+        public readonly List<Tencent> Tencents = new List<Tencent>();
+        public readonly List<Travel> Travels = new List<Travel>();
+        public readonly List<int[]> TravelCities = new List<int[]>();  // (city id, experience to reach it), in order
         /// <summary>The intro ("show level") race: 4001 (data contract) or else the first level of no chapter.</summary>
         public int IntroLevel = 4001;
 
@@ -138,6 +153,35 @@ namespace GameServer
                     MaxCoin = Int(e, "level_max_coin"),
                     FirstReward = (string)e.Attribute("level_ui_reward") ?? "",
                 };
+            foreach (XElement e in Rows(dir, "shopData.xml", log))
+            {
+                string[] price = ((string)e.Attribute("shop_item_price")).Split('_');
+                d.Mall.Add(new Good
+                {
+                    Id = Int(e, "shop_id"), Reward = (string)e.Attribute("shop_item"), PriceItem = int.Parse(price[0]), Price = int.Parse(price[1]),
+                    Special = Int(e, "shop_item_is_special") == 1,
+                });
+            }
+            foreach (XElement e in Rows(dir, "storeData.xml", log))
+            {
+                string[] price = ((string)e.Attribute("store_item_price")).Split('_');
+                d.Store.Add(new Good { Id = Int(e, "store_id"), Type = Int(e, "store_type"), Reward = (string)e.Attribute("store_item"), PriceItem = int.Parse(price[0]), Price = int.Parse(price[1]) });
+            }
+            foreach (XElement e in Rows(dir, "shipData.xml", log))
+                d.Ships.Add(new Ship { Id = Int(e, "ship_id"), Price = Int(e, "ship_price"), Days = Int(e, "ship_duration") });
+            foreach (XElement e in Rows(dir, "signData.xml", log))
+                d.Signs.Add((string)e.Attribute("sign_ui_reward"));
+            foreach (XElement e in Rows(dir, "vipTencentRewardData.xml", log))
+                d.Tencents.Add(new Tencent { Id = Int(e, "tencent_id"), Type = Int(e, "tencent_type"), Level = Int(e, "tencent_level"), Reward = (string)e.Attribute("ui_reward") });
+            foreach (XElement e in Rows(dir, "travelData.xml", log))
+                d.Travels.Add(new Travel
+                {
+                    Id = Int(e, "travel_id"), Seconds = Int(e, "travel_time"), BaseGold = Int(e, "travel_base_gold"), BaseStone = Int(e, "travel_base_stone"),
+                    BaseExp = Int(e, "travel_base_exp"), GoldRate = Float(e, "travel_gold_rate"), StoneRate = Float(e, "travel_stone_rate"),
+                    ExpRate = Float(e, "travel_exp_rate"), Reward = (string)e.Attribute("travel_ui_reward"),
+                });
+            foreach (XElement e in Rows(dir, "travelCityData.xml", log))
+                d.TravelCities.Add(new[] { Int(e, "travel_city_id"), Int(e, "travel_city_exp") });
             if (!d.Levels.Any(l => l.Id == d.IntroLevel))
             {
                 Level intro = d.Levels.FirstOrDefault(l => l.ChapterId == 0);
@@ -186,6 +230,13 @@ namespace GameServer
                 return new XElement[0];
             }
             return XDocument.Load(path).Root.Elements().ToList();
+        }
+
+        private static float Float(XElement e, string name)
+        {
+            XAttribute a = e.Attribute(name);
+            float v;
+            return a != null && float.TryParse(a.Value.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : 0;
         }
 
         private static int Int(XElement e, string name)
