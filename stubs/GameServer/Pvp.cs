@@ -99,7 +99,7 @@ namespace GameServer
         private UdpClient _pvpUdp;
         private Thread _pvpTick;
         private volatile bool _pvpRunning;
-        private readonly List<PvpConn> _pvpQueue = new List<PvpConn>();
+        private readonly List<PvpConn> _pvpConns = new List<PvpConn>(), _pvpQueue = new List<PvpConn>();
         private readonly List<PvpRoom> _pvpRooms = new List<PvpRoom>();
         private readonly List<Replay> _replays = new List<Replay>();
         private int _roomId;
@@ -134,7 +134,7 @@ namespace GameServer
             _pvpTcp.Stop();
             _pvpUdp.Close();
             lock (_lock)
-                foreach (PvpConn c in _pvpQueue.Concat(_pvpRooms.SelectMany(r => r.Players)).ToList())
+                foreach (PvpConn c in _pvpConns.ToList())
                     c.Tcp.Close();
             _pvpTick.Join(1000);
         }
@@ -147,6 +147,7 @@ namespace GameServer
                 try { tcp = _pvpTcp.AcceptTcpClient(); }
                 catch (Exception) { return; }
                 PvpConn conn = new PvpConn { Tcp = tcp };
+                lock (_lock) _pvpConns.Add(conn);
                 new Thread(() => ServeTcp(conn)) { IsBackground = true, Name = "PvpConn" }.Start();
             }
         }
@@ -506,6 +507,7 @@ namespace GameServer
         {
             if (conn.Left) return;
             conn.Left = true;
+            _pvpConns.Remove(conn);
             _pvpQueue.Remove(conn);
             PvpRoom room = conn.Room;
             Log("PvP " + (conn.Player != null ? conn.Player.PlayerId : "?") + " closed" + (room != null ? " in " + room.Id : ""));
