@@ -12,6 +12,7 @@ public static class Program
         int port = 18080;
         string data = Path.GetFullPath("run");
         bool server = true;
+        int pvpTcp = 0, pvpUdp = 0;
         bool raceDebug = false;
         string rival = null;
         for (int i = 0; i < args.Length; i++)
@@ -19,6 +20,8 @@ public static class Program
             if (args[i] == "--port") port = int.Parse(args[++i]);
             else if (args[i] == "--data") data = Path.GetFullPath(args[++i]);
             else if (args[i] == "--no-server") server = false;
+            else if (args[i] == "--pvp-tcp-port") pvpTcp = int.Parse(args[++i]);
+            else if (args[i] == "--pvp-udp-port") pvpUdp = int.Parse(args[++i]);
             else if (args[i] == "--race-debug")
             {
                 raceDebug = true;
@@ -29,7 +32,7 @@ public static class Program
         GameServer.Server standIn = null;
         if (server)
         {
-            standIn = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(data, "server.log"));
+            standIn = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(data, "server.log")) { PvpTcpPort = pvpTcp, PvpUdpPort = pvpUdp };
             standIn.Start();
         }
         if (raceDebug) Scenes.StartRaceDebug(rival);
