@@ -1,4 +1,4 @@
-// The screen and the hand: reads console commands (show, click, type, key, wait, quit) and runs the frames.
+// The screen and the hand: reads console commands (show, click, type, key, focus, wait, quit) and runs the frames.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -69,11 +69,17 @@ public class GameConsole
                 else _out.WriteLine("unknown key " + arg);
                 Engine.RunUntil(null, 2f / Engine.FrameRate);
                 break;
+            case "focus":
+                // the app goes to the background (off) and comes back (on), as the device tells Unity
+                if (arg == "off") { Engine.SendToAll("OnApplicationFocus", false); Engine.SendToAll("OnApplicationPause", true); }
+                else { Engine.SendToAll("OnApplicationPause", false); Engine.SendToAll("OnApplicationFocus", true); }
+                Engine.RunUntil(null, 2f / Engine.FrameRate);
+                break;
             case "wait":
                 Engine.RunUntil(null, float.Parse(arg, CultureInfo.InvariantCulture));
                 break;
             case "quit": Application.Quit(); break;
-            default: _out.WriteLine("commands: show [PATH] | click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | quit"); break;
+            default: _out.WriteLine("commands: show [PATH] | click PATH | type PATH TEXT | key KEYCODE | focus off|on | wait SECONDS | quit"); break;
         }
         _out.Flush();
     }

@@ -1,5 +1,7 @@
 // The start: sets the engine stand-in's settings, starts the game-server stand-in (unless --no-server), creates
-// the first scene and runs the frames with the console reading standard input.
+// the first scene and runs the frames with the console reading standard input. A first argument that is no option
+// is the launch parameters a client passes the game (the QQ client's "ID=..,Key=..,PROCPARA=.."); the code reads it
+// itself (Environment.GetCommandLineArgs()[1]).
 using System;
 using System.IO;
 using UnityEngine;
@@ -16,6 +18,12 @@ public static class Program
             if (args[i] == "--port") port = int.Parse(args[++i]);
             else if (args[i] == "--data") data = Path.GetFullPath(args[++i]);
             else if (args[i] == "--no-server") server = false;
+            // the login scene's inspector values (LoginScene's dev switches and publisher)
+            else if (args[i] == "--publisher") Settings.Publisher = (Publisher)Enum.Parse(typeof(Publisher), args[++i], true);
+            else if (args[i] == "--login-id") Settings.LoginId = true;
+            else if (args[i] == "--no-local") Settings.Local = false;
+            else if (args[i] == "--show-server") Settings.ShowServer = true;
+            else if (args[i] == "--reset-patch") Settings.ResetPatch = true;
         }
         Settings.Apply(port, data);
         GameServer.Server standIn = null;

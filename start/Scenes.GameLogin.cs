@@ -19,9 +19,11 @@ public static partial class Scenes
         GameObject root = (GameObject)Object.Instantiate(Resources.Load("Start/LoginScene"));
         root.name = "LoginScene";
         LoginScene login = root.GetComponent<LoginScene>();
-        login.publisher = Publisher.NoSDK;
-        login.isLocal = true;
-        login.isShowServer = true;
+        login.publisher = Settings.Publisher;
+        login.isLoginId = Settings.LoginId;
+        login.isLocal = Settings.Local;
+        login.isShowServer = Settings.ShowServer;
+        login.isResetPatch = Settings.ResetPatch;
         login.isPatch = true;
     }
 }

@@ -106,7 +106,7 @@ namespace GameServer
                 List<Frame> frames;
                 lock (_lock) frames = Command(form);
                 Reply(ctx, 200, Join(frames), "application/octet-stream");
-                Log(path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + Short(form[k]))) + " -> " + Describe(frames));
+                Log(ctx.Request.Headers["X-Forwarded-Host"] + path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + Short(form[k]))) + " -> " + Describe(frames));
             }
             else if (path.EndsWith("/level.lt"))
             {

@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static RuntimePlatform platform { get { return Engine.Platform; } }
         public static bool isPlaying { get { return true; } }
         public static string dataPath { get { Directory.CreateDirectory(Engine.DataPath); return Engine.DataPath; } }
         public static string persistentDataPath { get { Directory.CreateDirectory(Engine.PersistentDataPath); return Engine.PersistentDataPath; } }

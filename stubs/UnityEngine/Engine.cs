@@ -25,6 +25,13 @@ namespace UnityEngine
         public static string PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "game-persistent", "playerprefs.txt");
         public static float FrameRate = 30f;
         public static bool QuitRequested;
+        /// <summary>What Application.platform answers (the start sets Android for a publisher whose bridge runs only there).</summary>
+        public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
+        /// <summary>
+        /// The Java classes that AndroidJavaClass reaches on Android: class name -> its stand-in, which answers a member's
+        /// name and arguments (its static members and those of the Java objects it hands out, which are such answerers too).
+        /// </summary>
+        public static readonly Dictionary<string, Func<string, object[], object>> JavaClasses = new Dictionary<string, Func<string, object[], object>>();
 
         private static string FindResources()
         {

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW and WWWForm: real HTTP GET/POST on a background task. Hosts are first looked up in
 // Engine.HostMap ("host" or "host:port" -> "127.0.0.1:port"); a URL that does not end up on this machine fails
-// with an error instead of being called. file:// URLs read the file.
+// with an error instead of being called; a mapped request names the URL's own host in X-Forwarded-Host, as a proxy
+// does. file:// URLs read the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -92,6 +93,8 @@ namespace UnityEngine
                     return;
                 }
                 HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
+                Uri asked = new Uri(url);
+                if (asked.Authority != uri.Authority) req.Headers.TryAddWithoutValidation("X-Forwarded-Host", asked.Authority);
                 if (postData != null)
                 {
                     req.Content = new ByteArrayContent(postData);
