@@ -318,10 +318,8 @@ public class GameManager : MonoBehaviour
 #if UNITY_WP8
 		nc.AddObserver(CmdMessage.getCmd(CmdConstant.PayCMWap), new OnNotificationDelegate(Message_Pay.OnPaySMSRcv ));
 #endif
-#if UNITY_EDITOR || UNITY_ANDROID || UNITY_IPHONE
         nc.AddObserver(CmdMessage.getCmd(CmdConstant.QQ_GET_USER_INFO), new OnNotificationDelegate(QQBP.OnUserInfoRcv));
         nc.AddObserver(CmdMessage.getCmd(CmdConstant.QQ_IS_LOGIN), new OnNotificationDelegate(QQBP.OnIsLoginMsgRcv));
-#endif
         //Mall
         nc.AddObserver(CmdMessage.getCmd(CmdConstant.MallPurchase), new OnNotificationDelegate(Message_Mall.OnMallPurchase));
         nc.AddObserver(CmdMessage.getCmd(CmdConstant.MallTabInfo), new OnNotificationDelegate(Message_Mall.OnMallTabQuery));

@@ -41,7 +41,7 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? PlatformCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
