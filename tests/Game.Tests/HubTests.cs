@@ -104,7 +104,7 @@ public class HubTests
             Assert.True(Shows(run, mail + "System", "A gift from the race office"));
             run.Click(mail + "System/Grid/Row(Clone)/Claim");
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Gold x300"));
-            run.Click(Pop + "Cav_RewardPopLua/Reward/wOk");
+            run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
             Assert.Contains("text=\"5300\"", run.Run("show " + TopBar));
             run.Click(mail + "Tabs/Unlock");
             Assert.True(Shows(run, mail + "Unlock", "Bolt"));
@@ -183,7 +183,7 @@ public class HubTests
             Assert.True(Shows(run, panel + "Grid", "Hopper"));
             run.Click(panel + "Grid/Row(Clone)/Box2");
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Diamond x20"));
-            run.Click(Pop + "Cav_RewardPopLua/Reward/wOk");
+            run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
             run.Click(panel + "Bind");
             Assert.True(Shows(run, panel + "Repay", "x200"));
             run.Run("type " + panel + "Repay/Code 100003");
@@ -210,7 +210,7 @@ public class HubTests
             run.Click(code + "Confirm");
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Gold x100"));
             Assert.True(Shows(run, TopBar, "text=\"5100\""));
-            run.Click(Pop + "Cav_RewardPopLua/Reward/wOk");
+            run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
             run.Click(code + "Confirm");
             Assert.True(Shows(run, "Cav_DynamicMessage/Tips", "This gift code has been used."));
             Assert.Equal(5100, run.Server.GetPlayer("racer1").Assets[1001]);
