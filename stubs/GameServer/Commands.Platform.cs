@@ -38,7 +38,8 @@ namespace GameServer
             if (string.IsNullOrEmpty(openId) || string.IsNullOrEmpty(openKey)) return new Frame(1012).Byte(0).Str(QQKeyRefused);
             Player p = _players.FirstOrDefault(x => x.LoginId == openId);
             Frame f = new Frame(1012).Byte(1).Str(p != null ? p.Name : "QQ " + openId).Str("http://avatar.example/" + openId + ".png");
-            return f.Byte(0);
+            if (p == null || p.QQVipLevel == 0) return f.Byte(0);
+            return f.Byte(1).Byte(p.QQVipYear ? 1 : 0).Byte(p.QQVipSuper ? 1 : 0).Int(p.QQVipLevel);
         }
     }
 }

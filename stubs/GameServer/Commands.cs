@@ -41,7 +41,8 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? SocialCommand(actId, form) ?? PlatformCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? SocialCommand(actId, form) ?? ShopCommand(actId, form)
+                        ?? PlatformCommand(actId, form);
                     if (reply != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
@@ -98,9 +99,10 @@ namespace GameServer
             Player p = _players.FirstOrDefault(x => x.LoginId == loginId);
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
             OwnDefaults(p);
+            _lastLogin = p;
             List<Frame> frames = new List<Frame>
             {
-                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(),
+                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p),
                 new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()),
             };
             if (p.GuideOn && p.GuideDone && p.GuideStage < LastGuideStage) frames.Add(new Frame(8010).Int(p.GuideStage + 1));   // the next tutorial stage
@@ -168,21 +170,21 @@ namespace GameServer
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
             f.Str(p.Icon)                                                            // icon ("0|n": local icon n)
                 .Byte(p.Friends.Count > 0 ? 1 : 0)                                   // haveFriend
-                .Int(p.VipShip);                                                     // vip ship (0: none, no days)
-            if (p.VipShip > 0) f.Int(30);                                            // its days left
+                .Int(p.VipShip);                                                     // VIP ship (0: none) [+ days left]
+            if (p.VipShip != 0) f.Int(VipDaysLeft(p));
             if (p.GuideOn) f.Byte(1).Int(p.GuideStage).Byte(p.GuideDone ? 1 : 0);   // home tutorial: stage, saved
             else f.Byte(0);
             int[] mailTypes = p.Mails.Where(m => !m.Read).Select(m => m.Type).Distinct().ToArray();
             f.Short(mailTypes.Length);                                               // unread mail: byte type, int count
             foreach (int t in mailTypes) f.Byte(t).Int(p.Mails.Count(m => !m.Read && m.Type == t));
-            f.Byte(0).Byte(0)                                                        // blueVip reward, isShared
-                .Long(0).Long(0).Long(-1)                                            // lottery gold/diamond free in (ms), no travel
+            f.Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                   // blueVip reward, isShared
+                .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
                 .Byte(0).Byte(0)                                                     // shared social / daily
                 .Int(5).Byte(1);                                                     // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
-            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(600).Int(86400)
+            f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(Shop.GoldFreeSeconds).Int(Shop.DiamondFreeSeconds)
                 .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit(p).Id);                                                 // onRaceRabbit
