@@ -1,5 +1,6 @@
-/// <summary>GalleTec's pending-callback kinds; (int) of each is its listen-pack id. The sign-in calls register their
-/// pack as SignIn and their replies look it up as QuerySignIn: one pack, one id.</summary>
+/// <summary>GalleTec's pending-callback kinds; (int) of each is its listen-pack id. Where the calls register their pack
+/// under one kind and their replies look it up under another -- SignIn/QuerySignIn, Notification/RefreshNotification,
+/// Ad/VideoAdReward -- the two are one pack, one id.</summary>
 public enum CallbackType
 {
     GalletecAuth = 0,
@@ -12,14 +13,14 @@ public enum CallbackType
     Purchase = 7,
     IOSIAPInit = 8,
     Notification = 9,
-    RefreshNotification = 10,
+    RefreshNotification = Notification,
     SignIn = 11,
     QuerySignIn = SignIn,
     InviteReward = 13,
     LoginReward = 14,
     Recall = 15,
     VideoAdReward = 16,
-    Ad = 17,
+    Ad = VideoAdReward,
     CPMInfo = 18,
     CPMInfoViaStore = 19,
     CPMReward = 20,

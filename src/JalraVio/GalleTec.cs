@@ -2172,7 +2172,7 @@ namespace JalraVio{
 			
 			if( resultCode == 1 )
 			{
-				ArrayList infoArray = (ArrayList) tempHashtable["info"];
+				ArrayList infoArray = tempHashtable["info"] as ArrayList ?? (ArrayList) MiniJSON.jsonDecode(Utilities.LoadString(tempHashtable["info"], "[]"));
 				for(int i = 0; i < infoArray.Count; i++)
 				{
 					Hashtable infoTable = (Hashtable) infoArray[i];

@@ -162,10 +162,13 @@ namespace GameServer
             return f;
         }
 
-        /// <summary>Adds rewards (type, code, num) to the player: items (type 5) to the bag, the rest to the assets.</summary>
+        /// <summary>Adds rewards (type, code, num) to the player: stamina (type 4) to the stamina, items (type 5) to the bag, the
+        /// rest to the assets.</summary>
         private static void Grant(Player p, List<int[]> rewards)
         {
-            foreach (int[] r in rewards) Add(r[0] == 5 ? p.Items : p.Assets, r[1], r[2]);
+            foreach (int[] r in rewards)
+                if (r[0] == 4) p.Stamina += r[2];
+                else Add(r[0] == 5 ? p.Items : p.Assets, r[1], r[2]);
         }
     }
 }

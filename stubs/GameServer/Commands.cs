@@ -164,7 +164,7 @@ namespace GameServer
         {
             Frame f = new Frame(1000).Byte(1)
                 .Int(p.Level).Str(p.Name).Str(p.PlayerId).Str(p.PlayerId).Str("US")   // lv, name, PlayerId, shortUserId, nation
-                .Byte(0).Byte(0).Byte(0).Byte(0);                                    // firstRecharge, 3 first-recharge flags
+                .Byte(p.Recharged ? 1 : 0).Byte(0).Byte(0).Byte(0);                  // first recharge done, 3 first-recharge flags
             if (!p.FinishedIntro) f.Byte(0);                                         // changeNameType: intro race still to run
             else if (p.Named) f.Byte(1);                                             // intro done, named
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
@@ -179,13 +179,14 @@ namespace GameServer
             foreach (int t in mailTypes) f.Byte(t).Int(p.Mails.Count(m => !m.Read && m.Type == t));
             f.Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                   // blueVip reward, isShared
                 .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
-                .Byte(0).Byte(0)                                                     // shared social / daily
+                .Byte(p.Shared ? 1 : 0).Byte(p.SharesToday >= Lists.DailyShares ? 1 : 0)   // shared at all / daily shares used up
                 .Int(5).Byte(1);                                                     // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
             f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(Shop.GoldFreeSeconds).Int(Shop.DiamondFreeSeconds)
-                .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
+                .Short(FirstRechargeRewards.Count);
+            foreach (int[] r in FirstRechargeRewards) f.Byte(r[0]).Int(r[1]).Int(r[2]);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit(p).Id);                                                 // onRaceRabbit
             f.Short(_data.Rabbits.Count);

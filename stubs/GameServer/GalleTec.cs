@@ -1,9 +1,10 @@
 // Stand-in for the GalleTec web service that the game's own GalleTec class posts to off-device (api.gamebackend.example,
 // which the host map points at this server): the sign-in book (SignBook/GetStatus, Signin, SignList, SignLongList) of
-// the local user -- the player who logged in last; GalleTec grants the sign-in rewards to that player -- and the ad
-// inquiry the store waits for (Dalsarex/Advertisement/Inquire), which has no offers. JSON as GalleTec's readers take it.
+// the local user -- the player who logged in last; GalleTec grants the sign-in rewards to that player; the platform
+// calls are GalleTecPlatform.cs's. JSON as GalleTec's readers take it.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Text.Json;
 
@@ -11,10 +12,10 @@ namespace GameServer
 {
     public sealed partial class Server
     {
-        private static bool IsGalleTec(string path) { return path.StartsWith("/SignBook/") || path == "/Dalsarex/Advertisement/Inquire"; }
+        private static bool IsGalleTec(string path) { return path.StartsWith("/SignBook/") || path.StartsWith("/Dalsarex/") || path == "/Facebook/Identity/Converter"; }
 
         /// <summary>The GalleTec reply for this path.</summary>
-        private string GalleTecApi(string path)
+        private string GalleTecApi(string path, NameValueCollection form)
         {
             Player p = _lastLogin;
             switch (path)
@@ -35,10 +36,8 @@ namespace GameServer
                     return p == null ? "[]" : Json(SignWeek(p));
                 case "/SignBook/SignLongList":
                     return Json(Shop.SignLongs.Select(l => new Dictionary<string, object> { { "itemid", l.Item }, { "itemnum", l.Num }, { "daysum", l.Days } }));
-                case "/Dalsarex/Advertisement/Inquire":
-                    return Json(new Dictionary<string, object> { { "Code", 200 }, { "Rewards", new object[0] } });
                 default:
-                    return Json(new Dictionary<string, object> { { "code", 0 }, { "message", "unknown " + path } });
+                    return GalleTecPlatformApi(path, form);
             }
         }
 

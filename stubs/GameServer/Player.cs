@@ -122,6 +122,23 @@ namespace GameServer
             public long Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
 
+        // The platform state (Commands.Platform.cs, GalleTecPlatform.cs)
+        /// <summary>Real money paid at all (the first recharge done).</summary>
+        public bool Recharged;
+        /// <summary>Shared at all (the first share rewarded), and daily shares rewarded today.</summary>
+        public bool Shared;
+        public int SharesToday;
+        /// <summary>Notices from other players (the GalleTec web service's), oldest first.</summary>
+        public List<Notice> Notices = new List<Notice>();
+        /// <summary>Videos watched today by ad offer (reward id); daily jobs' progress today by event.</summary>
+        public Dictionary<string, int> AdViews = new Dictionary<string, int>(), JobProgress = new Dictionary<string, int>();
+        /// <summary>The Facebook user linked (null: none); Facebook friends invited (ids).</summary>
+        public string FacebookId;
+        public HashSet<string> FacebookInvited = new HashSet<string>();
+
+        /// <summary>A notice: its reference, the sender's GalleTec id (login id), name and portrait, its kind (2 a like, 4 a like back).</summary>
+        public sealed class Notice { public string Reference, Sender, Name, Avatar; public int Content; }
+
         internal static List<Player> LoadSeeded()
         {
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("players.xml"))

@@ -1,7 +1,8 @@
 // The game-server stand-in (see README): a plain HTTP server on 127.0.0.1 for <base>/demo.do (url-encoded form with
 // actId, userId, ...) and <base>/level.lt (binary body), answering in the client's frames (Frames.cs), plus the patch
-// (update XML and pieces, Patch.cs), and the GalleTec web service's sign-in book (GalleTec.cs). Players live in memory
-// (Player.cs); the replies are in Commands.cs.
+// (update XML and pieces, Patch.cs), the GalleTec web service (GalleTec.cs, GalleTecPlatform.cs) and the payment service
+// the billing stand-ins charge (/billing/charge, Commands.Platform.cs). Players live in memory (Player.cs); the replies
+// are in Commands*.cs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -129,10 +130,19 @@ namespace GameServer
             }
             else if (IsGalleTec(path))
             {
+                NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
                 string json;
-                lock (_lock) json = GalleTecApi(path);
+                lock (_lock) json = GalleTecApi(path, form);
                 Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
-                Log("POST " + ctx.Request.Url.Host + path + " -> " + Short(json));
+                Log("POST " + (ctx.Request.Headers["X-Forwarded-Host"] ?? ctx.Request.Url.Host) + path + " -> " + Short(json));
+            }
+            else if (path == "/billing/charge")
+            {
+                NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
+                string json;
+                lock (_lock) json = Charge(form);
+                Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
+                Log("POST " + ctx.Request.Headers["X-Forwarded-Host"] + path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + form[k])) + " -> " + json);
             }
             else
             {
