@@ -12,7 +12,9 @@ public static partial class Scenes
         new GameObject("MiBP").AddComponent<MiBP>();
         GameObject share = new GameObject("ShareBP");
         share.AddComponent<ShareSDK>();
-        share.AddComponent<ShareBP>();
+        // the scene's ShareBP, as serialized: its SDK user's strings are empty (the GalleTec login reads them)
+        ShareBP bp = share.AddComponent<ShareBP>();
+        bp.sdkUid = bp.sdkNickname = bp.sdkHeadUrl = bp.sdkLocation = string.Empty;
         new GameObject("JPushBP").AddComponent<JPushBP>();
         // LoginScene with its UI (view Start/LoginScene): patch panel, server choice, and "Offset", the parent of
         // the login window

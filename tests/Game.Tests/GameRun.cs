@@ -13,20 +13,30 @@ public sealed class GameRun : IDisposable
 {
     public readonly GameServer.Server Server;
     public readonly string Data;
-    private readonly Process _game;
+    private readonly int _port;
+    private Process _game;
     private readonly StringBuilder _output = new StringBuilder();
     private int _marks;
 
-    public GameRun(Action<GameServer.Server> setup = null)
+    /// <summary>Starts the server stand-in and the program; arguments go first on the program's command line (a client's
+    /// launch parameters, start options).</summary>
+    public GameRun(Action<GameServer.Server> setup = null, string arguments = "")
     {
         TestEnv.Init();
-        int port = FreePort();
+        _port = FreePort();
         Data = Directory.CreateTempSubdirectory("game-run-").FullName;
-        Server = new GameServer.Server(port, Engine.ResourcesPath, Path.Combine(Data, "server.log"));
+        Server = new GameServer.Server(_port, Engine.ResourcesPath, Path.Combine(Data, "server.log"));
         if (setup != null) setup(Server);
         Server.Start();
+        StartAgain(arguments);
+    }
+
+    /// <summary>Starts the program (again, once it has quit) with the same data and server, as a person starts the game.</summary>
+    public void StartAgain(string arguments = "")
+    {
+        if (_game != null && !_game.HasExited) throw new InvalidOperationException("the program is still running");
         string start = Path.Combine(TestEnv.Repo, "start", "bin", "Debug", "net10.0", "Start.dll");
-        ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(start) + "\" --no-server --port " + port + " --data \"" + Data + "\"")
+        ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.GetFullPath(start) + "\" " + arguments + " --no-server --port " + _port + " --data \"" + Data + "\"")
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
         };
@@ -89,6 +99,9 @@ public sealed class GameRun : IDisposable
         _game.StandardInput.Flush();
         return _game.WaitForExit((int)(seconds * 1000));
     }
+
+    /// <summary>Whether the program ends by itself within the seconds.</summary>
+    public bool Ends(float seconds) { return _game.WaitForExit((int)(seconds * 1000)); }
 
     public string Prefs { get { string p = Path.Combine(Data, "playerprefs.txt"); return File.Exists(p) ? File.ReadAllText(p) : ""; } }
 

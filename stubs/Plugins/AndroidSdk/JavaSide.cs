@@ -38,7 +38,9 @@ namespace AndroidSdk
                     string real = WWW.MapUrl(url);
                     if (real != null)
                     {
-                        HttpResponseMessage resp = await http.PostAsync(real, new FormUrlEncodedContent(form));
+                        HttpRequestMessage req = new HttpRequestMessage(HttpMethod.Post, real) { Content = new FormUrlEncodedContent(form) };
+                        req.Headers.TryAddWithoutValidation("X-Forwarded-Host", new Uri(url).Authority);
+                        HttpResponseMessage resp = await http.SendAsync(req);
                         if (resp.IsSuccessStatusCode) text = await resp.Content.ReadAsStringAsync();
                     }
                 }

@@ -1,0 +1,137 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Jobs D1-D6 and E2 from the program's start, driven through its console against the game-server stand-in; the
+// publisher and the dev switches are start options, the QQ client's launch parameters the first argument.
+public class PlatformTests
+{
+    private const string Hub = "HomelandWin/Hang/Cav_BackgroundLua/Main/";
+    private const string TopBar = "HomelandWin/Hang/Cav_TopBarLua/TopBar/";
+    private const string Pop = "Cav_PopWIn/Hang/";
+    private const string Login = "LoginScene/Offset/Cav_LoginRootLua/Login/";
+
+    private static bool Shows(GameRun run, string path, string text, float seconds = 10)
+    {
+        return run.WaitUntil(() => run.Run("show " + path).Contains(text), seconds);
+    }
+
+    // Logs in (the id typed, or signed in by the publisher's SDK) and closes what opens on the hub.
+    private static void EnterHub(GameRun run, string id)
+    {
+        run.LogIn(id);
+        Assert.True(Shows(run, TopBar.TrimEnd('/'), "wGold", 40));
+        if (Shows(run, Pop + "Cav_SignIn", "SignBtn", 3)) run.Click(Pop + "Cav_SignIn/Black");
+        if (Shows(run, Pop + "Cav_PopSysNotice", "Tab(Clone)", 2)) run.Click(Pop + "Cav_PopSysNotice/Black");
+    }
+
+    [Fact]
+    public void D1_AGalleTecPurchaseIsUnpaidUntilATestPaysThenTheDiamondsArriveAndFirstRechargeCloses()
+    {
+        using (GameRun run = new GameRun(null, "--publisher GalleTec"))
+        {
+            EnterHub(run, "");
+            GameServer.Player p = run.Server.GetPlayer("gt_tester");
+            run.Click(Hub + "wFirstRecharge");
+            run.Click(Pop + "Cav_FirstRecharge/Go");
+            const string store = "HomelandWin/Hang/Cav_StoreLua/Store/";
+            Assert.True(Shows(run, store + "wRow1", "60 (+0) Diamond"));
+            run.Click(store + "wRow1");
+            Assert.True(Shows(run, "Cav_DynamicMessage/Server", "Purchase failed."));
+            Assert.Contains("/billing/charge channel=GalleTec product=diamond_60", run.ServerLog);
+            Assert.DoesNotContain("actId=10006", run.ServerLog);
+            Assert.Equal(200, p.Assets[1002]);
+            run.Click("Cav_DynamicMessage/Server/Button");
+
+            run.Server.TestPayNext();
+            run.Click(store + "wRow1");
+            Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Diamond x60"));
+            Assert.True(Shows(run, TopBar + "wDiamond", "\"360\""));      // 60 bought, 100 the first recharge's
+            Assert.DoesNotContain("wFirstRecharge", run.Run("show " + Hub.TrimEnd('/')));
+            Assert.True(p.Recharged);
+            Assert.Equal(360, p.Assets[1002]);
+        }
+    }
+
+    [Fact]
+    public void D4_RemindersAreSetAndClearedAndALikeReachesTheOtherPlayersNotifications()
+    {
+        const string options = "--publisher GalleTec --login-id";
+        using (GameRun run = new GameRun(null, options))
+        {
+            EnterHub(run, "racer1");
+            run.Click(Hub + "wRank");
+            run.Click("HomelandWin/Hang/Cav_Rank/List/Grid/child1000/Icon");
+            Assert.True(Shows(run, Pop + "Cav_PlayerInfo/Head", "Bolt"));
+            run.Click(Pop + "Cav_PlayerInfo/Like");
+            Assert.True(run.WaitUntil(() => run.Server.GetPlayer("racer2").Notices.Count == 1, 10));
+
+            string away = run.Run("focus off");
+            Assert.Equal(10, Regex.Matches(away, "local notification \\d+ in \\d+ s").Count);
+            Assert.Contains("local notifications cleared (10)", run.Run("wait 1", "focus on"));
+            Assert.True(run.Exits("quit", 10));
+
+            run.StartAgain(options);
+            EnterHub(run, "racer2");
+            run.Click(Hub + "wMail");
+            run.Click(Pop + "Cav_PopMail/Mail/Tabs/Notification");
+            const string row = Pop + "Cav_PopMail/Mail/Notification/Grid/Row(Clone)";
+            Assert.True(Shows(run, row, "liked your profile!"));
+            Assert.Contains("text=\"Racer\"", run.Run("show " + row));
+            run.Click(row + "/Action");
+            Assert.True(run.WaitUntil(() => run.Server.GetPlayer("racer1").LikedBy.Contains("100003"), 10));
+            Assert.Empty(run.Server.GetPlayer("racer2").Notices);
+            Assert.Equal(4, run.Server.GetPlayer("racer1").Notices.Single().Content);
+        }
+    }
+
+    [Fact]
+    public void D6_TheQQClientsLaunchLogsInAndItsPaymentIsUnpaid_WithoutItTheGameQuits()
+    {
+        using (GameRun run = new GameRun(null, "ID=qq_racer1,Key=k123,PROCPARA=p9 --publisher QQClient"))
+        {
+            Assert.True(Shows(run, TopBar + "wPlayer", "Penguin", 40));
+            string log = run.ServerLog;
+            Assert.Contains("OPENKEY=k123", log);
+            Assert.True(log.IndexOf("actId=1013") < log.IndexOf("actId=1012") && log.IndexOf("actId=1012") < log.IndexOf("actId=1000"));
+            Assert.Contains("loginId=qq_racer1", log);
+            if (Shows(run, Pop + "Cav_SignIn", "SignBtn", 3)) run.Click(Pop + "Cav_SignIn/Black");
+            run.Click(Hub + "wFirstRecharge");
+            run.Click(Pop + "Cav_FirstRecharge/Go");
+            Assert.True(Shows(run, "HomelandWin/Hang/Cav_StoreLua/Store/wRow1", "60 (+0) Diamond"));
+            run.Click("HomelandWin/Hang/Cav_StoreLua/Store/wRow1");
+            Assert.True(run.WaitUntil(() => run.ServerLog.Contains("actId=10005"), 10));
+            run.Run("wait 3");
+            Assert.Equal(200, run.Server.GetPlayer("qq_racer1").Assets[1002]);
+            Assert.Single(Regex.Matches(run.ServerLog, "actId=10005"));      // refused at once: no checks after it
+        }
+        using (GameRun run = new GameRun(null, "--publisher QQClient"))
+        {
+            Assert.True(run.Ends(20));
+            Assert.DoesNotContain("actId=1013", run.ServerLog);
+        }
+    }
+
+    [Fact]
+    public void E2_TheLoginScenesSwitchesDoWhatTheCodeDoesWithThem()
+    {
+        using (GameRun run = new GameRun(null, "--publisher GalleTec --no-local --show-server"))
+        {
+            Assert.True(Shows(run, "LoginScene/Offset", "wLogin", 30));
+            Assert.Contains("\n  Server", run.Run("show LoginScene/Offset"));
+            Assert.Matches(" web.publisher.example:8080/gameserver/demo.do .*actId=9994", run.ServerLog);
+            int pieces = Regex.Matches(run.ServerLog, "GET /ab/").Count;
+            Assert.True(pieces > 0);
+            Assert.True(run.Exits("quit", 10));
+
+            run.StartAgain("--publisher GalleTec --login-id --reset-patch");
+            Assert.True(Shows(run, "LoginScene/Offset", "wLogin", 30));
+            Assert.DoesNotContain("\n  Server", run.Run("show LoginScene/Offset"));
+            Assert.Equal(2 * pieces, Regex.Matches(run.ServerLog, "GET /ab/").Count);
+            Assert.Matches("^[0-9:.]+ /gameserver/demo.do ", run.ServerLog.Split('\n').Last(l => l.Contains("actId=9994")));
+            EnterHub(run, "racer1");
+            Assert.Contains("text=\"Racer\"", run.Run("show " + TopBar + "wPlayer"));
+            Assert.Contains("loginType=5", run.ServerLog.Split('\n').First(l => l.Contains("actId=1000")));
+        }
+    }
+}
