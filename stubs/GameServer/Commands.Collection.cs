@@ -22,20 +22,20 @@ namespace GameServer
             if (!CollectionActs.Contains((short)actId)) return null;
             Player p = ById(form["userId"]);
             if (p == null) return One(new Frame((short)actId).Byte(0));
-            int rabbit = FormInt(form, "rabbitCode"), core = FormInt(form, "nitroCoreCode"), quest = FormInt(form, "taskCode");
+            int rabbit = Int(form["rabbitCode"]), core = Int(form["nitroCoreCode"]), quest = Int(form["taskCode"]);
             Player.OwnedEquip equip = p.Equips.FirstOrDefault(e => e.Inst == form["equipId"]);
             switch (actId)
             {
                 case 1003: return RabbitUpgrade(p, rabbit);
                 case 1004: return RabbitSummon(p, rabbit);
                 case 1005: return RabbitRace(p, rabbit);
-                case 1006: return RabbitDress(p, rabbit, FormInt(form, "avId"));
-                case 1007: return AvatarBuy(p, rabbit, FormInt(form, "avCode"), FormInt(form, "buyType"));
+                case 1006: return RabbitDress(p, rabbit, Int(form["avId"]));
+                case 1007: return AvatarBuy(p, rabbit, Int(form["avCode"]), Int(form["buyType"]));
                 case 2011: return EquipUpgrade(p, equip);
-                case 2012: return EquipDress(p, equip, rabbit, FormInt(form, "index"));
-                case 2013: return EquipRemove(p, rabbit, FormInt(form, "index"));
+                case 2012: return EquipDress(p, equip, rabbit, Int(form["index"]));
+                case 2013: return EquipRemove(p, rabbit, Int(form["index"]));
                 case 2014: return EquipSell(p, equip);
-                case 2015: return EquipForge(p, FormInt(form, "equipCode"));
+                case 2015: return EquipForge(p, Int(form["equipCode"]));
                 case 4002: return QuestRefresh(p, quest);
                 case 4003: return QuestClaim(p, quest);
                 case 8101: return CoreUpgrade(p, core);
@@ -47,12 +47,6 @@ namespace GameServer
                 case 8109: return CoreBuy(p, core);
                 default: return null;
             }
-        }
-
-        private static int FormInt(NameValueCollection form, string name)
-        {
-            int v;
-            return int.TryParse(form[name], out v) ? v : 0;
         }
 
         /// <summary>A refusal: the reply's status byte 0, and (with a word) a 9000 GameAlert that shows it.</summary>

@@ -25,9 +25,17 @@ namespace GameServer
                 case 3011: return Treasure(p, Int(form["chapterId"]));
                 case 3009: return One(FriendHelp(p));
                 case 5016:
-                    // LevelStarFriendRequest (reagionCode, applyNumber, applyUserId0..): byte 1; the friends are asked
+                    // LevelStarFriendRequest (reagionCode, applyNumber, applyUserId0..): byte 1; each friend asked gets a
+                    // mail asking for help with the region's level (agreeing there makes them a helper, 5017)
+                    GameData.Region region = _data.Regions.FirstOrDefault(r => r.Id == Int(form["reagionCode"]));
                     for (int i = 0; i < Int(form["applyNumber"]); i++)
-                        if (p.Friends.Contains(form["applyUserId" + i])) p.Asked.Add(form["applyUserId" + i]);
+                    {
+                        Player friend = ById(form["applyUserId" + i]);
+                        if (friend == null || !p.Friends.Contains(friend.PlayerId) || !p.Asked.Add(friend.PlayerId)) continue;
+                        Player.Mail ask = NewMail(4, p.PlayerId);
+                        ask.LevelId = region == null ? 0 : region.LevelIdStart;
+                        friend.Mails.Add(ask);
+                    }
                     return One(new Frame(5016).Byte(1));
                 default: return null;
             }

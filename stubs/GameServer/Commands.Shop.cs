@@ -25,14 +25,14 @@ namespace GameServer
                 case 2000: return p == null ? null : One(PlayerAsset(p));   // PlayerAsset refresh (after a GalleTec sign-in)
                 case 6101: return CheckInReward(p);
                 case 1015: return QQCheckIn(p);
-                case 1016: return QQCheckInClaim(p, Num(form["id"]));
+                case 1016: return QQCheckInClaim(p, Int(form["id"]));
                 case 5200: return One(Lottery(p));
-                case 5201: return LotteryDraw(p, Num(form["randomType"]));
-                case 2002: return MallTab(Num(form["tabCode"]));
-                case 2003: return MallBuy(p, Num(form["tabCode"]), Num(form["shopId"]));
+                case 5201: return LotteryDraw(p, Int(form["randomType"]));
+                case 2002: return MallTab(Int(form["tabCode"]));
+                case 2003: return MallBuy(p, Int(form["tabCode"]), Int(form["shopId"]));
                 case 2001: return DiamondList();
-                case 6200: return StoreBuy(p, Num(form["storeCode"]));
-                case 1010: return BuyVip(p, Num(form["vipCode"]));
+                case 6200: return StoreBuy(p, Int(form["storeCode"]));
+                case 1010: return BuyVip(p, Int(form["vipCode"]));
                 case 5101: return Travel(p);
                 case 5102: return TravelFriends(p);
                 case 5103: return TravelBegin(p, form);
@@ -41,9 +41,6 @@ namespace GameServer
             }
         }
 
-        private static int Num(string s) { int v; return int.TryParse(s, out v) ? v : 0; }
-
-        private static List<Frame> Refuse(short actId, string word) { return new List<Frame> { new Frame(actId).Byte(0), new Frame(9000).Str(word) }; }
 
         private static string LackWord(int item) { return item == 1002 ? "tip_diamond_error" : item == 1001 ? "tip_gold_error" : "tip_need_stone"; }
 
@@ -350,11 +347,11 @@ namespace GameServer
         // when a trip is under way or no rabbit (or a friend's, taken today) can go.
         private List<Frame> TravelBegin(Player p, NameValueCollection form)
         {
-            GameData.Travel t = _data.Travels.FirstOrDefault(x => x.Id == Num(form["travelCode"]));
+            GameData.Travel t = _data.Travels.FirstOrDefault(x => x.Id == Int(form["travelCode"]));
             if (p == null || t == null || p.TravelType != 0) return One(new Frame(5103).Byte(0));
             NewTravelDay(p);
-            List<int> rabbits = Enumerable.Range(0, Num(form["selfRabbitNumber"])).Select(i => Num(form["selfRabbitCode" + i])).ToList();
-            List<string> friends = Enumerable.Range(0, Num(form["friendNumber"])).Select(i => form["userId" + i]).ToList();
+            List<int> rabbits = Enumerable.Range(0, Int(form["selfRabbitNumber"])).Select(i => Int(form["selfRabbitCode" + i])).ToList();
+            List<string> friends = Enumerable.Range(0, Int(form["friendNumber"])).Select(i => form["userId" + i]).ToList();
             bool ok = rabbits.Count + friends.Count > 0 && rabbits.All(id => _data.RabbitById(id) != null)
                 && friends.All(id => p.Friends.Contains(id) && ById(id) != null && !p.TravelFriendsTaken.Contains(id));
             if (!ok) return One(new Frame(5103).Byte(0));

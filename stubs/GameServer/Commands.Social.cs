@@ -34,31 +34,30 @@ namespace GameServer
                 case 5002: return One(Recommend(p));
                 case 5003: return One(FriendApply(p, form["userShortId"]));
                 case 5004: return One(new Frame(5004).Byte(Unfriend(p, ById(form["delUserId"])) ? 1 : 0));
-                case 5005: return One(MailList(p, ParseInt(form["mailType"])));
-                case 5006: case 5007: case 5017: return MailOp(p, actId, ParseInt(form["operateType"]), form["operateMailId"]);
+                case 5005: return One(MailList(p, Int(form["mailType"])));
+                case 5006: case 5007: case 5017: return MailOp(p, actId, Int(form["operateType"]), form["operateMailId"]);
                 case 5008: return ClaimMail(p, form["mailId"]);
                 case 5012:
-                    for (int i = 0; i < ParseInt(form["mailNumber"]); i++)
+                    for (int i = 0; i < Int(form["mailNumber"]); i++)
                         foreach (Player.Mail m in p.Mails.Where(m => m.Id == form["mailId" + i])) m.Read = true;
                     return One(new Frame(5012).Byte(1));
-                case 5013: return One(new Frame(5013).Byte(AskStamina(p, Enumerable.Range(0, ParseInt(form["applyNumber"])).Select(i => form["applyUserId" + i]))));
-                case 5014: return One(new Frame(5014).Byte(SyncFriends(p, Enumerable.Range(0, ParseInt(form["friendNumber"])).Select(i => form["loginId" + i]))));
+                case 5013: return One(new Frame(5013).Byte(AskStamina(p, Enumerable.Range(0, Int(form["applyNumber"])).Select(i => form["applyUserId" + i]))));
+                case 5014: return One(new Frame(5014).Byte(SyncFriends(p, Enumerable.Range(0, Int(form["friendNumber"])).Select(i => form["loginId" + i]))));
                 case 5019: return One(Like(p, ById(form["likePlayerId"])));
                 case 6300: return One(Invites(p));
-                case 6301: return OpenInviteBox(p, ById(form["reciveFriendId"]), ParseInt(form["reciveBoxCode"]));
+                case 6301: return OpenInviteBox(p, ById(form["reciveFriendId"]), Int(form["reciveBoxCode"]));
                 case 6302: return Repay(p, form["userShortId"]);
                 case 6304:
                     Frame repay = new Frame(6304).Byte(1).Short(_social.RepayRewards.Count);
                     foreach (int[] r in _social.RepayRewards) repay.Byte(r[0]).Int(r[1]).Int(r[2]);
                     return One(repay);
                 case 8200: return GiftCode(p, (form["exchangeCode"] ?? "").Trim());
-                case 3003: return One(Rank(p, ParseInt(form["type"])));
-                case 8011: return GuideSaved(p, ParseInt(form["guideStage"]));
+                case 3003: return One(Rank(p, Int(form["type"])));
+                case 8011: return GuideSaved(p, Int(form["guideStage"]));
                 default: return null;
             }
         }
 
-        private static int ParseInt(string s) { int v; int.TryParse(s, out v); return v; }
 
         private bool AreFriends(Player a, Player b) { return a.Friends.Contains(b.PlayerId) && b.Friends.Contains(a.PlayerId); }
 

@@ -1,7 +1,7 @@
 // A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, the
-// collection (rabbits, pieces, equipment, cores, core energy, quests), the social state (icon, friends, mail, likes,
-// invites, ranks, home tutorial stage, gift codes used) and the shop's state (lottery free draws, VIP ship, QQ blue VIP
-// and its claimed gifts, travel).
+// collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery free draws, VIP ship,
+// QQ blue VIP and its claimed gifts, travel) and the social state (icon, friends, mail, likes, invites, ranks, home
+// tutorial stage, gift codes used).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,6 @@ namespace GameServer
         public List<int> TravelRabbits = new List<int>();
         public HashSet<string> TravelFriendsTaken = new HashSet<string>();
         public DateTime TravelFriendsDay;
-
         /// <summary>Portrait: "0|n" is local icon n.</summary>
         public string Icon = "0|1";
         public List<Mail> Mails = new List<Mail>();
@@ -163,6 +162,7 @@ namespace GameServer
                     Equips = ((string)e.Attribute("equips") ?? "").Split(',').Where(id => id != "")
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
+                    QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
                     Icon = (string)e.Attribute("icon") ?? "0|1",
                     LikedBy = ((string)e.Attribute("likedBy") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
                     InvitedBy = (string)e.Attribute("invitedBy"),
@@ -179,7 +179,6 @@ namespace GameServer
                         Rewards = ((string)m.Attribute("rewards") ?? "").Split(',').Where(r => r.Contains('_'))
                             .Select(r => r.Split('_').Select(int.Parse).ToArray()).ToList(),
                     }).ToList(),
-                    QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
                 }).ToList();
             }
         }

@@ -14,8 +14,9 @@ public class HubTests
     {
         run.LogIn(id);
         Assert.True(run.WaitUntil(() => run.Run("show " + TopBar).Contains("wGold"), 40));
-        if (run.WaitUntil(() => run.Run("show " + Pop + "Cav_PopSysNotice").Contains("Tab(Clone)"), 3))
-            run.Click(Pop + "Cav_PopSysNotice/Black");
+        // login opens the day's sign-in, or else the notices
+        if (run.WaitUntil(() => run.Run("show " + Pop).Contains("Cav_SignIn") || run.Run("show " + Pop + "Cav_PopSysNotice").Contains("Tab(Clone)"), 5))
+            run.Click(Pop + (run.Run("show " + Pop).Contains("Cav_SignIn") ? "Cav_SignIn/Black" : "Cav_PopSysNotice/Black"));
     }
 
     private static bool Shows(GameRun run, string path, string text, float seconds = 10)
@@ -240,7 +241,8 @@ public class HubTests
     {
         using (GameRun run = new GameRun())
         {
-            run.LogIn("racer1");
+            EnterHub(run, "racer1");
+            run.Click(Hub + "wNotice");
             const string notice = Pop + "Cav_PopSysNotice/";
             Assert.True(Shows(run, notice + "Tabs", "New outfits", 40));
             Assert.DoesNotContain("GoTo", run.Run("show " + notice + "ContentPanel"));
