@@ -97,14 +97,14 @@ namespace GameServer
 
         // 5001 FriendList (no status byte): short n x (string platform id, string id, string name, string icon, int vip,
         // byte 0 (no blue VIP), int rabbit, int rabbit level, int ship, byte 0 (not a ladder king), byte asked for stamina
-        // today, byte 0 (online)).
+        // today, byte last login (0 today, n days ago: n + 1, at most 6)).
         private Frame FriendList(Player p)
         {
             List<Player> friends = FriendsOf(p).ToList();
             Frame f = new Frame(5001).Short(friends.Count);
             foreach (Player o in friends)
                 f.Str(o.LoginId).Str(o.PlayerId).Str(o.Name).Str(o.Icon).Int(0).Byte(0).Int(RaceRabbit(o).Id).Int(o.Level).Int(0)
-                    .Byte(0).Byte(p.AskedVit.Contains(o.PlayerId) ? 1 : 0).Byte(0);
+                    .Byte(0).Byte(p.AskedVit.Contains(o.PlayerId) ? 1 : 0).Byte(o.DaysAway == 0 ? 0 : Math.Min(o.DaysAway, 5) + 1);
             return f;
         }
 

@@ -100,6 +100,7 @@ namespace GameServer
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
             OwnDefaults(p);
             _lastLogin = p;
+            p.DaysAway = 0;
             List<Frame> frames = new List<Frame>
             {
                 Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p),

@@ -133,6 +133,8 @@ namespace GameServer
         public Dictionary<string, int> AdViews = new Dictionary<string, int>(), JobProgress = new Dictionary<string, int>();
         /// <summary>The Facebook user linked (null: none); Facebook friends invited (ids).</summary>
         public string FacebookId;
+        /// <summary>Days since the last login (0: today; a login sets it to 0).</summary>
+        public int DaysAway;
         public HashSet<string> FacebookInvited = new HashSet<string>();
 
         /// <summary>A notice: its reference, the sender's GalleTec id (login id), name and portrait, its kind (2 a like, 4 a like back).</summary>
@@ -163,6 +165,8 @@ namespace GameServer
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
                     QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
+                    FacebookId = (string)e.Attribute("facebook"),
+                    DaysAway = (int?)e.Attribute("away") ?? 0,
                     Icon = (string)e.Attribute("icon") ?? "0|1",
                     LikedBy = ((string)e.Attribute("likedBy") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
                     InvitedBy = (string)e.Attribute("invitedBy"),

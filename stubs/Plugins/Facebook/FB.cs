@@ -1,6 +1,7 @@
 // Stand-in for the Facebook Unity SDK v6 (global FB and FBResult, namespace Facebook). No network: Init succeeds,
-// Login signs in a fixed local test user, Feed and AppRequest succeed, API answers empty-but-valid Graph JSON (the
-// friends batch: the test user's one friend who plays).
+// Login signs in a fixed local test user, Feed and AppRequest succeed (a request to no one named is the dialog where
+// the user picks their friend who does not play yet), API answers empty-but-valid Graph JSON (the friends batch: the
+// test user's one friend who plays).
 // Callbacks run on the next frame, as the SDK's would.
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,6 +27,8 @@ public class FBResult
 public static class FB
 {
     private const string UserID = "100000000000001", FriendID = "100000000000002";
+    /// <summary>The test user's friend who does not play yet.</summary>
+    private const string NewFriendID = "100000000000009";
     private static int lastID;
 
     public static bool IsInitialized { get; private set; }
@@ -54,7 +57,7 @@ public static class FB
     public static void AppRequest(string message, string[] to, List<object> filters, string[] excludeIds,
         int? maxRecipients, string data, string title, FacebookDelegate callback)
     {
-        Answer(callback, "{\"request\":\"" + (++lastID) + "\",\"to\":" + MiniJSON.jsonEncode(to ?? new string[0]) + "}");
+        Answer(callback, "{\"request\":\"" + (++lastID) + "\",\"to\":" + MiniJSON.jsonEncode(to ?? new[] { NewFriendID }) + "}");
     }
 
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData)

@@ -4,6 +4,7 @@
 local Message_Mail = luanet.import_type('Message_Mail')
 local NotificationDelegateCenter = luanet.import_type('NotificationDelegateCenter')
 local CmdMessage = luanet.import_type('CmdMessage')
+local GalleTecPush = luanet.import_type('GalleTecPush')
 
 Cav_BackgroundLua = {}
 local W = Cav_BackgroundLua
@@ -40,6 +41,15 @@ W.entries = {
     Mall = function() Ghl():OnMallEnter() end,
     Store = function() Ghl():OnStoreEnter(0) end,
     FirstRecharge = function() Ghl():OnFirstRecharge() end,
+    -- the video gift on offer (SetCPMBtn): watched, the offer is asked again
+    CPMGift = function()
+        GalleTecPush.ShowCPMGiftAdLua(function(ok)
+            if ok then
+                GalleTecPush.ReSetCpmGiftInfo()
+                GalleTecPush.SetCPMGiftBtn()
+            end
+        end)
+    end,
     Vip = function() Ghl():OnVipEnter() end,
     Travel = function() Ghl():OnTravalEnter() end,
     Invite = function() Ghl():OnInviteEnter() end,
