@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -54,6 +55,39 @@ public class PlatformTests
     }
 
     [Fact]
+    public void D3_TheShipsVideoGiftAndTheStaminaOfferGiveTheirRewardsAndCountTheVideos()
+    {
+        using (GameRun run = new GameRun(null, "--publisher GalleTec"))
+        {
+            GameServer.Player p = run.Server.GetPlayer("gt_tester");
+            p.Stamina = 0;
+            p.SignedDays.Add(DateTime.Today);       // signed in today: no sign-in window, the hub asks for the offers
+            EnterHub(run, "");
+            Assert.True(Shows(run, Hub + "wCPMGift", "Gift"));
+            run.Click(Hub + "wCPMGift");
+            run.Click(Pop + "Cav_TipMessage/Ok");
+            Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Video reward"));
+            Assert.Equal(1, p.AdViews.Where(v => v.Key.StartsWith("reward.lt.gift")).Sum(v => v.Value));
+            run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
+            Assert.True(run.WaitUntil(() => !run.Run("show " + Hub + "wCPMGift").Contains("text=\"Gift\""), 10));
+
+            run.Click(Hub + "wLevel");
+            run.Click("Chapter_01(Clone)/LT_UI_Point_1");
+            const string detail = "HomelandWin/Hang/Cav_LevelDetailLua/Detail/";
+            Assert.True(Shows(run, detail + "wSweepAll", "Sweep all"));
+            run.Click(detail + "wSweepAll");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage/Cpm", "Videos 0/5"));
+            run.Click(Pop + "Cav_TipMessage/Cpm");
+            Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Stamina x5"));
+            Assert.Equal(5, p.Stamina);
+            run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
+            run.Click(detail + "wSweepAll");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage/Cpm", "Videos 1/5"));
+            Assert.Equal(2, p.JobProgress["Job.Daily.Advertisement.Movie"]);
+        }
+    }
+
+    [Fact]
     public void D4_RemindersAreSetAndClearedAndALikeReachesTheOtherPlayersNotifications()
     {
         const string options = "--publisher GalleTec --login-id";
@@ -82,6 +116,44 @@ public class PlatformTests
             Assert.True(run.WaitUntil(() => run.Server.GetPlayer("racer1").LikedBy.Contains("100003"), 10));
             Assert.Empty(run.Server.GetPlayer("racer2").Notices);
             Assert.Equal(4, run.Server.GetPlayer("racer1").Notices.Single().Content);
+        }
+    }
+
+    [Fact]
+    public void D5_FacebookSignsInListsTheFriendsAndInvitesRecallsAndAsksForStaminaWithRewards()
+    {
+        using (GameRun run = new GameRun())
+        {
+            EnterHub(run, "racer1");
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            int diamonds = p.Assets[1002];
+            run.Click(Hub + "wFriend");
+            const string view = Pop + "Cav_PopFriend/Panel/View/";
+            Assert.True(Shows(run, view + "NoFriend", "Find friends"));
+            run.Click(view + "NoFriend/Connect");
+            run.Click(Pop + "Cav_TipMessage/Confirm");
+            Assert.True(Shows(run, view + "Friends", "Bolt"));
+            Assert.Equal("1|http://avatar.example/test_user.png", p.Icon);
+            Assert.Equal("100000000000001", p.FacebookId);
+            Assert.Contains("loginId0=racer2", run.ServerLog);
+
+            run.Click(view + "Social/InviteFB");
+            Assert.True(Shows(run, "Cav_DynamicMessage/Server", "Invite sent!"));
+            run.Click("Cav_DynamicMessage/Server/Button");
+            Assert.True(Shows(run, view + "Reward/Count", "1/100"));
+
+            run.Click(view + "Social/AskAll");
+            Assert.True(Shows(run, "Cav_DynamicMessage/Server", "Request sent!"));
+            run.Click("Cav_DynamicMessage/Server/Button");
+            Assert.True(run.WaitUntil(() => p.JobProgress.ContainsKey("Job.Daily.Friend.Stamina"), 10));
+
+            run.Click(view + "Tabs/Recall");
+            Assert.True(Shows(run, view + "RecallList", "Bolt"));
+            run.Click(view + "SocialRecall/Recall");
+            run.Click("Cav_DynamicMessage/Server/Button");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage/Price", "X5"));
+            Assert.Equal(35, p.Stamina);
+            Assert.Equal(diamonds + 20 + 10 + 5 + 5, p.Assets[1002]);     // the first link, the invite, the daily jobs of asking and recalling
         }
     }
 
