@@ -1,7 +1,7 @@
 // The game-server stand-in's platform replies (D1-D6): the QQ client's key check and user info (1013, 1012), the
 // real-money orders and their confirmations (10000-10006) and the payment service that the billing stand-ins charge,
-// shares (6305) and likes taken from a notification (5021). A purchase is paid only after a test's own call
-// (TestPayNext); every other charge is refused, as an unpaid one.
+// shares (6305) and their pictures, and likes taken from a notification (5021). A purchase is paid only after a test's
+// own call (TestPayNext); every other charge is refused, as an unpaid one.
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -153,6 +153,15 @@ namespace GameServer
             else return One(new Frame(6305).Byte(0));
             Grant(p, rewards);
             return new List<Frame> { new Frame(6305).Byte(1), RewardList(rewards), PlayerAsset(p) };
+        }
+
+        // The share-picture generators (GET /Image/Game/Generator, /Image/Dalsarex/Generator: tt the card, p1.. its texts,
+        // a/d/g the rabbit, core and scene): {"Uri": the picture's address}. No picture is drawn; the address names the card.
+        private int _pictureId;
+
+        private string ShareImage(NameValueCollection query)
+        {
+            return JsonSerializer.Serialize(new Dictionary<string, string> { { "Uri", "http://img.publisher.example/share/" + query["tt"] + "_" + (++_pictureId) + ".png" } });
         }
 
         // 5021 FriendLikeViaNotification (likeLoginId: who sent the notice): likes them back: byte 1, string their login

@@ -1,7 +1,7 @@
 // The game-server stand-in (see README): a plain HTTP server on 127.0.0.1 for <base>/demo.do (url-encoded form with
 // actId, userId, ...) and <base>/level.lt (binary body), answering in the client's frames (Frames.cs), plus the patch
-// (update XML and pieces, Patch.cs), the GalleTec web service (GalleTec.cs, GalleTecPlatform.cs) and the payment service
-// the billing stand-ins charge (/billing/charge, Commands.Platform.cs). Players live in memory (Player.cs); the replies
+// (update XML and pieces, Patch.cs), the GalleTec web service (GalleTec.cs, GalleTecPlatform.cs), the share-picture
+// generators and the payment service the billing stand-ins charge (/billing/charge; Commands.Platform.cs). Players live in memory (Player.cs); the replies
 // are in Commands*.cs.
 using System;
 using System.Collections.Generic;
@@ -135,6 +135,12 @@ namespace GameServer
                 lock (_lock) json = GalleTecApi(path, form);
                 Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
                 Log("POST " + (ctx.Request.Headers["X-Forwarded-Host"] ?? ctx.Request.Url.Host) + path + " -> " + Short(json));
+            }
+            else if (path == "/Image/Game/Generator" || path == "/Image/Dalsarex/Generator")
+            {
+                string json = ShareImage(ctx.Request.QueryString);
+                Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
+                Log("GET " + ctx.Request.Headers["X-Forwarded-Host"] + path + " tt=" + ctx.Request.QueryString["tt"] + " -> " + json);
             }
             else if (path == "/billing/charge")
             {

@@ -55,6 +55,27 @@ public class PlatformTests
     }
 
     [Fact]
+    public void D2_AShareIsRewardedFirstThenDaily()
+    {
+        using (GameRun run = new GameRun())
+        {
+            EnterHub(run, "racer1");
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            int diamonds = p.Assets[1002], gold = p.Assets[1001];
+            run.Click(Hub + "wInvite");
+            Assert.True(Shows(run, Pop + "Cav_PopInvite/Panel/Invite", "Invite"));
+            run.Click(Pop + "Cav_PopInvite/Panel/Invite");
+            Assert.True(Shows(run, "Cav_DynamicMessage/Tips", "Shared!"));
+            Assert.True(Shows(run, TopBar + "wDiamond", "\"" + (diamonds + 50) + "\""));
+            Assert.True(p.Shared);
+            run.Click(Pop + "Cav_PopInvite/Panel/Invite");
+            Assert.True(Shows(run, "Cav_DynamicMessage/Tips", "Shared! Reward sent."));
+            Assert.Equal(1, p.SharesToday);
+            Assert.Equal(gold + 200, p.Assets[1001]);
+        }
+    }
+
+    [Fact]
     public void D3_TheShipsVideoGiftAndTheStaminaOfferGiveTheirRewardsAndCountTheVideos()
     {
         using (GameRun run = new GameRun(null, "--publisher GalleTec"))
