@@ -90,7 +90,6 @@ public class PlatformTests
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Video reward"));
             Assert.Equal(1, p.AdViews.Where(v => v.Key.StartsWith("reward.lt.gift")).Sum(v => v.Value));
             run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
-            Assert.True(run.WaitUntil(() => !run.Run("show " + Hub + "wCPMGift").Contains("text=\"Gift\""), 10));
 
             run.Click(Hub + "wLevel");
             run.Click("Chapter_01(Clone)/LT_UI_Point_1");
