@@ -63,8 +63,8 @@ namespace GameServer
 
         private IEnumerable<Player> FriendsOf(Player p) { return p.Friends.Select(ById).Where(f => f != null); }
 
-        // The ladder tier (ladderLevelData: 1, 2, then the king's tier 3) by ladder points.
-        private static int LadderTier(Player p) { return p.LadderScore >= 300 ? 3 : p.LadderScore >= 100 ? 2 : 1; }
+        // The ladder tier (ladderLevelData: 1, 2, then the king's tier 3): the player's ladder layer (Commands.Modes.cs).
+        private static int LadderTier(Player p) { return p.LadderId; }
 
         // A ladder part (PlayerSelfRaceInfo / PlayerOtherRaceInfo): int tier, byte king, [short rank among the kings].
         private void Ladder(Frame f, Player p)

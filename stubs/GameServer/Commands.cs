@@ -29,7 +29,7 @@ namespace GameServer
                 case 1002: return One(new Frame(1002).Byte(1).Str(RandomName()));
                 case 1014: return ChangeName(form["userId"], form["newUserName"]);
                 case 3023: return LevelShow(form["userId"]);
-                case 8002: return One(RacePrepare());
+                case 8002: return One(RacePrepare(ById(form["userId"])));
                 case 9996: return One(Notices());
                 case 5020: return One(new Frame(5020).Byte(0));      // FriendLikeReward (hub start): no likes to reward
                 case 9001:
@@ -41,9 +41,10 @@ namespace GameServer
                     return new List<Frame>();
                 default:
                     // Each area's replies (Commands.<Area>.cs) answer null for a command that is not theirs.
-                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? SocialCommand(actId, form) ?? ShopCommand(actId, form)
-                        ?? PlatformCommand(actId, form);
+                    List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? ShopCommand(actId, form) ?? ModesCommand(actId, form) ?? RaceCommand(actId, form);
                     if (reply != null) return reply;
+                    if ((reply = SocialCommand(actId, form)) != null) return reply;
+                    if ((reply = PlatformCommand(actId, form)) != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
             }
@@ -69,6 +70,7 @@ namespace GameServer
                 p.FinishedIntro = true;                 // LevelShowResult: the intro race is done
                 return One(new Frame(3024).Byte(1));
             }
+            if (actId == 3002 && p != null) return ModeResult(p, inner) ?? LevelResult(p, inner);
             Log("no answer for level.lt actId " + actId);
             return new List<Frame>();
         }
@@ -137,22 +139,12 @@ namespace GameServer
             return One(new Frame(1014).Byte(ok ? 1 : 0));
         }
 
-        // 3023 LevelShow: byte 1, int raceId, int levelId, short n x RacePlayerInfo (the player's own racer only).
-        private List<Frame> LevelShow(string userId)
-        {
-            Player p = ById(userId);
-            if (p == null) return One(new Frame(3023).Byte(0));
-            Frame f = new Frame(3023).Byte(1).Int(++_raceId).Int(_data.IntroLevel).Short(1);
-            Racer(f, p);
-            return One(f);
-        }
-
-        // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount),
-        // short m x (byte raceOrigin, int priceResId, int priceAmount).
-        private Frame RacePrepare()
+        // 8002 RacePrepareList (RacePrepareManager.RefreshPrepareData): short n x (int startItemId, int ownCount: the
+        // player's), short m x (byte raceOrigin, int priceResId, int priceAmount).
+        private Frame RacePrepare(Player p)
         {
             Frame f = new Frame(8002).Short(_data.StartItems.Count);
-            foreach (int id in _data.StartItems) f.Int(id).Int(1);
+            foreach (int id in _data.StartItems) f.Int(id).Int(p == null ? 0 : Has(p.StartItems, id));
             f.Short(3);
             foreach (int origin in new[] { 1, 4, 5 }) f.Byte(origin).Int(1001).Int(100);
             return f;
@@ -181,7 +173,7 @@ namespace GameServer
             f.Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                   // blueVip reward, isShared
                 .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
                 .Byte(p.Shared ? 1 : 0).Byte(p.SharesToday >= Lists.DailyShares ? 1 : 0)   // shared at all / daily shares used up
-                .Int(5).Byte(1);                                                     // endless keys, endless active
+                .Int(p.EndlessKeys).Byte(1);                                         // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
@@ -239,27 +231,6 @@ namespace GameServer
             Frame f = new Frame(6201).Short(_data.SystemUnlocks.Count);
             foreach (int id in _data.SystemUnlocks) f.Int(id);
             return f.Short(0);
-        }
-
-        // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
-        private void Racer(Frame f, Player p)
-        {
-            GameData.Rabbit r = RaceRabbit(p);
-            Player.OwnedCore core = p.Cores.ContainsKey(p.WornCore) ? p.Cores[p.WornCore] : new Player.OwnedCore { Star = 1 };
-            f.Str(p.Name).Str(p.PlayerId).Str("0|1").Int(0).Short(0)                // name, id, icon, vip, track
-                .Int(r.Id).Int(p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId)   // rabbit, avatar
-                .Int(p.WornCore).Byte(0).Int(core.Level).Int(core.Star)             // core, broken, level, star
-                .Float(400).Float(400)                                              // hp now, hp total
-                .Float(0.6f).Float(0.1f).Float(5).Float(3)                          // hit duration, accelerate, max/start speed
-                .Float(450).Float(0.8f).Float(10).Float(1)                          // nitro max, jump height, gravity, slide gravity
-                .Float(0).Float(0).Float(0)                                         // hp/exp restore per second, angle speed
-                .Float(0).Float(0).Float(0)                                         // extra gold/score/energy
-                .Int(0).Float(0.3f).Int(50)                                         // start nitro, nitro speed, nitro lost on hit
-                .Float(2).Float(0.2f).Float(90)                                     // start run, QTE lead time, nitro consume speed
-                .Str("")                                                            // replay: none (the player drives)
-                .Short(0).Short(0).Short(0)                                         // start buffs, start items, skills
-                .Short(-50).Short(50).Short(100)                                    // fall damage, combo 1, combo 2
-                .Int(10).Int(20).Int(50).Int(1).Int(2).Int(3);                      // fruit scores, cake factors
         }
     }
 }

@@ -1,6 +1,7 @@
 // The game-server stand-in's view of the config: the ids it sends (rabbits, avatars, chapters, levels, items, cores,
-// quests, system unlocks, start items), the prices, pieces and rewards of the collection and the shop's rows (mall, store
-// packages, VIP ships, sign-in and QQ rewards, travel), read at start from the same config XML as the client
+// quests, system unlocks, start items), the prices, pieces and rewards of the collection, the shop's rows (mall, store
+// packages, VIP ships, sign-in and QQ rewards, travel) and the modes' rows (start item prices, ladder layers and shop,
+// score rewards), read at start from the same config XML as the client
 // (configDatas/*.xml).
 using System;
 using System.Collections.Generic;
@@ -32,7 +33,25 @@ namespace GameServer
         /// <summary>A trip (travelData): its length in seconds, gold, equip stones and experience per rabbit, the extra reward.</summary>
         public sealed class Travel { public int Id, Seconds, BaseGold, BaseStone, BaseExp; public float GoldRate, StoneRate, ExpRate; public string Reward; }
 
+        /// <summary>A level's race rules: its three star targets ("targetId_value"), the gold it can give and its
+        /// first-clear rewards ("type_id_num" items).</summary>
+        public sealed class LevelRace { public string[] Targets; public int MaxCoin; public string FirstReward; }
+
+        /// <summary>A ladder layer (ladderLevelData): type 2 is the king layer (a score, no stars); the stars that lift a
+        /// player to the next layer, whether a loss costs a star, and the treasure of reaching it (ladder_ui_level_reward).</summary>
+        public sealed class Ladder { public int Id, Type, Stars; public bool LoseStar; public string Reward; }
+        /// <summary>A ladder shop row: what it gives ("type_id_num"), its price in ladder points (carrots) and the layer
+        /// it needs (unlock_condition "1_layer").</summary>
+        public sealed class LadderShop { public int Id, Price, NeedLayer; public string Item; }
+        /// <summary>A score reward tier (score_type: a treasure space type or a piece run's rabbit id; above score_min,
+        /// below score_max or -1 for no top).</summary>
+        public sealed class ScoreReward { public int Type, Min, Max; public string Reward; }
+
         public readonly List<Rabbit> Rabbits = new List<Rabbit>();
+        /// <summary>The devil who races the player in the intro race (rabbit 15, whose boss effects the race code
+        /// keeps): no player's rabbit.</summary>
+        public const int DevilId = 15;
+        public Rabbit Devil;
         public readonly List<Avatar> Avatars = new List<Avatar>();
         public readonly List<int> Chapters = new List<int>();
         public readonly List<Chapter> ChapterRows = new List<Chapter>();
@@ -44,6 +63,13 @@ namespace GameServer
         public readonly List<Task> Quests = new List<Task>();
         public readonly List<int> SystemUnlocks = new List<int>();
         public readonly List<int> StartItems = new List<int>();
+        /// <summary>Start item prices by start item id: (item code, amount) of start_item_price; (0, 0) for the treasure
+        /// (start_item_type 3), priced by the race mode.</summary>
+        public readonly Dictionary<int, int[]> StartItemPrices = new Dictionary<int, int[]>();
+        public readonly List<Ladder> Ladders = new List<Ladder>();
+        public readonly List<LadderShop> LadderShops = new List<LadderShop>();
+        public readonly List<ScoreReward> ScoreRewards = new List<ScoreReward>();
+        public readonly Dictionary<int, LevelRace> Races = new Dictionary<int, LevelRace>();
         public readonly List<Good> Mall = new List<Good>();
         public readonly List<Good> Store = new List<Good>();
         public readonly List<Ship> Ships = new List<Ship>();
@@ -60,7 +86,11 @@ namespace GameServer
             GameData d = new GameData();
             string dir = Path.Combine(resourcesPath ?? "", "configDatas");
             foreach (XElement e in Rows(dir, "rabbitBaseData.xml", log))
-                d.Rabbits.Add(new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl"), ChipId = Int(e, "rabbit_chip_id") });
+            {
+                Rabbit r = new Rabbit { Id = Int(e, "rabbit_id"), DefaultAvId = Int(e, "default_av_id"), MaxLv = Int(e, "max_lvl"), ChipId = Int(e, "rabbit_chip_id") };
+                if (r.Id == DevilId) d.Devil = r;
+                else d.Rabbits.Add(r);
+            }
             foreach (XElement e in Rows(dir, "rabbitAvatarData.xml", log))
             {
                 int[] price = Ints((string)e.Attribute("afterunlock_price"), '_');
@@ -98,7 +128,30 @@ namespace GameServer
             foreach (XElement e in Rows(dir, "systemUnlockData.xml", log))
                 d.SystemUnlocks.Add(Int(e, "unlock_system_id"));
             foreach (XElement e in Rows(dir, "startItemData.xml", log))
+            {
                 d.StartItems.Add(Int(e, "start_item_id"));
+                int[] price = Ints((string)e.Attribute("start_item_price"), '_');
+                d.StartItemPrices[Int(e, "start_item_id")] = Int(e, "start_item_type") != 3 && price.Length == 2 ? price : new[] { 0, 0 };
+            }
+            foreach (XElement e in Rows(dir, "ladderLevelData.xml", log))
+                d.Ladders.Add(new Ladder { Id = Int(e, "ladder_id"), Type = Int(e, "ladder_type"), Stars = Int(e, "ladder_level_star"),
+                    LoseStar = Int(e, "ladder_is_lose_star") == 1, Reward = (string)e.Attribute("ladder_ui_level_reward") });
+            foreach (XElement e in Rows(dir, "ladderStoreData.xml", log))
+            {
+                int[] need = Ints((string)e.Attribute("unlock_condition"), '_');
+                d.LadderShops.Add(new LadderShop { Id = Int(e, "ladder_store_id"), Price = Int(e, "ladder_item_price"),
+                    NeedLayer = need.Length == 2 ? need[1] : 0, Item = (string)e.Attribute("ladder_conver_item") });
+            }
+            foreach (XElement e in Rows(dir, "scoreRewardData.xml", log))
+                d.ScoreRewards.Add(new ScoreReward { Type = Int(e, "score_type"), Min = Int(e, "score_min"), Max = Int(e, "score_max"),
+                    Reward = (string)e.Attribute("score_ui_reward") });
+            foreach (XElement e in Rows(dir, "LevelData.xml", log))
+                d.Races[Int(e, "level_id")] = new LevelRace
+                {
+                    Targets = new[] { "level_one_target", "level_two_target", "level_three_target" }.Select(a => (string)e.Attribute(a) ?? "").ToArray(),
+                    MaxCoin = Int(e, "level_max_coin"),
+                    FirstReward = (string)e.Attribute("level_ui_reward") ?? "",
+                };
             foreach (XElement e in Rows(dir, "shopData.xml", log))
             {
                 string[] price = ((string)e.Attribute("shop_item_price")).Split('_');

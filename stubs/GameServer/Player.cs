@@ -1,7 +1,8 @@
-// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level and level stars, the
-// collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery free draws, VIP ship,
-// QQ blue VIP and its claimed gifts, travel) and the social state (icon, friends, mail, likes, invites, ranks, home
-// tutorial stage, gift codes used).
+// A player of the game-server stand-in, kept in memory: ids, name, intro/naming state, level, level stars and scores,
+// stamina, the collection (rabbits, pieces, equipment, cores, core energy, quests), the shop's state (lottery free draws,
+// VIP ship, QQ blue VIP and its claimed gifts, travel), the social state (icon, friends, mail, likes, invites, ranks,
+// home tutorial stage, gift codes used) and the modes (endless keys, start items, the cake league, the ladder's layer,
+// treasure spaces and piece runs).
 // The seeded players come from players.xml (embedded); new ones are made by RoleCreate.
 using System;
 using System.Collections.Generic;
@@ -40,6 +41,8 @@ namespace GameServer
         public int Stamina = 30;
         /// <summary>VIP ship (shipData id, 0: none).</summary>
         public int VipShip;
+        /// <summary>Best race score by level id (the friends' ranking on a level).</summary>
+        public Dictionary<int, int> Scores = new Dictionary<int, int>();
         /// <summary>Currencies by item code (gold 1001, diamonds 1002, carrots 1003, tickets 1012, equip stones 1014).</summary>
         public Dictionary<int, int> Assets = new Dictionary<int, int> { { 1001, 5000 }, { 1002, 200 }, { 1003, 100 }, { 1012, 5 }, { 1014, 50 } };
         /// <summary>Pieces and other bag items by item code (the 2020 ItemList).</summary>
@@ -102,7 +105,7 @@ namespace GameServer
         public string InvitedBy;
         /// <summary>Invite boxes opened, as "inviteePlayerId_boxId".</summary>
         public List<string> InviteBoxesOpened = new List<string>();
-        /// <summary>Best endless distance and ladder points (rankings).</summary>
+        /// <summary>Best endless score and ladder points (rankings; the ladder's races add to the points).</summary>
         public int EndlessBest, LadderScore;
         /// <summary>Home tutorial: on, the stage reached and whether it is done (login guide flag).</summary>
         public bool GuideOn, GuideDone;
@@ -120,6 +123,24 @@ namespace GameServer
             public bool Read, Ask;
             public long Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
+
+        // The modes (Commands.Modes.cs).
+        /// <summary>Endless keys held; start items held by start item id.</summary>
+        public int EndlessKeys = 5;
+        public Dictionary<int, int> StartItems = new Dictionary<int, int>();
+        /// <summary>The best endless run's distance (the friends' markers on the track).</summary>
+        public float EndlessBestDistance;
+        /// <summary>Cake league: the group and the best score of this round (endless runs in the league's match types).</summary>
+        public int CakeGroup = 1, CakeScore;
+        /// <summary>Ladder: layer (ladder_id), stars on it, streak and best streak, races and wins; the layer whose
+        /// treasure may be opened (0: none); shop rows exchanged this season.</summary>
+        public int LadderId = 1, LadderStar, LadderStreak, LadderBestStreak, LadderRaces, LadderWins, LadderTreasure;
+        public HashSet<int> LadderBought = new HashSet<int>();
+        /// <summary>Treasure runs left today by space type (1 gold, 2 energy); piece runs left today; best scores by
+        /// space type, or by rabbit id + 100 for a rabbit's piece run.</summary>
+        public Dictionary<int, int> TreasureRuns = new Dictionary<int, int> { { 1, 3 }, { 2, 3 } };
+        public int PieceRuns = 5;
+        public Dictionary<int, int> TreasureBest = new Dictionary<int, int>();
 
         // The platform state (Commands.Platform.cs, GalleTecPlatform.cs)
         /// <summary>Real money paid at all (the first recharge done).</summary>
@@ -164,6 +185,12 @@ namespace GameServer
                     Equips = ((string)e.Attribute("equips") ?? "").Split(',').Where(id => id != "")
                         .Select((id, i) => new OwnedEquip { Inst = "e" + (i + 1), Id = int.Parse(id) }).ToList(),
                     SeedFatigue = (int?)e.Attribute("fatigue") ?? 100,
+                    Scores = Split(e, "scores").ToDictionary(p => p[0], p => p[1]),
+                    StartItems = Split(e, "startItems").ToDictionary(p => p[0], p => p[1]),
+                    EndlessBestDistance = (float?)e.Attribute("endlessDistance") ?? 0,
+                    CakeScore = (int?)e.Attribute("cake") ?? 0,
+                    LadderId = (int?)e.Attribute("ladderLayer") ?? 1,
+                    LadderStar = (int?)e.Attribute("ladderStar") ?? 0,
                     QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
                     FacebookId = (string)e.Attribute("facebook"),
                     DaysAway = (int?)e.Attribute("away") ?? 0,
