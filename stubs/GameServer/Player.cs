@@ -142,6 +142,25 @@ namespace GameServer
         public int PieceRuns = 5;
         public Dictionary<int, int> TreasureBest = new Dictionary<int, int>();
 
+        // The platform state (Commands.Platform.cs, GalleTecPlatform.cs)
+        /// <summary>Real money paid at all (the first recharge done).</summary>
+        public bool Recharged;
+        /// <summary>Shared at all (the first share rewarded), and daily shares rewarded today.</summary>
+        public bool Shared;
+        public int SharesToday;
+        /// <summary>Notices from other players (the GalleTec web service's), oldest first.</summary>
+        public List<Notice> Notices = new List<Notice>();
+        /// <summary>Videos watched today by ad offer (reward id); daily jobs' progress today by event.</summary>
+        public Dictionary<string, int> AdViews = new Dictionary<string, int>(), JobProgress = new Dictionary<string, int>();
+        /// <summary>The Facebook user linked (null: none); Facebook friends invited (ids).</summary>
+        public string FacebookId;
+        /// <summary>Days since the last login (0: today; a login sets it to 0).</summary>
+        public int DaysAway;
+        public HashSet<string> FacebookInvited = new HashSet<string>();
+
+        /// <summary>A notice: its reference, the sender's GalleTec id (login id), name and portrait, its kind (2 a like, 4 a like back).</summary>
+        public sealed class Notice { public string Reference, Sender, Name, Avatar; public int Content; }
+
         internal static List<Player> LoadSeeded()
         {
             using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("players.xml"))
@@ -173,6 +192,8 @@ namespace GameServer
                     LadderId = (int?)e.Attribute("ladderLayer") ?? 1,
                     LadderStar = (int?)e.Attribute("ladderStar") ?? 0,
                     QQVipLevel = (int?)e.Attribute("qqVip") ?? 0,
+                    FacebookId = (string)e.Attribute("facebook"),
+                    DaysAway = (int?)e.Attribute("away") ?? 0,
                     Icon = (string)e.Attribute("icon") ?? "0|1",
                     LikedBy = ((string)e.Attribute("likedBy") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList(),
                     InvitedBy = (string)e.Attribute("invitedBy"),
