@@ -85,12 +85,12 @@ namespace GameServer
             return One(f);
         }
 
-        // The player's racer: the rabbit chosen to race in its avatar, with the worn core.
-        private void Racer(Frame f, Player p)
+        // The player's racer (on track 1, or the track given): the rabbit chosen to race in its avatar, with the worn core.
+        private void Racer(Frame f, Player p, int track = 1)
         {
             GameData.Rabbit r = RaceRabbit(p);
             Player.OwnedCore core = p.Cores.ContainsKey(p.WornCore) ? p.Cores[p.WornCore] : new Player.OwnedCore { Star = 1 };
-            RacerInfo(f, p.Name, p.PlayerId, 1, r, p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId, p.WornCore, core);
+            RacerInfo(f, p.Name, p.PlayerId, track, r, p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId, p.WornCore, core);
         }
 
         // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.

@@ -1,7 +1,8 @@
 // The game-server stand-in (see README): a plain HTTP server on 127.0.0.1 for <base>/demo.do (url-encoded form with
 // actId, userId, ...) and <base>/level.lt (binary body), answering in the client's frames (Frames.cs), plus the patch
-// (update XML and pieces, Patch.cs), and the GalleTec web service's sign-in book (GalleTec.cs). Players live in memory
-// (Player.cs); the replies are in Commands.cs.
+// (update XML and pieces, Patch.cs), the GalleTec web service (GalleTec.cs, GalleTecPlatform.cs), the share-picture
+// generators and the payment service the billing stand-ins charge (/billing/charge; Commands.Platform.cs), and the PvP
+// sockets (Pvp.cs). Players live in memory (Player.cs); the replies are in Commands*.cs.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -47,12 +48,14 @@ namespace GameServer
             _listener.Start();
             _thread = new Thread(Serve) { IsBackground = true, Name = "GameServer" };
             _thread.Start();
+            StartPvp();
             Log("started on 127.0.0.1:" + _port + ", config " + Path.Combine(_resourcesPath ?? "", "configDatas"));
         }
 
         public void Stop()
         {
             if (_listener == null) return;
+            StopPvp();
             _listener.Close();
             _listener = null;
             _thread.Join(2000);
@@ -107,7 +110,7 @@ namespace GameServer
                 List<Frame> frames;
                 lock (_lock) frames = Command(form);
                 Reply(ctx, 200, Join(frames), "application/octet-stream");
-                Log(path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + Short(form[k]))) + " -> " + Describe(frames));
+                Log(ctx.Request.Headers["X-Forwarded-Host"] + path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + Short(form[k]))) + " -> " + Describe(frames));
             }
             else if (path.EndsWith("/level.lt"))
             {
@@ -129,10 +132,25 @@ namespace GameServer
             }
             else if (IsGalleTec(path))
             {
+                NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
                 string json;
-                lock (_lock) json = GalleTecApi(path);
+                lock (_lock) json = GalleTecApi(path, form);
                 Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
-                Log("POST " + ctx.Request.Url.Host + path + " -> " + Short(json));
+                Log("POST " + (ctx.Request.Headers["X-Forwarded-Host"] ?? ctx.Request.Url.Host) + path + " -> " + Short(json));
+            }
+            else if (path == "/Image/Game/Generator" || path == "/Image/Dalsarex/Generator")
+            {
+                string json = ShareImage(ctx.Request.QueryString);
+                Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
+                Log("GET " + ctx.Request.Headers["X-Forwarded-Host"] + path + " tt=" + ctx.Request.QueryString["tt"] + " -> " + json);
+            }
+            else if (path == "/billing/charge")
+            {
+                NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
+                string json;
+                lock (_lock) json = Charge(form);
+                Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
+                Log("POST " + ctx.Request.Headers["X-Forwarded-Host"] + path + " " + string.Join(" ", form.AllKeys.Select(k => k + "=" + form[k])) + " -> " + json);
             }
             else
             {
