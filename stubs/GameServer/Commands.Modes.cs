@@ -5,7 +5,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace GameServer
 {
@@ -256,9 +258,23 @@ namespace GameServer
             return f.Byte(p.LadderStreak >= 2 ? 1 : 0);
         }
 
-        /// <summary>The ladder's track: the first level of the config's first chapter, open to every player (the lose
-        /// window prices a retry from the player's own level list).</summary>
-        private int LadderTrack { get { return _data.Levels.Where(l => l.ChapterId != 0).Select(l => l.Id).DefaultIfEmpty(0).First(); } }
+        /// <summary>The rival's run on the ladder's track: the first replay the stand-in holds (replays/<level>_<run
+        /// time>_<file time>.lrp, as PlayerReplay saves it), whose level is the track; none: the first level.</summary>
+        private string[] LadderRun
+        {
+            get
+            {
+                if (_ladderRun != null) return _ladderRun;
+                Assembly a = Assembly.GetExecutingAssembly();
+                string res = a.GetManifestResourceNames().Where(n => n.StartsWith("replays/")).OrderBy(n => n).FirstOrDefault();
+                if (res == null) return _ladderRun = new[] { _data.Levels.Where(l => l.ChapterId != 0).Select(l => l.Id.ToString()).DefaultIfEmpty("0").First(), "" };
+                using (StreamReader r = new StreamReader(a.GetManifestResourceStream(res)))
+                    return _ladderRun = new[] { Path.GetFileName(res).Split('_')[0], r.ReadToEnd().Trim() };
+            }
+        }
+        private string[] _ladderRun;
+
+        private int LadderTrack { get { return int.Parse(LadderRun[0]); } }
 
         // 6002 LadderRivalMatch: the rival is the other player on the nearest layer (then stars). Reply: byte 1, string
         // the player's nation, string the rival's, int the track's level, string rival id, string name, string icon, int
@@ -275,7 +291,8 @@ namespace GameServer
         }
 
         // 3001 LevelEnter for the ladder (levelId 998, after a match): the ladder's stamina is spent. Reply: byte 1, int
-        // raceId, short 2 x RacePlayerInfo (the player's racer, the rival's), short 0 rabbit properties. Without a
+        // raceId, short 2 x RacePlayerInfo (the player's racer, the rival's running LadderRun as its AI), short 0 rabbit
+        // properties. Without a
         // match: byte 0, int 0; without the stamina: byte 0, int 10035.
         private List<Frame> LadderEnter(Player p)
         {
@@ -289,7 +306,7 @@ namespace GameServer
             OwnDefaults(rival);
             GameData.Rabbit r = RaceRabbit(rival);
             Player.OwnedCore core = rival.Cores.ContainsKey(rival.WornCore) ? rival.Cores[rival.WornCore] : new Player.OwnedCore { Star = 1 };
-            RacerInfo(f, rival.Name, rival.PlayerId, 2, r, rival.Rabbits.ContainsKey(r.Id) ? rival.Rabbits[r.Id].Avatar : r.DefaultAvId, rival.WornCore, core);
+            RacerInfo(f, rival.Name, rival.PlayerId, 2, r, rival.Rabbits.ContainsKey(r.Id) ? rival.Rabbits[r.Id].Avatar : r.DefaultAvId, rival.WornCore, core, LadderRun[1]);
             return One(f.Short(0));
         }
 

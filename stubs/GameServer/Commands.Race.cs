@@ -94,7 +94,7 @@ namespace GameServer
         }
 
         // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
-        private void RacerInfo(Frame f, string name, string id, int track, GameData.Rabbit r, int avatar, int coreId, Player.OwnedCore core)
+        private void RacerInfo(Frame f, string name, string id, int track, GameData.Rabbit r, int avatar, int coreId, Player.OwnedCore core, string replay = "")
         {
             f.Str(name).Str(id).Str("0|1").Int(0).Short(track)                      // name, id, icon, vip, track
                 .Int(r.Id).Int(avatar)                                              // rabbit, avatar
@@ -106,7 +106,7 @@ namespace GameServer
                 .Float(0).Float(0).Float(0)                                         // extra gold/score/energy
                 .Int(0).Float(0.3f).Int(50)                                         // start nitro, nitro speed, nitro lost on hit
                 .Float(2).Float(0.2f).Float(90)                                     // start run, QTE lead time, nitro consume speed
-                .Str("")                                                            // replay: none (the player drives)
+                .Str(replay)                                                        // replay: the AI's run ("": the player drives)
                 .Short(0).Short(0).Short(0)                                         // start buffs, start items, skills
                 .Short(-50).Short(50).Short(100)                                    // fall damage, combo 1, combo 2
                 .Int(10).Int(20).Int(50).Int(1).Int(2).Int(3);                      // fruit scores, cake factors

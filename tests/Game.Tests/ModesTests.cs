@@ -25,6 +25,13 @@ public class ModesTests
 
     private const string Result = "RaceScene/UI/ResultUI/Cav_RaceResult/", Hud = "RaceScene/UI/RaceUI";
 
+    /// <summary>Where a racer is along the track (the console's at=x,y,z): its z, or -1.</summary>
+    private static float Z(GameRun run, string racer)
+    {
+        System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(run.Run("show " + racer), @"at=[-\d.]+,[-\d.]+,([-\d.]+)");
+        return m.Success ? float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) : -1;
+    }
+
     /// <summary>Taps the race screen once the scene has shown (the tap that starts a lone racer's race hides it).</summary>
     private static void StartRace(GameRun run)
     {
@@ -124,7 +131,7 @@ public class ModesTests
     }
 
     [Fact]
-    public void B11_TheLadderSpendsPointsInItsShopAndMatchesARivalForItsRace()
+    public void B11_TheLadderSpendsPointsInItsShopAndItsRaceAgainstTheMatchedRivalLiftsThePlayer()
     {
         using (GameRun run = new GameRun())
         {
@@ -148,7 +155,18 @@ public class ModesTests
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=998"), 15));
             Assert.Equal(25, p.Stamina);
             StartRace(run);
-            Assert.True(Shows(run, Hud + "/CenterUp/Progress", "Newbie", 20));      // the rival races the first level with the player
+            Assert.True(Shows(run, Hud + "/CenterUp/Progress", "Newbie", 20));      // the rival runs its replay of level 1007
+            // the start key once the count-down is over, the left curve, a double jump over the wall: ahead of the rival
+            Assert.True(run.WaitUntil(() => { run.Run("key W"); return Z(run, "player_1") > 1; }, 20));
+            Assert.True(Shows(run, Hud + "/Curve", "Left", 30));
+            run.Run("key A 1");
+            Assert.True(Shows(run, Hud + "/RightUp/Speed", "text=\"0\"", 30));
+            run.Run("key Space", "wait 0.3", "key Space");
+            Assert.True(Shows(run, Result, "WinFirst", 60));
+            Assert.Equal(1, p.LadderWins);
+            Assert.Equal(2, p.LadderId);                                       // its 3 stars were full: up a layer
+            Assert.Equal(2, p.LadderTreasure);
+            Assert.Equal(20, p.Assets[1003]);                                  // a win's ladder points
         }
     }
 
