@@ -1,6 +1,7 @@
 // The start: sets the engine stand-in's settings, starts the game-server stand-in (unless --no-server), creates
 // the first scene (or, with --race-debug [REPLAY], the race scene in its debug setup) and runs the frames with the
-// console reading standard input.
+// console reading standard input. A first argument that is no option is the launch parameters a client passes the
+// game (the QQ client's "ID=..,Key=..,PROCPARA=.."); the code reads it itself (Environment.GetCommandLineArgs()[1]).
 using System;
 using System.IO;
 using UnityEngine;
@@ -27,6 +28,12 @@ public static class Program
                 raceDebug = true;
                 if (i + 1 < args.Length && !args[i + 1].StartsWith("--")) rival = args[++i];
             }
+            // the login scene's inspector values (LoginScene's dev switches and publisher)
+            else if (args[i] == "--publisher") Settings.Publisher = (Publisher)Enum.Parse(typeof(Publisher), args[++i], true);
+            else if (args[i] == "--login-id") Settings.LoginId = true;
+            else if (args[i] == "--no-local") Settings.Local = false;
+            else if (args[i] == "--show-server") Settings.ShowServer = true;
+            else if (args[i] == "--reset-patch") Settings.ResetPatch = true;
         }
         Settings.Apply(port, data);
         GameServer.Server standIn = null;

@@ -30,7 +30,7 @@ namespace GameServer
                 case 1014: return ChangeName(form["userId"], form["newUserName"]);
                 case 3023: return LevelShow(form["userId"]);
                 case 8002: return One(RacePrepare(ById(form["userId"])));
-                case 9996: return One(new Frame(9996).Byte(1).Short(1).Str("Welcome").Str("Welcome to the carrot race!").Byte(0));
+                case 9996: return One(Notices());
                 case 5020: return One(new Frame(5020).Byte(0));      // FriendLikeReward (hub start): no likes to reward
                 case 9001:
                     string data = form["exception_bmdata"];
@@ -44,6 +44,8 @@ namespace GameServer
                     List<Frame> reply = LevelCommand(actId, form) ?? CollectionCommand(actId, form) ?? ShopCommand(actId, form) ?? ModesCommand(actId, form) ?? RaceCommand(actId, form)
                         ?? PvpCommand(actId, form);
                     if (reply != null) return reply;
+                    if ((reply = SocialCommand(actId, form)) != null) return reply;
+                    if ((reply = PlatformCommand(actId, form)) != null) return reply;
                     Log("no answer for actId " + actId);
                     return new List<Frame>();
             }
@@ -101,11 +103,15 @@ namespace GameServer
             if (p == null) return One(new Frame(1000).Byte(2).Str(RandomName()));
             OwnDefaults(p);
             _lastLogin = p;
-            return new List<Frame>
+            p.DaysAway = 0;
+            List<Frame> frames = new List<Frame>
             {
                 Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p),
-                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()), EquipList(p),
+                new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()),
             };
+            if (p.GuideOn && p.GuideDone && p.GuideStage < LastGuideStage) frames.Add(new Frame(8010).Int(p.GuideStage + 1));   // the next tutorial stage
+            frames.Add(EquipList(p));
+            return frames;
         }
 
         // 1001 RoleCreate (loginType, loginId, userName): byte 1, string playerId (CreateRoleRcvNoromal).
@@ -152,25 +158,29 @@ namespace GameServer
         {
             Frame f = new Frame(1000).Byte(1)
                 .Int(p.Level).Str(p.Name).Str(p.PlayerId).Str(p.PlayerId).Str("US")   // lv, name, PlayerId, shortUserId, nation
-                .Byte(0).Byte(0).Byte(0).Byte(0);                                    // firstRecharge, 3 first-recharge flags
+                .Byte(p.Recharged ? 1 : 0).Byte(0).Byte(0).Byte(0);                  // first recharge done, 3 first-recharge flags
             if (!p.FinishedIntro) f.Byte(0);                                         // changeNameType: intro race still to run
             else if (p.Named) f.Byte(1);                                             // intro done, named
             else f.Byte(2).Str(RandomName());                                        // intro done, to be named (+ suggestion)
-            f.Str("0|1")                                                             // icon (local icon 1)
+            f.Str(p.Icon)                                                            // icon ("0|n": local icon n)
                 .Byte(p.Friends.Count > 0 ? 1 : 0)                                   // haveFriend
                 .Int(p.VipShip);                                                     // VIP ship (0: none) [+ days left]
             if (p.VipShip != 0) f.Int(VipDaysLeft(p));
-            f.Byte(0)                                                                // first-install guide off (no step/done)
-                .Short(0)                                                            // mail unread counts
-                .Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                // blueVip reward, isShared
+            if (p.GuideOn) f.Byte(1).Int(p.GuideStage).Byte(p.GuideDone ? 1 : 0);   // home tutorial: stage, saved
+            else f.Byte(0);
+            int[] mailTypes = p.Mails.Where(m => !m.Read).Select(m => m.Type).Distinct().ToArray();
+            f.Short(mailTypes.Length);                                               // unread mail: byte type, int count
+            foreach (int t in mailTypes) f.Byte(t).Int(p.Mails.Count(m => !m.Read && m.Type == t));
+            f.Byte(QQGiftWaits(p) ? 1 : 0).Byte(0)                                   // blueVip reward, isShared
                 .Long(MsLeft(p.GoldFreeAt)).Long(MsLeft(p.DiamondFreeAt)).Long(TravelLeft(p))   // lottery free in (ms), trip left
-                .Byte(0).Byte(0)                                                     // shared social / daily
+                .Byte(p.Shared ? 1 : 0).Byte(p.SharesToday >= Lists.DailyShares ? 1 : 0)   // shared at all / daily shares used up
                 .Int(p.EndlessKeys).Byte(1);                                         // endless keys, endless active
             // SystemConstant: stamina s/point, max stamina, ladder/pvp/endless stamina, sweeps, daily energy max,
             // fatigue s/point, energy per diamond, challenge reset cost, lottery gold/diamond free intervals (s),
             // then the first-recharge rewards (byte type, int id, int num).
             f.Float(360).Int(30).Int(5).Int(5).Int(5).Int(MaxSweeps).Int(DailyEnergy).Float(FatigueSeconds).Int(EnergyPerDiamond).Int(ResetCost).Int(Shop.GoldFreeSeconds).Int(Shop.DiamondFreeSeconds)
-                .Short(2).Byte(1).Int(1001).Int(1000).Byte(2).Int(1002).Int(100);
+                .Short(FirstRechargeRewards.Count);
+            foreach (int[] r in FirstRechargeRewards) f.Byte(r[0]).Int(r[1]).Int(r[2]);
             f.Short(0);                                                              // equip slot unlock conditions
             f.Int(RaceRabbit(p).Id);                                                 // onRaceRabbit
             f.Short(_data.Rabbits.Count);
