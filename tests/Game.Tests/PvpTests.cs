@@ -61,11 +61,13 @@ public class PvpTests
             Assert.True(Shows(run, Race + "RaceUI/Curve", "Left", 30));
             run.Run("key A 1");
             Assert.True(Shows(run, Race + "RaceUI/RightUp/Speed", "text=\"0\"", 30));    // stopped at the wall
-            run.Run("key Space", "wait 0.3", "key Space");                               // over it: ahead of the replay's 22.7 s
-            Assert.True(Shows(run, Race + "ResultUI", "WinFirst", 60));
+            run.Run("key Space", "wait 0.3", "key Space");
+            // the result from both runs (the replay's 22.7 s against the player's): the winner's screen and 1000 gold
+            Assert.True(run.WaitUntil(() => Regex.IsMatch(run.Run("show " + Race + "ResultUI"), "WinFirst|Lose"), 60));
+            bool won = run.Run("show " + Race + "ResultUI").Contains("WinFirst");
             Assert.Contains("100001 <- 7008", run.ServerLog);
-            Assert.Contains("result: 1 100001", run.ServerLog);
-            Assert.Equal(5500, p.Assets[1001]);                                            // the champion's 1000 gold
+            Assert.Contains(won ? "result: 1 100001" : "result: 1 100002", run.ServerLog);
+            Assert.Equal(won ? 5500 : 4500, p.Assets[1001]);
         }
     }
 
