@@ -72,7 +72,7 @@ namespace GameServer
         {
             public int Level;
             public float RunTime;
-            public List<float[]> Acts = new List<float[]>();   // distance, time, type, x, y, z, qte, wp, speed
+            public List<float[]> Acts = new List<float[]>();   // distance, time, type, x, y, z, qte, wp
             public List<string> Ext = new List<string>();
             /// <summary>The level's track (its wpxml path waypoints): x, y, z and the length run up to each.</summary>
             public List<float[]> Waypoints = new List<float[]>();
@@ -86,7 +86,7 @@ namespace GameServer
                 {
                     string[] a = act.Split(',');
                     if (a.Length < 7) continue;
-                    r.Acts.Add(new[] { F(a[0]), F(a[1]), F(a[2]), F(a[3]), F(a[4]), F(a[5]), F(a[6]), a.Length > 7 ? F(a[7]) : -1, a.Length > 9 ? F(a[9]) : 0 });
+                    r.Acts.Add(new[] { F(a[0]), F(a[1]), F(a[2]), F(a[3]), F(a[4]), F(a[5]), F(a[6]), a.Length > 7 ? F(a[7]) : -1 });
                     r.Ext.Add(a.Length > 8 ? a[8] : "");
                 }
                 return r;
