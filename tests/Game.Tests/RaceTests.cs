@@ -63,7 +63,7 @@ public class RaceTests
     public void E1_DebugRaceSavesAReplayThatASecondRunRacesAgainst()
     {
         string replay;
-        using (GameRun run = new GameRun(args: "--race-debug"))
+        using (GameRun run = new GameRun(arguments: "--race-debug"))
         {
             DebugRaceOpening(run);
             // the count down, then the start key; the rookie guide stops the race before the wall: jump
@@ -76,7 +76,7 @@ public class RaceTests
         }
         string name = Path.GetFileNameWithoutExtension(replay), acts = File.ReadAllText(replay);
         Assert.StartsWith("1001_", name);
-        using (GameRun run = new GameRun(args: "--race-debug " + name,
+        using (GameRun run = new GameRun(arguments: "--race-debug " + name,
             prepare: data => { Directory.CreateDirectory(Path.Combine(data, "data", "Replay")); File.Copy(replay, Path.Combine(data, "data", "Replay", name + ".lrp")); }))
         {
             // the rival (p1) runs the saved replay as its AI: it leaves the player, who does not start, behind

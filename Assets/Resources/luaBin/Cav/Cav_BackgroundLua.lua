@@ -60,8 +60,10 @@ W.entries = {
     Config = function() Ghl():OnConfigEnter() end,
 }
 
+-- a new hub (each Main scene) has new widgets: until its panel is bound, calls only keep their values
 function W.OnCreate(canvas)
     W.canvas = canvas
+    W.inited = false
 end
 
 function W.OnMainInit()
