@@ -200,6 +200,7 @@ public class RaceTests
         inner.writeFloat(56f);
         inner.writeInt(0);
         inner.writeInt(0);
+        for (int i = 0; i < 4; i++) inner.writeInt(0);                 // energy and the three fruits
         ByteMessage body = new ByteMessage();
         body.writeString(playerId);
         body.writeBigString(Encryption.Encrypt(inner.getData(), GameManager.encKey, GameManager.encIV));

@@ -109,7 +109,7 @@ end
 -- the CPM gift offer (GalleTecPush.SetCPMGiftBtn)
 function W.SetCPMBtn(hasCPM, durationSec, isFree, rewardId)
     W.hasCPM = hasCPM
-    if W.inited then
+    if W.inited and W.cpmGift ~= nil then
         W.cpmGift.Visible = hasCPM
     end
 end
