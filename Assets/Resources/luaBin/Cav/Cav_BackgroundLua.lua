@@ -60,8 +60,10 @@ W.entries = {
     Config = function() Ghl():OnConfigEnter() end,
 }
 
+-- a new hub (each Main scene) has new widgets: until its panel is bound, calls only keep their values
 function W.OnCreate(canvas)
     W.canvas = canvas
+    W.inited = false
 end
 
 function W.OnMainInit()
@@ -107,7 +109,7 @@ end
 -- the CPM gift offer (GalleTecPush.SetCPMGiftBtn)
 function W.SetCPMBtn(hasCPM, durationSec, isFree, rewardId)
     W.hasCPM = hasCPM
-    if W.inited then
+    if W.inited and W.cpmGift ~= nil then
         W.cpmGift.Visible = hasCPM
     end
 end
