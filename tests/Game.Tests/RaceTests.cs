@@ -181,7 +181,7 @@ public class RaceTests
         }
     }
 
-    // The level result as the server reads it (SendLevelResultMessage's fields up to the gold), encrypted as sent.
+    // The level result as the client sends it (SendLevelResultMessage's fields, no obstacles hit), encrypted.
     private static byte[] ResultBody(string playerId, int raceId, int levelId)
     {
         ByteMessage inner = new ByteMessage(CmdConstant.LevelResult);
@@ -198,8 +198,7 @@ public class RaceTests
         for (int i = 0; i < 9; i++) { if (i == 4 || i == 8) inner.writeFloat(0f); else inner.writeInt(0); }
         inner.writeFloat(400f);
         inner.writeFloat(56f);
-        inner.writeInt(0);
-        inner.writeInt(0);
+        for (int i = 0; i < 23; i++) { if (i == 15) inner.writeByte(0); else if (i == 16 || i == 18) inner.writeFloat(0f); else inner.writeInt(0); }
         ByteMessage body = new ByteMessage();
         body.writeString(playerId);
         body.writeBigString(Encryption.Encrypt(inner.getData(), GameManager.encKey, GameManager.encIV));

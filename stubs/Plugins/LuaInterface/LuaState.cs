@@ -92,13 +92,24 @@ namespace LuaInterface
 
         public LuaFunction GetFunction(string fullPath)
         {
-            return Wrap(_lua, _lua.GetObjectFromPath(fullPath)) as LuaFunction;
+            return Wrap(_lua, FromPath(fullPath)) as LuaFunction;
         }
 
         public object this[string fullPath]
         {
-            get { return Wrap(_lua, _lua.GetObjectFromPath(fullPath)); }
+            get { return Wrap(_lua, FromPath(fullPath)); }
             set { _lua.SetObjectToPath(fullPath, value); }
+        }
+
+        // A path through a missing table gives null, as uLua's getObject does (NLua's GetObjectFromPath raises a Lua
+        // error outside any protected call there, which ends the program).
+        private object FromPath(string fullPath)
+        {
+            string[] names = fullPath.Split('.');
+            object value = _lua.GetObjectFromPath(names[0]);
+            for (int i = 1; i < names.Length && value != null; i++)
+                value = value is NLua.LuaTable table ? table[names[i]] : null;
+            return value;
         }
 
         public void Close() { _lua.Dispose(); }
