@@ -105,7 +105,7 @@ public class ModesTests
             Assert.True(Shows(run, w + "Ranks", "FriendRank"));
             Assert.Contains("applyMatchType=2", run.ServerLog);
             run.Click(w + "Tabs/League/Off");
-            Assert.True(Shows(run, w + "Ranks", "LeagueRank"));
+            Assert.True(Shows(run, w + "Ranks", "text=\"Hopper\""));          // the league again (Hopper is no friend)
             run.Click(w + "Go");
             Assert.True(Shows(run, Hub + "Cav_Endless/Keys", "Keys: 5"));
             run.Click(Hub + "Cav_Endless/Go");
