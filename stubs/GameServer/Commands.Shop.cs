@@ -55,20 +55,56 @@ namespace GameServer
             return true;
         }
 
-        // 5000 RewardList: short n x (byte type, int id, int num): the reward types the shop gives (gold 1, diamonds 2,
-        // items 5, carrots 9, equip stones 14, endless keys 19) as ResourceManager.HanlderRewardContentFromSrv reads
-        // them. The player gets each "type_id_num".
-        private static Frame Rewards(Player p, IList<string> rewards)
+        // 5000 RewardList: short n x (byte type, ...) as ResourceManager.HanlderRewardContentFromSrv reads them: gold 1,
+        // diamonds 2, items 5, carrots 9, equip stones 14, endless keys 19: int id, int num; a rabbit 8: int id, its state;
+        // an avatar 7: int rabbit, int avatar, byte 0 (no time limit); a core 13: int id, byte 1 (not owned before), int
+        // star, its level. The player gets each "type_id_num".
+        private Frame Rewards(Player p, IList<string> rewards)
         {
             Frame f = new Frame(5000).Short(rewards.Count);
             foreach (string reward in rewards)
             {
                 string[] r = reward.Split('_');
-                int id = int.Parse(r[1]), num = int.Parse(r[2]);
-                f.Byte(int.Parse(r[0])).Int(id).Int(num);
-                Gain(p, id, num);
+                int type = int.Parse(r[0]), id = int.Parse(r[1]), num = int.Parse(r[2]);
+                f.Byte(type);
+                if (type == 8)
+                {
+                    GameData.Rabbit rabbit = _data.RabbitById(id);
+                    p.Rabbits[id] = new Player.OwnedRabbit { Avatar = rabbit.DefaultAvId, Avatars = { rabbit.DefaultAvId } };
+                    RabbitState(f.Int(id), p, rabbit);
+                }
+                else if (type == 7)
+                {
+                    GameData.Avatar av = _data.Avatars.First(a => a.Id == id);
+                    p.Rabbits[av.RabbitId].Avatars.Add(id);
+                    f.Int(av.RabbitId).Int(id).Byte(0);
+                }
+                else if (type == 13)
+                {
+                    GameData.Core core = _data.CoreById(id);
+                    p.Cores[id] = new Player.OwnedCore { Star = core.DefaultStar };
+                    CoreLevel(f.Int(id).Byte(1).Int(core.DefaultStar), core, 1);
+                }
+                else
+                {
+                    f.Int(id).Int(num);
+                    Gain(p, id, num);
+                }
             }
             return f;
+        }
+
+        /// <summary>Whether the player can take the reward "type_id_num": a rabbit, core or avatar not owned yet (an avatar of
+        /// a rabbit owned).</summary>
+        private bool CanTake(Player p, string reward)
+        {
+            string[] r = reward.Split('_');
+            int type = int.Parse(r[0]), id = int.Parse(r[1]);
+            if (type == 8) return !p.Rabbits.ContainsKey(id);
+            if (type == 13) return !p.Cores.ContainsKey(id);
+            if (type != 7) return true;
+            GameData.Avatar av = _data.Avatars.FirstOrDefault(a => a.Id == id);
+            return av != null && p.Rabbits.ContainsKey(av.RabbitId) && !p.Rabbits[av.RabbitId].Avatars.Contains(id);
         }
 
         // ---- C8 sign-in: one sign-in book per player (Player.SignedDays), kept by the GalleTec stand-in ----
@@ -216,11 +252,12 @@ namespace GameServer
             return One(f);
         }
 
-        // 2003 MallPurchase (tabCode, shopId): byte 1, the good (5000), the assets (2000); refused when the player cannot pay.
+        // 2003 MallPurchase (tabCode, shopId): byte 1, the good (5000), the assets (2000); refused when the player cannot pay
+        // or owns the rabbit, avatar or core already.
         private List<Frame> MallBuy(Player p, int tab, int shopId)
         {
             GameData.Good g = _data.Mall.FirstOrDefault(x => x.Id == shopId && MallTabOf(x) == tab);
-            if (p == null || g == null) return One(new Frame(2003).Byte(0));
+            if (p == null || g == null || !CanTake(p, g.Reward)) return One(new Frame(2003).Byte(0));
             if (!Pay(p, g.PriceItem, g.Price)) return Refuse(2003, LackWord(g.PriceItem));
             return new List<Frame> { new Frame(2003).Byte(1), Rewards(p, new[] { g.Reward }), PlayerAsset(p) };
         }
