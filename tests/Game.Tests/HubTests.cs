@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// Jobs A6, B13, C1-C3 and C15-C19 from the home hub, driven through the program's console against the game-server
+// Jobs A6, B13, C1-C3 and C15-C20 from the home hub, driven through the program's console against the game-server
 // stand-in's seeded players (racer1 with friends, mail, invitees and ranks; rookie1 at the start of the home tutorial).
 public class HubTests
 {
@@ -232,6 +232,8 @@ public class HubTests
             run.Click("HomelandWin/Hang/Cav_Rank/Tabs/Ladder");
             Assert.True(Shows(run, grid + "child1002", "text=\"90\""));
             Assert.Contains("text=\"320\"", run.Run("show " + grid + "child1000"));
+            string rows = run.Run("show " + grid);                              // the reused rows: this board's medals
+            Assert.True(rows.Contains("Medal2") && rows.Contains("Self2") && !rows.Contains("Medal1") && !rows.Contains("Self1"));
             Assert.Contains("type=2", run.ServerLog);
         }
     }
@@ -267,6 +269,32 @@ public class HubTests
             Assert.True(Shows(run, keys + "Grid/Jump", "text=\"J\""));
             run.Click(keys + "Confirm");
             Assert.Contains("i\tkeyOrder2\t106", run.Prefs);
+        }
+    }
+
+    [Fact]
+    public void C20_APiecesSourceLeadsToTheMallAndBackAndALockedSourceStaysShut()
+    {
+        using (GameRun run = new GameRun())
+        {
+            EnterHub(run, "racer1");
+            run.Click(Hub + "wRabbit");
+            const string rabbits = "HomelandWin/Hang/Cav_RabbitLua/Rabbit/";
+            Assert.True(Shows(run, rabbits + "wList/Grid/child1002", "Xiaohua - Pieces 0/30"));
+            run.Click(rabbits + "wList/Grid/child1002/_Name");
+            run.Click(rabbits + "wSummon");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage", "Collect Xiaohua"));
+            run.Click(Pop + "Cav_TipMessage/Confirm");
+            const string guide = Pop + "Cav_PopGuide/Layout/";
+            Assert.True(Shows(run, guide + "Source0", "Mall"));
+            run.Click(guide + "Source0/Open");
+            Assert.True(Shows(run, "HomelandWin/Hang/Cav_Mall/Goods/Grid/child1001", "Xiaohua"));
+            run.Click("HomelandWin/Hang/Cav_Mall/Back");
+            Assert.True(Shows(run, Pop + "Cav_PopGuide", "Xiaohua pieces"));
+            run.Click(guide + "Source1/Locked");                                // its piece runs are shut
+            run.Run("wait 2");
+            Assert.DoesNotContain("actId=3031", run.ServerLog);
+            Assert.DoesNotContain("[exception]", run.Output);
         }
     }
 }

@@ -55,6 +55,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void C9_TheQQClientsBlueVipSeesRenewItsBadgeAndTheBlueVipPrice()
+    {
+        using (GameRun run = new GameRun(null, "ID=qq_racer1,Key=k1,PROCPARA=p1 --publisher QQClient"))
+        {
+            Assert.True(run.WaitUntil(() => run.Run("show " + Pop + "Cav_SignIn").Contains("SignBtn"), 40));
+            run.Click(Pop + "Cav_SignIn/Black");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wQQCheckIn");
+            Assert.True(Shows(run, Pop + "Cav_QQCheckIn/Buy", "Renew blue VIP"));
+            run.Click("Cav_PopWIn/BackBtn");
+            run.Click(TopBar + "wPlayer");
+            Assert.True(Shows(run, Pop + "Cav_PlayerInfo/Head", "BlueVip"));
+            run.Click(Pop + "Cav_PlayerInfo/Close");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wMall");
+            Assert.True(Shows(run, Hub + "Cav_Mall/Goods/Grid/child1000", "BlueVipPrice"));
+        }
+    }
+
+    [Fact]
     public void C10_TheFirstGoldDrawIsFreeTheNextIsPaidAndTenDiamondDrawsAreRefused()
     {
         using (GameRun run = new GameRun())
@@ -91,6 +109,16 @@ public class ShopTests
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Equip Stone x10"));
             Assert.True(Shows(run, TopBar + "wGold", "\"4000\""));
             Assert.Equal(60, p.Assets[1014]);
+            string[] goods = { "Dalsarex", "Bunny Racer Outfit", "Turbo Core" };     // the Rabbit, Avatar and Core tabs
+            for (int tab = 1; tab <= 3; tab++)
+            {
+                run.Click(Hub + "Cav_Mall/Tabs/Tab" + tab + "/In");
+                Assert.True(Shows(run, Hub + "Cav_Mall/Goods/Grid/child1000/Name", goods[tab - 1]));
+                run.Click(Hub + "Cav_Mall/Goods/Grid/child1000/Buy");
+            }
+            Assert.True(Shows(run, TopBar + "wGold", "\"3000\""));
+            Assert.True(p.Rabbits.ContainsKey(2) && p.Rabbits[1].Avatars.Contains(102) && p.Cores.ContainsKey(3));
+            Assert.Equal(0, p.Assets[1002]);
         }
     }
 
