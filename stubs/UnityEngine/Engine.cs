@@ -564,6 +564,7 @@ namespace UnityEngine
                     try { a(); } catch (Exception e) { Debug.LogException(e); }
                 }
             Input.NextFrame();
+            WWW.NextFrame();
             RunLoads();
             for (int i = 0; i < 3; i++)
             {

@@ -1,7 +1,8 @@
-// Stand-in for UnityEngine.WWW and WWWForm: real HTTP GET/POST on a background task. Hosts are first looked up in
-// Engine.HostMap ("host" or "host:port" -> "127.0.0.1:port"); a URL that does not end up on this machine fails
-// with an error instead of being called; a mapped request names the URL's own host in X-Forwarded-Host, as a proxy
-// does. file:// URLs read the file.
+// Stand-in for UnityEngine.WWW and WWWForm: real HTTP GET/POST on a background task, whose progress and result the
+// frame loop publishes (NextFrame): as the engine's, a WWW's state changes only between frames, on the main thread.
+// Hosts are first looked up in Engine.HostMap ("host" or "host:port" -> "127.0.0.1:port"); a URL that does not end
+// up on this machine fails with an error instead of being called; a mapped request names the URL's own host in
+// X-Forwarded-Host, as a proxy does. file:// URLs read the file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,9 +29,14 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         private static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(60) };
-        private volatile bool _isDone;
-        private volatile string _error;
-        private volatile float _progress;
+        private static readonly List<WWW> running = new List<WWW>();
+        private volatile bool _fetched;
+        private volatile float _fetchProgress;
+        private string _fetchError;
+        private byte[] _fetchBytes = new byte[0];
+        private bool _isDone;
+        private string _error;
+        private float _progress;
         private byte[] _bytes = new byte[0];
         private Texture2D _texture;
 
@@ -41,7 +47,23 @@ namespace UnityEngine
         public WWW(string url, byte[] postData)
         {
             this.url = url;
+            lock (running) running.Add(this);
             Task.Run(() => Fetch(url, postData));
+        }
+
+        /// <summary>At the start of a frame (main thread): each request's progress, and a finished one's result at once.</summary>
+        internal static void NextFrame()
+        {
+            lock (running)
+                foreach (WWW w in running.ToArray())
+                {
+                    if (!w._fetched) { w._progress = w._fetchProgress; continue; }
+                    w._bytes = w._fetchBytes;
+                    w._error = w._fetchError;
+                    w._progress = 1f;
+                    w._isDone = true;
+                    running.Remove(w);
+                }
         }
 
         public string url { get; private set; }
@@ -89,7 +111,7 @@ namespace UnityEngine
                 Uri uri = new Uri(real);
                 if (uri.IsFile)
                 {
-                    _bytes = File.ReadAllBytes(uri.LocalPath);
+                    _fetchBytes = File.ReadAllBytes(uri.LocalPath);
                     return;
                 }
                 HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, uri);
@@ -112,20 +134,19 @@ namespace UnityEngine
                         while ((n = await s.ReadAsync(buf, 0, buf.Length)) > 0)
                         {
                             ms.Write(buf, 0, n);
-                            if (total > 0) _progress = Math.Min(0.99f, (float)ms.Length / total);
+                            if (total > 0) _fetchProgress = Math.Min(0.99f, (float)ms.Length / total);
                         }
                     }
-                    _bytes = ms.ToArray();
+                    _fetchBytes = ms.ToArray();
                 }
             }
             catch (Exception e)
             {
-                _error = e.Message;
+                _fetchError = e.Message;
             }
             finally
             {
-                _progress = 1f;
-                _isDone = true;
+                _fetched = true;
             }
         }
 
