@@ -25,16 +25,18 @@ public class HubTests
     }
 
     [Fact]
-    public void A6_SettingsAreSavedAndANewLanguageQuitsToTheLoginWhereLoggingInAgainWorks()
+    public void A6_TheMusicGoesOnSettingsAreSavedANewLanguageQuitsToTheLoginAndTheQuitConfirmCancels()
     {
         using (GameRun run = new GameRun())
         {
             EnterHub(run, "racer1");
+            Assert.Contains("playing=True", run.Run("show BgmGo(Clone)"));      // the login's music goes on
             run.Click(Hub + "wConfig");
             const string config = Pop + "Cav_Config/";
             Assert.True(Shows(run, config + "Bgm", "on=True"));
             run.Click(config + "Bgm");
             Assert.Contains("i\tisBGMOn\t-1", run.Prefs);
+            Assert.True(Shows(run, "BgmGo(Clone)", "playing=False"));
             run.Click(config + "Bgm");
             Assert.True(Shows(run, "BgmGo(Clone)", "playing=True"));
             run.Click(config + "Scene/High");
@@ -52,6 +54,10 @@ public class HubTests
             run.Click("Cav_PopWIn/BackBtn");
             run.Run("wait 1", "key Escape", "wait 1");
             Assert.True(Shows(run, Pop + "Cav_TipMessage/Main", "Quit the game?"));
+            run.Click(Pop + "Cav_TipMessage/Cancel");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage", "(off-screen)"));
+            run.Run("key Escape", "wait 1");
+            Assert.DoesNotContain("(off-screen)", run.Run("show " + Pop + "Cav_TipMessage"));
             Assert.True(run.Exits("click " + Pop + "Cav_TipMessage/Confirm", 10));
         }
     }
