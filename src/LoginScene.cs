@@ -554,7 +554,9 @@ public class LoginScene : MonoBehaviour
         }
 		else if (this.publisher == Publisher.APPSTORE_BP)
 		{
-			//do nothing
+			// The login button does nothing (the window's ShareSDK buttons sign in); FinishPatch's saved authorization
+			// (loginSubType 2 WeChat, 3 QQ, 4 SinaWeibo) signs in again through ShareBP.Auth.
+			if (loginSubType != 0) ShareBP.getInstance().Auth(loginSubType == 4 ? PlatformType.SinaWeibo : loginSubType == 3 ? PlatformType.QQ : PlatformType.WeChat);
 		}
         else if (this.publisher == Publisher.GalleTec)
         {

@@ -3,8 +3,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Jobs D1-D6 and E2 from the program's start, driven through its console against the game-server stand-in; the
-// publisher and the dev switches are start options, the QQ client's launch parameters the first argument.
+// Jobs A3 (the App Store sign-in), D1-D6 and E2 from the program's start, driven through its console against the
+// game-server stand-in; the publisher and the dev switches are start options, the QQ client's launch parameters the
+// first argument.
 public class PlatformTests
 {
     private const string Hub = "HomelandWin/Hang/Cav_BackgroundLua/Main/";
@@ -201,6 +202,24 @@ public class PlatformTests
         {
             Assert.True(run.Ends(20));
             Assert.DoesNotContain("actId=1013", run.ServerLog);
+        }
+    }
+
+    [Fact]
+    public void A3_TheAppStoreSignsInThroughShareSdkAndTheNextStartLogsInWithoutTheWindow()
+    {
+        using (GameRun run = new GameRun(null, "--publisher APPSTORE_BP"))
+        {
+            Assert.True(Shows(run, Login + "wWeChat", "wWeChat", 30));
+            run.Click(Login + "wWeChat");
+            Assert.True(Shows(run, TopBar + "wPlayer", "TestUser", 40));
+            Assert.True(run.Exits("quit", 10));
+
+            run.StartAgain("--publisher APPSTORE_BP");
+            Assert.True(Shows(run, TopBar + "wPlayer", "TestUser", 40));
+            string[] logins = run.ServerLog.Split('\n').Where(l => l.Contains("actId=1000")).ToArray();
+            Assert.Equal(2, logins.Length);
+            Assert.All(logins, l => Assert.True(l.Contains(" loginId=local_test_user ") && l.Contains(" loginSubType=2 ")));
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for uLua's LuaInterface (LuaState, LuaFunction, LuaTable, LuaStatic, LoadLuaFile, NoToLua), handing the
 // work on to NLua (Lua 5.4). Scripts are read through LuaStatic.LoadLua (DoFile and require); print goes to
-// Debug.Log; the game's and the engine's assemblies are loaded so that luanet.import_type and import reach them.
+// Debug.Log; the game's, the engine's and the plug-ins' assemblies (in Unity all the project's scripts) are loaded so
+// that luanet.import_type and import reach them.
 // Lua functions and tables reaching C# as `object` arrive as LuaInterface.LuaFunction / LuaTable.
 using System;
 using System.Collections;
@@ -63,7 +64,7 @@ namespace LuaInterface
             HookObjectArguments(_lua);
             _lua.RegisterFunction("__luastate_print", typeof(LuaState).GetMethod("Print", BindingFlags.Static | BindingFlags.NonPublic));
             _lua.RegisterFunction("__luastate_load", typeof(LuaStatic).GetMethod("Load", BindingFlags.Static | BindingFlags.NonPublic));
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "Game" || a.GetName().Name == "UnityEngine"))
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "Game" || a.GetName().Name == "UnityEngine" || a.GetName().Name == "Plugins"))
                 _lua.DoString("luanet.load_assembly('" + a.GetName().Name + "')");
             _lua.DoString(@"
                 print = function(...) local t = {} for i = 1, select('#', ...) do t[#t + 1] = tostring((select(i, ...))) end __luastate_print(table.concat(t, '\t')) end

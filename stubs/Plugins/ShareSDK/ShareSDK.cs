@@ -1,9 +1,12 @@
 // Stand-in for the ShareSDK Unity plug-in (cn.sharesdk.unity3d). No network and no platform apps: every platform's
 // client counts as installed, Authorize and GetUserInfo sign in a fixed local test user, ShareContent succeeds.
-// Each answer reaches the matching handler on the next frame, as the SDK's native callback would.
+// Each answer reaches the matching handler on the next frame, as the SDK's native callback would. The platforms
+// authorized are kept on the device (a file in persistentDataPath), as the SDK keeps them from one start to the next.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 namespace cn.sharesdk.unity3d
@@ -37,20 +40,23 @@ namespace cn.sharesdk.unity3d
         public EventHandler getFriendsHandler;
         public EventHandler followFriendHandler;
 
-        private readonly HashSet<PlatformType> authorized = new HashSet<PlatformType>();
         private int lastReqID;
+
+        private static string AuthFile { get { return Path.Combine(Application.persistentDataPath, "sharesdk-auth.txt"); } }
+
+        private static string[] Authorized() { return File.Exists(AuthFile) ? File.ReadAllLines(AuthFile) : new string[0]; }
 
         public bool IsClientValid(PlatformType type) { return true; }
 
-        public bool IsAuthorized(PlatformType type) { return authorized.Contains(type); }
+        public bool IsAuthorized(PlatformType type) { return Authorized().Contains(type.ToString()); }
 
         public int Authorize(PlatformType type)
         {
-            authorized.Add(type);
+            File.WriteAllLines(AuthFile, Authorized().Union(new[] { type.ToString() }));
             return Answer(() => authHandler, type, TestUser());
         }
 
-        public void CancelAuthorize(PlatformType type) { authorized.Remove(type); }
+        public void CancelAuthorize(PlatformType type) { File.WriteAllLines(AuthFile, Authorized().Where(t => t != type.ToString()).ToArray()); }
 
         public int GetUserInfo(PlatformType type)
         {
