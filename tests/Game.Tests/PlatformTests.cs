@@ -210,7 +210,7 @@ public class PlatformTests
     {
         using (GameRun run = new GameRun(null, "--publisher APPSTORE_BP"))
         {
-            Assert.True(Shows(run, Login + "wWeChat", "wWeChat", 30));
+            Assert.True(Shows(run, "LoginScene/Offset", "wWeChat", 30));
             run.Click(Login + "wWeChat");
             Assert.True(Shows(run, TopBar + "wPlayer", "TestUser", 40));
             Assert.True(run.Exits("quit", 10));
