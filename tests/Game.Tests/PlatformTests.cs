@@ -76,14 +76,41 @@ public class PlatformTests
     }
 
     [Fact]
+    public void D2_AnEndlessResultsShareIsRewardedAndTheRunCountsForItsDailyJob()
+    {
+        using (GameRun run = new GameRun())
+        {
+            EnterHub(run, "racer1");
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            int diamonds = p.Assets[1002];
+            run.Click(Hub + "wEndless");
+            run.Click("HomelandWin/Hang/Cav_Endless/Go");
+            Assert.True(Shows(run, "RaceScene/UI/RaceUI", "Screen", 40));
+            run.WaitUntil(() => run.Run("click RaceScene/UI/RaceUI/Screen", "wait 1", "show RaceScene/UI/RaceUI").IndexOf("  Screen") < 0, 30);
+            Assert.True(Shows(run, "RaceScene/UI/ResultEndless/Detail1", "Give up", 120));
+            run.Click("RaceScene/UI/ResultEndless/Detail1/GiveUp");
+            const string result = "RaceScene/UI/ResultUI/Cav_RaceResult/";
+            Assert.True(Shows(run, result + "WinFirst", "Endless result", 20));
+            run.Click(result + "WinFirst/Tap");
+            run.Click(result + "WinFirst/Tap");
+            Assert.True(Shows(run, result + "Endless/Down", "ShareFriends"));
+            run.Click(result + "Endless/Down/ShareFriends");
+            Assert.True(Shows(run, "Share_Win/View", "Racer ran"));
+            run.Click("Share_Win/View/Buttons/Wechat");
+            Assert.True(run.WaitUntil(() => p.Shared, 10));
+            Assert.Equal(diamonds + 50, p.Assets[1002]);
+            Assert.Equal(1, p.JobProgress["Job.Daily.Game.Endless"]);
+        }
+    }
+
+    [Fact]
     public void D3_TheShipsVideoGiftAndTheStaminaOfferGiveTheirRewardsAndCountTheVideos()
     {
         using (GameRun run = new GameRun(null, "--publisher GalleTec"))
         {
             GameServer.Player p = run.Server.GetPlayer("gt_tester");
             p.Stamina = 0;
-            p.SignedDays.Add(DateTime.Today);       // signed in today: no sign-in window, the hub asks for the offers
-            EnterHub(run, "");
+            EnterHub(run, "");                      // the day's first login: the sign-in window opens as the hub asks for the offers
             Assert.True(Shows(run, Hub + "wCPMGift", "Gift"));
             run.Click(Hub + "wCPMGift");
             run.Click(Pop + "Cav_TipMessage/Ok");
@@ -104,6 +131,37 @@ public class PlatformTests
             run.Click(detail + "wSweepAll");
             Assert.True(Shows(run, Pop + "Cav_TipMessage/Cpm", "Videos 1/5"));
             Assert.Equal(2, p.JobProgress["Job.Daily.Advertisement.Movie"]);
+            run.Click(Pop + "Cav_TipMessage/Close");
+            run.Click(detail + "wSweep");                                   // the video's stamina sweeps once
+            Assert.True(run.WaitUntil(() => p.JobProgress.ContainsKey("Job.Daily.Game.Sweep"), 10));
+        }
+    }
+
+    [Fact]
+    public void D3_TheTreasuresAdOfferOpensAndItsVideoBuysTheItemNotPickedThenTheRunStarts()
+    {
+        const string options = "--publisher GalleTec --login-id";
+        using (GameRun run = new GameRun(null, options))
+        {
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            const string offer = Pop + "Cav_TipMessageAdLua/Ad/";
+            // the offer opens on about 4 of 5 Go's (the code's draw); a run entered without it: the next start tries again
+            Func<int> entered = () => Regex.Matches(run.ServerLog, "actId=3001").Count;
+            for (int i = 0; i < 5 && !run.Run("show " + offer).Contains("wVideo"); i++)
+            {
+                if (i > 0) { Assert.True(run.Exits("quit", 10)); run.StartAgain(options); }
+                EnterHub(run, "racer1");
+                p.TreasureRuns[1] = 3;
+                run.Click(Hub + "wTreasure");
+                run.Click("HomelandWin/Hang/Cav_TreasureMainLua/Main/wGold");
+                int runs = entered();
+                run.Click("HomelandWin/Hang/Cav_TreasureReady/Go");
+                run.WaitUntil(() => run.Run("show " + offer).Contains("wVideo") || entered() > runs, 20);
+            }
+            run.Click(offer + "wVideo");
+            Assert.True(Shows(run, "RaceScene/UI/RaceUI", "Screen", 40));
+            Assert.Equal(1, p.AdViews["reward.lt.item"]);
+            Assert.Matches("preMatchItemCode\\d=2 ", run.ServerLog);          // the item not picked, bought and taken along
         }
     }
 
@@ -123,9 +181,10 @@ public class PlatformTests
             string away = run.Run("focus off");
             Assert.Equal(10, Regex.Matches(away, "local notification \\d+ in \\d+ s").Count);
             Assert.Contains("local notifications cleared (10)", run.Run("wait 1", "focus on"));
-            Assert.True(run.Exits("quit", 10));
+            run.Click(Hub + "wConfig");
+            run.Click(Pop + "Cav_Config/Language/jp");
+            run.Click(Pop + "Cav_Config/Panel/Confirm");        // a new language: back to the login
 
-            run.StartAgain(options);
             EnterHub(run, "racer2");
             run.Click(Hub + "wMail");
             run.Click(Pop + "Cav_PopMail/Mail/Tabs/Notification");
