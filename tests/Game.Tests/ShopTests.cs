@@ -67,8 +67,21 @@ public class ShopTests
             run.Click(TopBar + "wPlayer");
             Assert.True(Shows(run, Pop + "Cav_PlayerInfo/Head", "BlueVip"));
             run.Click(Pop + "Cav_PlayerInfo/Close");
+            const string friends = Pop + "Cav_PopFriend/Panel/";                       // rows that set their blue VIP badge
+            run.Click(Hub + "Cav_BackgroundLua/Main/wFriend");
+            Assert.True(Shows(run, friends + "View/NoFriend", "Find friends"));
+            run.Click(friends + "View/NoFriend/Connect");
+            run.Click(Pop + "Cav_TipMessage/Confirm");
+            Assert.True(Shows(run, friends + "View/Friends", "Bolt"));
+            run.Click(friends + "View/AskVit");
+            Assert.True(Shows(run, friends + "Ask/Grid", "Bolt"));
+            run.Click(Pop + "Cav_PopFriend/Black");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wFriendAdd");
+            Assert.True(Shows(run, friends + "Add/Grid", "Hopper"));
+            run.Click(Pop + "Cav_PopFriend/Black");
             run.Click(Hub + "Cav_BackgroundLua/Main/wMall");
             Assert.True(Shows(run, Hub + "Cav_Mall/Goods/Grid/child1000", "BlueVipPrice"));
+            Assert.DoesNotContain("[exception]", run.Output);
         }
     }
 
