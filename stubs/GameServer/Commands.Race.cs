@@ -192,7 +192,8 @@ namespace GameServer
         // the level's most; the first win gives the level's first-clear rewards. Reply: byte 1, byte x 3 target met,
         // byte stars, int score, float run time, byte grade, int fruit counts and bests (3 x 2), int cakes and best,
         // int max combo and best, int % of the players who did worse, short n x reward (byte type, int id, int num),
-        // short n x first-clear reward; then 2000 PlayerAsset. A race already settled: byte 3; unknown: byte 4.
+        // short n x first-clear reward; then 2000 PlayerAsset, and 8000 GameUnlock (byte 3 = level, short 1, int level, int
+        // stamina, int next stamina) for the level the win opens. A race already settled: byte 3; unknown: byte 4.
         private List<Frame> LevelResult(Player p, byte[] inner)
         {
             RaceResult res = ReadResult(inner);
@@ -208,6 +209,7 @@ namespace GameServer
             int stars = met.Sum();
             bool firstWin = stars > 0 && !p.Stars.ContainsKey(res.LevelId);
             int grade = stars == 3 ? 4 : stars;                                     // 4: S rank
+            List<GameData.Level> wasOpen = OpenLevels(p);
             if (stars > 0)
             {
                 p.Stars[res.LevelId] = Math.Max(stars, Has(p.Stars, res.LevelId));
@@ -231,7 +233,10 @@ namespace GameServer
             foreach (int[] item in rewards) f.Byte(item[0]).Int(item[1]).Int(item[2]);
             f.Short(first.Count);
             foreach (int[] item in first) f.Byte(item[0]).Int(item[1]).Int(item[2]);
-            return new List<Frame> { f, PlayerAsset(p) };
+            List<Frame> frames = new List<Frame> { f, PlayerAsset(p) };
+            foreach (GameData.Level next in OpenLevels(p).Except(wasOpen))
+                frames.Add(new Frame(8000).Short(1).Byte(3).Short(1).Int(next.Id).Int(next.VitCost).Int(next.VitCost));
+            return frames;
         }
 
         private static bool TargetMet(string target, RaceResult res)

@@ -62,7 +62,7 @@ public class PvpTests
             run.Run("key A 1");
             Assert.True(Shows(run, Race + "RaceUI/RightUp/Speed", "text=\"0\"", 30));    // stopped at the wall
             run.Run("key Space", "wait 0.3", "key Space");
-            // the result from both runs (the replay's 22.7 s against the player's): the winner's screen and 1000 gold
+            // the result from both runs (the replay's 15.9 s against the player's): the winner's screen and 1000 gold
             Assert.True(run.WaitUntil(() => Regex.IsMatch(run.Run("show " + Race + "ResultUI"), "WinFirst|Lose"), 60));
             bool won = run.Run("show " + Race + "ResultUI").Contains("WinFirst");
             Assert.Contains("100001 <- 7008", run.ServerLog);

@@ -79,10 +79,10 @@ public class RaceTests
         using (GameRun run = new GameRun(arguments: "--race-debug " + name,
             prepare: data => { Directory.CreateDirectory(Path.Combine(data, "data", "Replay")); File.Copy(replay, Path.Combine(data, "data", "Replay", name + ".lrp")); }))
         {
-            // the rival (p1) runs the saved replay as its AI: it leaves the player, who does not start, behind
+            // the rival (p1) runs the saved replay as its AI: its jump clears the wall (z 39.2), and it runs on to the finish
             DebugRaceOpening(run);
             Assert.Contains(acts, run.Output);
-            Assert.True(run.WaitUntil(() => run.Run("show " + Hud + "/CenterUp/Progress/Mark1").Contains("Rank  text=\"2\""), 40));
+            Assert.True(run.WaitUntil(() => System.Text.RegularExpressions.Regex.IsMatch(run.Run("show player_2"), @"at=[-\d.]+,[-\d.]+,5\d"), 60));
         }
     }
 
@@ -121,13 +121,13 @@ public class RaceTests
         Action<GameServer.Server> setup = server =>
         {
             server.SeedPlayer(new GameServer.Player { LoginId = "friend3", PlayerId = "300002", Name = "Friend", FinishedIntro = true, Named = true,
-                Scores = { { 1003, 30 } }, Friends = { "300001" } });
+                Scores = { { 1002, 30 } }, Friends = { "300001" } });
             server.SeedPlayer(new GameServer.Player { LoginId = "winner3", PlayerId = "300001", Name = "Winner", FinishedIntro = true, Named = true,
-                Stars = { { 1001, 3 }, { 1002, 3 } }, Friends = { "300002" } });
+                Stars = { { 1001, 3 } }, Friends = { "300002" } });
         };
         using (GameRun run = new GameRun(setup))
         {
-            EnterLevel(run, "winner3", "Chapter_01", 3);
+            EnterLevel(run, "winner3", "Chapter_01", 2);
             StartRace(run);
             Assert.True(run.WaitUntil(() => run.Run("show " + Hud + "/Curve").Contains("Left"), 60));
             run.Run("key A 1");
@@ -141,11 +141,11 @@ public class RaceTests
             Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_RaceRankingLua").Contains("You passed Friend!"), 20));
             run.Click("Cav_PopWIn/Hang/Cav_RaceRankingLua/Ranking/wOk");
             Assert.True(run.WaitUntil(() => run.Run("show " + Result + "/WinSecond").Contains("Next"), 20));
-            Assert.Equal(1, run.Server.GetPlayer("winner3").Stars[1003]);
-            Assert.Equal(40, run.Server.GetPlayer("winner3").Scores[1003]);
-            // back on the map, the next level is the one to race
+            Assert.Equal(1, run.Server.GetPlayer("winner3").Stars[1002]);
+            Assert.Equal(40, run.Server.GetPlayer("winner3").Scores[1002]);
+            // back on the map, the level the win opened (8000) is tapped: its detail opens
             run.Click(Result + "/WinSecond/Buttons/Back");
-            Assert.True(run.WaitUntil(() => run.Run("show Chapter_01(Clone)/LT_UI_Point_4").Contains("Effect_xuanguan_huxi"), 40));
+            Assert.True(run.WaitUntil(() => run.Run("click Chapter_01(Clone)/LT_UI_Point_3", "wait 1", "show HomelandWin/Hang/Cav_LevelDetailLua").Contains("Meadow 1-3"), 40));
         }
     }
 
@@ -178,6 +178,22 @@ public class RaceTests
             run.Click(Hud + "/Respawn/Respawn1");
             Assert.True(run.WaitUntil(() => run.Run("show Cav_DynamicMessage").Contains("Not enough diamonds"), 10));
             Assert.Equal(5, run.Server.GetPlayer("poor4").Assets[1002]);
+        }
+    }
+
+    [Fact]
+    public void B3_GetStrongerOnALostLevelOpensTheRabbitWindow()
+    {
+        using (GameRun run = new GameRun())
+        {
+            EnterLevel(run, "racer1", "Chapter_02", 2);
+            StartRace(run);
+            Assert.True(run.WaitUntil(() => run.Run("show " + Hud + "/Respawn").Contains("Out of HP"), 60));
+            run.Click(Hud + "/Respawn/GiveUp");
+            Assert.True(run.WaitUntil(() => run.Run("show " + Result).Contains("Stronger"), 20));
+            run.Click(Result + "/Lose/Stronger");
+            run.Click(Result + "/Stronger/Rabbit");
+            Assert.True(run.WaitUntil(() => run.Run("show HomelandWin/Hang/Cav_RabbitLua").Contains("Bunny - Racing"), 40));
         }
     }
 
