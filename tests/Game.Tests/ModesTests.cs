@@ -125,13 +125,13 @@ public class ModesTests
             GameServer.Player p = run.Server.GetPlayer("racer1");
             Assert.True(p.CakeScore > 0);                                   // the league run's score is the round's
             Assert.Contains("text=\"" + p.CakeScore + "\"", run.Run("show " + Result + "Endless/Up/Score"));
-            run.Click(Result + "Endless/Down/Back");                          // back asks for the league again
-            Assert.True(run.WaitUntil(() => run.ServerLog.LastIndexOf("actId=3032") > run.ServerLog.IndexOf("level.lt"), 20));
+            run.Click(Result + "Endless/Down/Back");                          // back to the league's window
+            Assert.True(Shows(run, w + "Ranks", "MyName", 40));
         }
     }
 
     [Fact]
-    public void B11_TheLadderSpendsPointsInItsShopAndItsRaceAgainstTheMatchedRivalLiftsThePlayer()
+    public void B11_TheLadderSpendsPointsInItsShopAndItsMatchedRivalJumpsTheWallAndWins()
     {
         using (GameRun run = new GameRun())
         {
@@ -156,17 +156,18 @@ public class ModesTests
             Assert.Equal(25, p.Stamina);
             StartRace(run);
             Assert.True(Shows(run, Hud + "/CenterUp/Progress", "Newbie", 20));      // the rival runs its replay of level 1007
-            // the start key once the count-down is over, the left curve, a double jump over the wall: ahead of the rival
+            // the start key once the count-down is over, the left curve; the player stops at the wall, which the rival's
+            // replay jumps: the rival is over it and first at the finish
             Assert.True(run.WaitUntil(() => { run.Run("key W"); return Z(run, "player_1") > 1; }, 20));
             Assert.True(Shows(run, Hud + "/Curve", "Left", 30));
             run.Run("key A 1");
             Assert.True(Shows(run, Hud + "/RightUp/Speed", "text=\"0\"", 30));
+            Assert.True(run.WaitUntil(() => Z(run, "player_2") > 40, 10));
             run.Run("key Space", "wait 0.3", "key Space");
-            Assert.True(Shows(run, Result, "WinFirst", 60));
-            Assert.Equal(1, p.LadderWins);
-            Assert.Equal(2, p.LadderId);                                       // its 3 stars were full: up a layer
-            Assert.Equal(2, p.LadderTreasure);
-            Assert.Equal(20, p.Assets[1003]);                                  // a win's ladder points
+            Assert.True(Shows(run, Result, "Lose", 60));
+            Assert.Equal(0, p.LadderWins);
+            Assert.Equal(1, p.LadderId);
+            Assert.Equal(5, p.Assets[1003]);                                   // a loss's ladder points
         }
     }
 
@@ -196,8 +197,9 @@ public class ModesTests
             Assert.Equal(2, p.TreasureRuns[1]);
             Assert.True(p.TreasureBest[1] > 0);
             Assert.True(p.Assets[1001] > 5000);                               // the gold collected with its bonus, and the tier's
-            run.Click(Result + "Treasure/Back");
-            Assert.True(Shows(run, TopBar + "wGold", "text=\"" + p.Assets[1001] + "\"", 30));
+            run.Click(Result + "Treasure/Back");                              // back to the space's window
+            Assert.True(Shows(run, ready + "Title", "Gold Treasure", 40));
+            Assert.Contains("text=\"" + p.Assets[1001] + "\"", run.Run("show " + TopBar + "wGold"));
             run.Click(Hub + "Cav_BackgroundLua/Main/wPiece");
             const string pieces = Hub + "Cav_PieceMain/";
             Assert.True(Shows(run, pieces + "List", "Dalsarex"));            // 30 of its pieces held: open

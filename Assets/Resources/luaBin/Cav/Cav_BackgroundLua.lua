@@ -5,6 +5,7 @@ local Message_Mail = luanet.import_type('Message_Mail')
 local NotificationDelegateCenter = luanet.import_type('NotificationDelegateCenter')
 local CmdMessage = luanet.import_type('CmdMessage')
 local GalleTecPush = luanet.import_type('GalleTecPush')
+local DalsarexEventController = luanet.import_type('DalsarexEventController')
 
 Cav_BackgroundLua = {}
 local W = Cav_BackgroundLua
@@ -92,6 +93,9 @@ function W.OnMainInit()
     W.inited = true
     W.cpmGift.Visible = W.hasCPM == true
     W.Refresh()
+    -- the hub is open: the window a race result's link queued (GameHomeland.Awake runs only the level map's), else the
+    -- rewards and unlocks waiting
+    DalsarexEventController.FireAwakeEvent()
 end
 
 function W.Refresh()
