@@ -43,6 +43,8 @@ public class LevelMapTests
             string detail = run.Run("show " + Detail);
             Assert.Contains("text=\"Forest 2-2\"", detail);
             Assert.Contains("text=\"Stars 2/3\"", detail);
+            Assert.Contains("text=\"Sweeps 0\"", detail);                 // sweeps come with three stars: none offered
+            Assert.DoesNotContain("wSweepAll", detail);
             run.Click(Detail + "/wRace");
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("actId=3016"), 10));
         }
@@ -61,8 +63,14 @@ public class LevelMapTests
             Assert.DoesNotContain("text=\"30/30\"", run.Run("show HomelandWin/Hang/Cav_TopBarLua/TopBar/wStamina"));
             Assert.Equal(15, run.Server.GetPlayer("racer1").Stamina);
             Assert.Contains("text=\"5300\"", run.Run("show HomelandWin/Hang/Cav_TopBarLua/TopBar/wGold"));
-            Assert.Equal(3, run.Server.GetPlayer("racer1").Sweeps[1005]);
+            Assert.Equal(1, run.Server.GetPlayer("racer1").Sweeps[1005]);    // a sweep reply spends one count, here as there
             run.Click("Cav_PopWIn/Hang/Cav_PopSweep/Black");
+            Assert.True(run.WaitUntil(() => run.Run("show " + Detail).Contains("Sweeps 2"), 10));
+            run.Click(Detail + "/wSweep");
+            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_PopSweep").Contains("Received"), 10));
+            Assert.Equal(2, run.Server.GetPlayer("racer1").Sweeps[1005]);
+            run.Click("Cav_PopWIn/Hang/Cav_PopSweep/Black");
+            Assert.True(run.WaitUntil(() => run.Run("show " + Detail).Contains("Sweeps 1"), 10));
             run.Click(Detail + "/wReset");
             Assert.True(run.WaitUntil(() => run.Run("show " + Detail).Contains("Attempts 5/5"), 10));
             Assert.Contains("text=\"180\"", run.Run("show HomelandWin/Hang/Cav_TopBarLua/TopBar/wDiamond"));
@@ -123,15 +131,14 @@ public class LevelMapTests
     {
         using (GameRun run = new GameRun())
         {
-            GameServer.Player p = Seed(run, "short2", new[] { 1001, 1, 1 }, new[] { 1002, 1, 1 }, new[] { 1003, 1, 1 }, new[] { 1004, 1, 1 }, new[] { 1005, 1, 1 }, new[] { 1006, 1, 1 }, new[] { 1007, 1, 1 });
-            p.Friends.Add("100001");
-            OpenMap(run, "short2");
+            GameServer.Player p = run.Server.GetPlayer("racer5");             // seeded: 1003 won, 4 of region 1's 6 stars
+            OpenMap(run, "racer5");
             run.Click(Level + "/Points/LockPoint/Unlock");
-            Assert.Contains("11", run.Run("show Cav_PopWIn/Hang/Cav_PopLevel/Select/Friend/NeedStar"));
+            Assert.Contains("2 more stars", run.Run("show Cav_PopWIn/Hang/Cav_PopLevel/Select/Friend/NeedStar"));
             run.Click("Cav_PopWIn/Hang/Cav_PopLevel/Select/Friend/Ask");
-            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_PopLevel/FriendHelp").Contains("text=\"Racer\""), 10));
+            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_PopLevel/FriendHelp").Contains("text=\"Hopper\""), 10));
             run.Click("Cav_PopWIn/Hang/Cav_PopLevel/FriendHelp/Request");
-            Assert.True(run.WaitUntil(() => p.Asked.Contains("100001"), 10));
+            Assert.True(run.WaitUntil(() => p.Asked.Contains("100005"), 10));
         }
     }
 }

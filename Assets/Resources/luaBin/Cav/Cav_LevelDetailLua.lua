@@ -26,8 +26,9 @@ function W.OnDetailInit()
         W[name] = panel:arg(name)
     end
     panel:arg('Race'):AddUIButtonEvt(W.OnRace, nil)
-    panel:arg('Sweep'):AddUIButtonEvt(W.OnSweep, 1)
-    panel:arg('SweepAll'):AddUIButtonEvt(W.OnSweep, 0)
+    W.SweepOnce, W.SweepAll = panel:arg('Sweep'), panel:arg('SweepAll')
+    W.SweepOnce:AddUIButtonEvt(W.OnSweep, 1)
+    W.SweepAll:AddUIButtonEvt(W.OnSweep, 0)
     panel:arg('Reset'):AddUIButtonEvt(W.OnReset, nil)
     panel:arg('Close'):AddUIButtonEvt(W.OnClose, nil)
     W.canvas:HandleUIDelegateEvt(EVT_RENDER, W.Refresh)
@@ -59,6 +60,9 @@ function W.Refresh()
     W.Cost.Txt = 'Stamina ' .. info.StaminaCost
     W.Attempts.Txt = 'Attempts ' .. info.ChanllageTimeLeft .. '/' .. base.levelNumber
     W.Sweeps.Txt = 'Sweeps ' .. info.WipeOutCount
+    -- sweeps are offered while some are left (a level has them once it has three stars)
+    W.SweepOnce.Visible = info.WipeOutCount > 0
+    W.SweepAll.Visible = info.WipeOutCount > 0
 end
 
 function W.OnRace()
