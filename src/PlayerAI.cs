@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Drives a computer racer by replaying a recorded run (racePlayerInfo.playerReplay, the
 /// PlayerReplay format) through PlayerInput's Do* methods: the start press after its recorded
-/// reaction time, and the other acts, one a frame, when the racer has run as far as the recorder had. Curve acts
+/// reaction time, and the other acts when the racer has run as far as the recorder had. Curve acts
 /// are kept for the next curve: StartCurveQTE presses and EndCurveQTE releases with the recorded
 /// grade, or with a made-up one when the replay has none. Does nothing for the player's own racer
 /// and for network racers, and acts only while RaceScene.isDoingAI().
@@ -102,7 +102,8 @@ public class PlayerAI : MonoBehaviour
             return;
         }
         float distance = racePlayerInfo.distance.GetValue();
-        // One act a frame: a release recorded at its press's distance comes a frame later, once the racer has read the press.
+        // One act a frame: a release recorded at its press's distance comes a frame later, once the racer has read
+        // the press.
         PlayerActionInfo act = _playerReplay.GetCurrentActInfo();
         if (act != null && act.distance <= distance) {
             _playerReplay.FinsihActInfo(act);

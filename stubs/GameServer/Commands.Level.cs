@@ -46,7 +46,10 @@ namespace GameServer
         private int TotalStars(Player p) { return p.Stars.Values.Sum(); }
 
         // sweeps come with a level's three stars (ChapterInfo.UpdateLevelStarEva)
-        private int SweepsLeft(Player p, int levelId) { return Has(p.Stars, levelId) < 3 ? 0 : MaxSweeps - Has(p.Sweeps, levelId); }
+        private int SweepsLeft(Player p, int levelId)
+        {
+            return Has(p.Stars, levelId) < 3 ? 0 : MaxSweeps - Has(p.Sweeps, levelId);
+        }
 
         private int SCount(Player p, int chapter) { return _data.LevelsOf(chapter).Count(l => Has(p.Evas, l.Id) == 4); }
 
@@ -92,8 +95,9 @@ namespace GameServer
         }
 
         // 3008 LevelSweep (levelId, sweepType 1 = once, 2 = as many as are left): byte 1, short n x (short m x (byte type,
-        // int id, int num)), one list per sweep; then 2000 with the new totals. A reply spends one sweep count, as the client
-        // does (Message_Level.OnLevelSweepRcv). A level not won with three stars, no sweeps left or too little stamina: byte 0.
+        // int id, int num)), one list per sweep; then 2000 with the new totals. A reply spends one sweep count, as the
+        // client does (Message_Level.OnLevelSweepRcv). A level not won with three stars, no sweeps left or too little
+        // stamina: byte 0.
         private List<Frame> Sweep(Player p, int levelId, int sweepType)
         {
             GameData.Level level = _data.LevelById(levelId);
