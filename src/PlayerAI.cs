@@ -102,11 +102,12 @@ public class PlayerAI : MonoBehaviour
             return;
         }
         float distance = racePlayerInfo.distance.GetValue();
+        // One act a frame: a release recorded at its press's distance comes a frame later, once the racer has read
+        // the press.
         PlayerActionInfo act = _playerReplay.GetCurrentActInfo();
-        while (act != null && act.distance <= distance) {
+        if (act != null && act.distance <= distance) {
             _playerReplay.FinsihActInfo(act);
             DoAct(act);
-            act = _playerReplay.GetCurrentActInfo();
         }
         // Curve acts nobody used within a curve are dropped once the racer is well past them.
         while (_curveActList.Count > 0 && !_isCurveQTE && _curveActList[0].distance < distance - CURVE_ACT_KEEP_DISTANCE) {
