@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // Job B10, the PvP race, from the hub's button through the console: the prices (7009), the match over the PvP sockets
-// (7001/7003) with the stand-in's replay rival, the race with the rival's places arriving, the result (7008); and the
+// (7001/7003) with the stand-in's replay rival, the race with the rival's places arriving, the result (7008), left for the hub; and the
 // paths the code handles when the match is cancelled or the socket closes.
 public class PvpTests
 {
@@ -68,6 +68,12 @@ public class PvpTests
             Assert.Contains("100001 <- 7008", run.ServerLog);
             Assert.Contains(won ? "result: 1 100001" : "result: 1 100002", run.ServerLog);
             Assert.Equal(won ? 5500 : 4500, p.Assets[1001]);
+            // leaving the result (the race scene closes the socket on its way out) reaches the hub with no exception
+            string result = Race + "ResultUI/Cav_RaceResult/", from = run.Output;
+            if (won) Assert.True(run.WaitUntil(() => run.Run("click " + result + "WinFirst/Tap", "show " + result).Contains("WinSecond"), 20));
+            run.Click(result + (won ? "WinSecond/Buttons/Back" : "Lose/Back"));
+            Assert.True(Shows(run, Hub, "Cav_TopBarLua", 40));
+            Assert.DoesNotContain("[exception]", run.Output.Substring(from.Length));
         }
     }
 
