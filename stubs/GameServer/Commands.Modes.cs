@@ -56,7 +56,7 @@ namespace GameServer
                 case 3004: return EndlessRevive(p);
                 case 3006: return One(EndlessFriends(new Frame(3006).Byte(1), p));
                 case 3032: return One(CakeInfo(p, Int(form["applyMatchType"])));
-                case 6001: return new List<Frame> { LadderShopList(p), LadderRank(p) };
+                case 6001: return One(LadderRank(p));
                 case 6002: return One(LadderMatch(p));
                 case 6003: return LadderShopBuy(p, Int(form["converItemCode"]));
                 case 6004: return LadderTreasureOpen(p);
@@ -231,8 +231,8 @@ namespace GameServer
             return _data.Ladders.Any(l => l.Id == p.LadderId + 1) ? p.LadderId + 1 : 0;
         }
 
-        // 6000 LadderShopList: short n x int shop row exchanged this season, short m x int shop row whose layer the
-        // player has not reached.
+        // 6000 LadderShopList (pushed at login: the client only adds to its lists, which 6003 and 8000 then change): short
+        // n x int shop row exchanged this season, short m x int shop row whose layer the player has not reached.
         private Frame LadderShopList(Player p)
         {
             Frame f = new Frame(6000).Short(p.LadderBought.Count);
@@ -315,7 +315,8 @@ namespace GameServer
         // where the layer says so; the king layer has no stars. Ladder points, to spend in the ladder's shop (carrots)
         // and the ladder board's score: 20 a win, 5 a loss. Reply: byte 1, byte won, byte on a streak, LadderRankInfo before, LadderRankInfo after, string id x 2,
         // float run time, int points, short n x reward (byte type, int id, int num), string rival id, string rival name,
-        // float 0 (the rival's time is not known here), int the rival's points; then 2000 PlayerAsset.
+        // float 0 (the rival's time is not known here), int the rival's points; then 2000 PlayerAsset, and on a new layer
+        // 8000 GameUnlock (byte 4 = ladder shop rows, short n x int row) with the shop rows that layer opens.
         private List<Frame> LadderResult(Player p, ModeRace race, RaceResult res)
         {
             bool won = res.CompletedLoop && res.Hp > 0 && res.Rank == 1;
@@ -325,6 +326,7 @@ namespace GameServer
             if (won) { p.LadderWins++; p.LadderStreak++; p.LadderBestStreak = Math.Max(p.LadderBestStreak, p.LadderStreak); }
             else p.LadderStreak = 0;
             GameData.Ladder layer = Layer(p.LadderId);
+            List<int> opened = new List<int>();
             if (layer.Type != 2)
             {
                 if (won && p.LadderStar < layer.Stars) p.LadderStar++;
@@ -333,6 +335,7 @@ namespace GameServer
                     p.LadderId++;
                     p.LadderStar = 0;
                     p.LadderTreasure = p.LadderId;
+                    opened = _data.LadderShops.Where(s => s.NeedLayer == p.LadderId).Select(s => s.Id).ToList();
                 }
                 else if (!won && layer.LoseStar && p.LadderStar > 0) p.LadderStar--;
             }
@@ -343,7 +346,14 @@ namespace GameServer
             f.Str(p.PlayerId).Str(p.PlayerId).Float(res.RunTime).Int(points)
                 .Short(1).Byte(9).Int(1003).Int(points)
                 .Str(race.Rival.PlayerId).Str(race.Rival.Name).Float(0).Int(won ? LadderLosePoints : LadderWinPoints);
-            return new List<Frame> { f, PlayerAsset(p) };
+            List<Frame> frames = new List<Frame> { f, PlayerAsset(p) };
+            if (opened.Count > 0)
+            {
+                Frame unlock = new Frame(8000).Short(1).Byte(4).Short(opened.Count);
+                foreach (int id in opened) unlock.Int(id);
+                frames.Add(unlock);
+            }
+            return frames;
         }
 
         // 6003 LadderShopPurchase (converItemCode: the shop row): its price in ladder points (carrots) is spent and its

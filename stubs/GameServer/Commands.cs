@@ -106,7 +106,7 @@ namespace GameServer
             p.DaysAway = 0;
             List<Frame> frames = new List<Frame>
             {
-                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p),
+                Profile(p), ItemList(p), CoreList(p), PlayerAsset(p), LevelList(p), QuestList(p), SystemUnlock(), CheckInPush(p), LadderShopList(p),
                 new Frame(9998).Long(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()),
             };
             if (p.GuideOn && p.GuideDone && p.GuideStage < LastGuideStage) frames.Add(new Frame(8010).Int(p.GuideStage + 1));   // the next tutorial stage

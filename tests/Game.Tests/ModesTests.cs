@@ -135,19 +135,22 @@ public class ModesTests
     {
         using (GameRun run = new GameRun())
         {
+            run.Server.GetPlayer("racer1").Assets[1003] = 300;
             ToHub(run, "racer1");
             const string w = Hub + "Cav_Ladder/";
             run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");
             Assert.True(Shows(run, w + "List/Counts", "total_time  text=\"0\""));
             run.Click(w + "List/Shop");
-            Assert.True(Shows(run, w + "Shop/Points", "100"));
+            Assert.True(Shows(run, w + "Shop/Points", "300"));
             run.Click(w + "Shop/Grid/child1000/Exchange");                 // 100 ladder points for 2 chips
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua/RewardPop", "x2"));
             run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
             GameServer.Player p = run.Server.GetPlayer("racer1");
-            Assert.Equal(0, p.Assets[1003]);
+            Assert.Equal(200, p.Assets[1003]);
             Assert.Contains(1, p.LadderBought);
             run.Click(TopBar + "wBack");
+            run.Click(TopBar + "wBack");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");                // opened again: its shop list comes once
             run.Click(w + "List/Race");
             Assert.True(Shows(run, Hub + "Cav_RacePrepare/Prepare/Match", "Match"));
             run.Click(Hub + "Cav_RacePrepare/Prepare/Match");
@@ -166,7 +169,18 @@ public class ModesTests
             Assert.Equal(1, p.LadderWins);
             Assert.Equal(2, p.LadderId);                                       // its 3 stars were full: up a layer
             Assert.Equal(2, p.LadderTreasure);
-            Assert.Equal(20, p.Assets[1003]);                                  // a win's ladder points
+            Assert.Equal(220, p.Assets[1003]);                                 // a win's ladder points
+            // layer 2 opens the Shield's shop row (8000), which then sells
+            Assert.True(run.WaitUntil(() => run.Run("click " + Result + "WinFirst/Tap", "show " + Result).Contains("WinSecond"), 20));
+            run.Click(Result + "WinSecond/Buttons/Back");
+            Assert.True(Shows(run, Hub, "Cav_TopBarLua", 40));
+            run.Click(TopBar + "wBack");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");
+            run.Click(w + "List/Shop");
+            Assert.True(Shows(run, w + "Shop/Points", "220"));
+            run.Click(w + "Shop/Grid/child1001/Exchange");
+            Assert.True(Shows(run, Pop + "Cav_RewardPopLua/RewardPop", "Shield x1"));
+            Assert.Equal(20, p.Assets[1003]);
         }
     }
 
