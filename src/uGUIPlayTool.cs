@@ -582,12 +582,14 @@ public static class uGUIPlayTool
     }
 
     /// <summary>
-    /// Counts the text from 0 up to endValue over duration seconds, as prefix + number, then calls
-    /// onComplete.
+    /// Counts the text up by addValue over duration seconds, from the number it shows after prefix,
+    /// as prefix + number, then calls onComplete.
     /// </summary>
-    public static void NumberTween(Text txt, string prefix, int endValue, float duration, Action onComplete)
+    public static void NumberTween(Text txt, string prefix, int addValue, float duration, Action onComplete)
     {
-        txt.StartCoroutine(IENumberTween(txt, prefix, 0, endValue, duration, onComplete));
+        int startValue;
+        int.TryParse(txt.text.Substring(Math.Min(prefix.Length, txt.text.Length)), out startValue);
+        txt.StartCoroutine(IENumberTween(txt, prefix, startValue, startValue + addValue, duration, onComplete));
     }
 
     /// <summary>

@@ -391,8 +391,8 @@ namespace GameServer
             return new[] { rabbit, core };
         }
 
-        // The bonuses of a run: the score's (5% a level of the racing rabbit) and the gold's or energy's (10% a star of
-        // the worn core).
+        // The bonuses of a run: the score's (5% a level of the racing rabbit; the racer's extra score in 3001, which the
+        // client applies as it scores) and the gold's or energy's (10% a star of the worn core, given with the result).
         private static float ScoreBonus(Player p) { return p.Rabbits.ContainsKey(p.Racer) ? 0.05f * p.Rabbits[p.Racer].Level : 0; }
 
         private static float ExtraBonus(Player p) { return p.Cores.ContainsKey(p.WornCore) ? 0.1f * p.Cores[p.WornCore].Star : 0; }
@@ -438,9 +438,9 @@ namespace GameServer
         }
 
         // 3001 LevelEnter for a treasure space (levelId: the space type; rabbitId: a piece run's rabbit, or 0): the ap
-        // (stamina) and the start items named are spent. Reply: byte 1, int raceId, short 1 x RacePlayerInfo, int the
-        // space's track (level), int -1, int -1 (no revive); short 0 rabbit properties. Refused: byte 0, int 10035
-        // without the stamina, byte 0, int 0 without runs left or for a shut space.
+        // (stamina) and the start items named are spent. Reply: byte 1, int raceId, short 1 x RacePlayerInfo (its extra
+        // score: the run's score bonus), int the space's track (level), int -1, int -1 (no revive); short 0 rabbit
+        // properties. Refused: byte 0, int 10035 without the stamina, byte 0, int 0 without runs left or for a shut space.
         private List<Frame> TreasureEnter(Player p, int type, int rabbit, List<int> items)
         {
             int runs = rabbit == 0 ? Has(p.TreasureRuns, type) : p.PieceRuns;
@@ -450,19 +450,19 @@ namespace GameServer
             SpendStartItems(p, items);
             _modeRaces[p.PlayerId] = new ModeRace { Id = ++_raceId, Level = type, Rabbit = rabbit };
             Frame f = new Frame(3001).Byte(1).Int(_raceId).Short(1);
-            Racer(f, p);
+            Racer(f, p, 1, ScoreBonus(p));
             return One(f.Int(type == TreasureGold ? GoldRoom : EnergyRoom).Int(-1).Int(-1).Short(0));
         }
 
-        // LevelResult 3002 of a treasure run (level.lt, level = the space type, rabbit = a piece run's). The score with
-        // its bonus is the run's; the gold (gold space) or core energy (energy space) collected is given with its bonus;
-        // a space run gives its score tier's reward (scoreRewardData), a piece run the rabbit's pieces (one, and one
-        // more each 1000 points); a run is counted. Reply: byte 1, byte 0 (no double gold), int score, int score with
-        // bonus, int gold/energy given, short n x reward (byte type, int id, int num), byte a new best, float the
-        // gold/energy bonus; then 2000 PlayerAsset.
+        // LevelResult 3002 of a treasure run (level.lt, level = the space type, rabbit = a piece run's). The score sent
+        // (its bonus applied in the race) is the run's; the gold (gold space) or core energy (energy space) collected is
+        // given with its bonus; a space run gives its score tier's reward (scoreRewardData), a piece run the rabbit's
+        // pieces (one, and one more each 1000 points); a run is counted. Reply: byte 1, byte 0 (no double gold), int score
+        // without its bonus, int score with bonus, int gold/energy given, short n x reward (byte type, int id, int num),
+        // byte a new best, float the gold/energy bonus; then 2000 PlayerAsset.
         private List<Frame> TreasureResult(Player p, ModeRace race, RaceResult res, int energy)
         {
-            int total = (int)(res.Score * (1 + ScoreBonus(p)));
+            int total = res.Score, score = (int)Math.Round(total / (1 + ScoreBonus(p)));
             int gathered = (int)((race.Level == TreasureGold ? res.Gold : energy) * (1 + ExtraBonus(p)));
             if (race.Level == TreasureGold) Add(p.Assets, 1001, gathered);
             else p.Energy += gathered;
@@ -483,7 +483,7 @@ namespace GameServer
             int bestKey = race.Rabbit != 0 ? 100 + race.Rabbit : race.Level;
             bool best = total > Has(p.TreasureBest, bestKey);
             if (best) p.TreasureBest[bestKey] = total;
-            Frame f = new Frame(3002).Byte(1).Byte(0).Int(res.Score).Int(total).Int(gathered).Short(rewards.Count);
+            Frame f = new Frame(3002).Byte(1).Byte(0).Int(score).Int(total).Int(gathered).Short(rewards.Count);
             foreach (int[] r in rewards) f.Byte(r[0]).Int(r[1]).Int(r[2]);
             return new List<Frame> { f.Byte(best ? 1 : 0).Float(ExtraBonus(p)), PlayerAsset(p) };
         }

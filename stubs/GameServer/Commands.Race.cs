@@ -86,15 +86,15 @@ namespace GameServer
         }
 
         // The player's racer (on track 1, or the track given): the rabbit chosen to race in its avatar, with the worn core.
-        private void Racer(Frame f, Player p, int track = 1)
+        private void Racer(Frame f, Player p, int track = 1, float scoreBonus = 0)
         {
             GameData.Rabbit r = RaceRabbit(p);
             Player.OwnedCore core = p.Cores.ContainsKey(p.WornCore) ? p.Cores[p.WornCore] : new Player.OwnedCore { Star = 1 };
-            RacerInfo(f, p.Name, p.PlayerId, track, r, p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId, p.WornCore, core);
+            RacerInfo(f, p.Name, p.PlayerId, track, r, p.Rabbits.ContainsKey(r.Id) ? p.Rabbits[r.Id].Avatar : r.DefaultAvId, p.WornCore, core, "", scoreBonus);
         }
 
         // One RacePlayerInfo (RacePlayerInfo.InitDataWithBm), field by field.
-        private void RacerInfo(Frame f, string name, string id, int track, GameData.Rabbit r, int avatar, int coreId, Player.OwnedCore core, string replay = "")
+        private void RacerInfo(Frame f, string name, string id, int track, GameData.Rabbit r, int avatar, int coreId, Player.OwnedCore core, string replay = "", float scoreBonus = 0)
         {
             f.Str(name).Str(id).Str("0|1").Int(0).Short(track)                      // name, id, icon, vip, track
                 .Int(r.Id).Int(avatar)                                              // rabbit, avatar
@@ -103,7 +103,7 @@ namespace GameServer
                 .Float(0.6f).Float(0.1f).Float(5).Float(3)                          // hit duration, accelerate, max/start speed
                 .Float(450).Float(0.8f).Float(10).Float(1)                          // nitro max, jump height, gravity, slide gravity
                 .Float(0).Float(0).Float(0)                                         // hp/exp restore per second, angle speed
-                .Float(0).Float(0).Float(0)                                         // extra gold/score/energy
+                .Float(0).Float(scoreBonus).Float(0)                                // extra gold/score/energy
                 .Int(0).Float(0.3f).Int(50)                                         // start nitro, nitro speed, nitro lost on hit
                 .Float(2).Float(0.2f).Float(90)                                     // start run, QTE lead time, nitro consume speed
                 .Str(replay)                                                        // replay: the AI's run ("": the player drives)

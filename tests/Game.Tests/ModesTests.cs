@@ -207,6 +207,8 @@ public class ModesTests
             Assert.True(Shows(run, Result + "Treasure", "Back", 90));       // the space's time runs out or its end is reached
             string result = run.Run("show " + Result + "Treasure");
             Assert.Contains("Gold+10%", result);                              // the worn core's star
+            Assert.Contains("Score bonus+5%", result);                        // the racing rabbit's level, as on the Ready window
+            Assert.Contains("Score  text=\"" + p.TreasureBest[1] + "\"", result);   // counted up to the run's total
             Assert.Equal(2, p.TreasureRuns[1]);
             Assert.True(p.TreasureBest[1] > 0);
             Assert.True(p.Assets[1001] > 5000);                               // the gold collected with its bonus, and the tier's
