@@ -56,7 +56,7 @@ namespace GameServer
                 case 3004: return EndlessRevive(p);
                 case 3006: return One(EndlessFriends(new Frame(3006).Byte(1), p));
                 case 3032: return One(CakeInfo(p, Int(form["applyMatchType"])));
-                case 6001: return new List<Frame> { LadderShopList(p), LadderRank(p) };
+                case 6001: return One(LadderRank(p));
                 case 6002: return One(LadderMatch(p));
                 case 6003: return LadderShopBuy(p, Int(form["converItemCode"]));
                 case 6004: return LadderTreasureOpen(p);
@@ -231,8 +231,8 @@ namespace GameServer
             return _data.Ladders.Any(l => l.Id == p.LadderId + 1) ? p.LadderId + 1 : 0;
         }
 
-        // 6000 LadderShopList: short n x int shop row exchanged this season, short m x int shop row whose layer the
-        // player has not reached.
+        // 6000 LadderShopList (pushed at login: the client only adds to its lists, which 6003 and 8000 then change): short
+        // n x int shop row exchanged this season, short m x int shop row whose layer the player has not reached.
         private Frame LadderShopList(Player p)
         {
             Frame f = new Frame(6000).Short(p.LadderBought.Count);
@@ -315,7 +315,8 @@ namespace GameServer
         // where the layer says so; the king layer has no stars. Ladder points, to spend in the ladder's shop (carrots)
         // and the ladder board's score: 20 a win, 5 a loss. Reply: byte 1, byte won, byte on a streak, LadderRankInfo before, LadderRankInfo after, string id x 2,
         // float run time, int points, short n x reward (byte type, int id, int num), string rival id, string rival name,
-        // float 0 (the rival's time is not known here), int the rival's points; then 2000 PlayerAsset.
+        // float 0 (the rival's time is not known here), int the rival's points; then 2000 PlayerAsset, and on a new layer
+        // 8000 GameUnlock (byte 4 = ladder shop rows, short n x int row) with the shop rows that layer opens.
         private List<Frame> LadderResult(Player p, ModeRace race, RaceResult res)
         {
             bool won = res.CompletedLoop && res.Hp > 0 && res.Rank == 1;
@@ -325,6 +326,7 @@ namespace GameServer
             if (won) { p.LadderWins++; p.LadderStreak++; p.LadderBestStreak = Math.Max(p.LadderBestStreak, p.LadderStreak); }
             else p.LadderStreak = 0;
             GameData.Ladder layer = Layer(p.LadderId);
+            List<int> opened = new List<int>();
             if (layer.Type != 2)
             {
                 if (won && p.LadderStar < layer.Stars) p.LadderStar++;
@@ -333,6 +335,7 @@ namespace GameServer
                     p.LadderId++;
                     p.LadderStar = 0;
                     p.LadderTreasure = p.LadderId;
+                    opened = _data.LadderShops.Where(s => s.NeedLayer == p.LadderId).Select(s => s.Id).ToList();
                 }
                 else if (!won && layer.LoseStar && p.LadderStar > 0) p.LadderStar--;
             }
@@ -343,7 +346,14 @@ namespace GameServer
             f.Str(p.PlayerId).Str(p.PlayerId).Float(res.RunTime).Int(points)
                 .Short(1).Byte(9).Int(1003).Int(points)
                 .Str(race.Rival.PlayerId).Str(race.Rival.Name).Float(0).Int(won ? LadderLosePoints : LadderWinPoints);
-            return new List<Frame> { f, PlayerAsset(p) };
+            List<Frame> frames = new List<Frame> { f, PlayerAsset(p) };
+            if (opened.Count > 0)
+            {
+                Frame unlock = new Frame(8000).Short(1).Byte(4).Short(opened.Count);
+                foreach (int id in opened) unlock.Int(id);
+                frames.Add(unlock);
+            }
+            return frames;
         }
 
         // 6003 LadderShopPurchase (converItemCode: the shop row): its price in ladder points (carrots) is spent and its
@@ -381,8 +391,8 @@ namespace GameServer
             return new[] { rabbit, core };
         }
 
-        // The bonuses of a run: the score's (5% a level of the racing rabbit) and the gold's or energy's (10% a star of
-        // the worn core).
+        // The bonuses of a run: the score's (5% a level of the racing rabbit; the racer's extra score in 3001, which the
+        // client applies as it scores) and the gold's or energy's (10% a star of the worn core, given with the result).
         private static float ScoreBonus(Player p) { return p.Rabbits.ContainsKey(p.Racer) ? 0.05f * p.Rabbits[p.Racer].Level : 0; }
 
         private static float ExtraBonus(Player p) { return p.Cores.ContainsKey(p.WornCore) ? 0.1f * p.Cores[p.WornCore].Star : 0; }
@@ -428,9 +438,9 @@ namespace GameServer
         }
 
         // 3001 LevelEnter for a treasure space (levelId: the space type; rabbitId: a piece run's rabbit, or 0): the ap
-        // (stamina) and the start items named are spent. Reply: byte 1, int raceId, short 1 x RacePlayerInfo, int the
-        // space's track (level), int -1, int -1 (no revive); short 0 rabbit properties. Refused: byte 0, int 10035
-        // without the stamina, byte 0, int 0 without runs left or for a shut space.
+        // (stamina) and the start items named are spent. Reply: byte 1, int raceId, short 1 x RacePlayerInfo (its extra
+        // score: the run's score bonus), int the space's track (level), int -1, int -1 (no revive); short 0 rabbit
+        // properties. Refused: byte 0, int 10035 without the stamina, byte 0, int 0 without runs left or for a shut space.
         private List<Frame> TreasureEnter(Player p, int type, int rabbit, List<int> items)
         {
             int runs = rabbit == 0 ? Has(p.TreasureRuns, type) : p.PieceRuns;
@@ -440,19 +450,19 @@ namespace GameServer
             SpendStartItems(p, items);
             _modeRaces[p.PlayerId] = new ModeRace { Id = ++_raceId, Level = type, Rabbit = rabbit };
             Frame f = new Frame(3001).Byte(1).Int(_raceId).Short(1);
-            Racer(f, p);
+            Racer(f, p, 1, ScoreBonus(p));
             return One(f.Int(type == TreasureGold ? GoldRoom : EnergyRoom).Int(-1).Int(-1).Short(0));
         }
 
-        // LevelResult 3002 of a treasure run (level.lt, level = the space type, rabbit = a piece run's). The score with
-        // its bonus is the run's; the gold (gold space) or core energy (energy space) collected is given with its bonus;
-        // a space run gives its score tier's reward (scoreRewardData), a piece run the rabbit's pieces (one, and one
-        // more each 1000 points); a run is counted. Reply: byte 1, byte 0 (no double gold), int score, int score with
-        // bonus, int gold/energy given, short n x reward (byte type, int id, int num), byte a new best, float the
-        // gold/energy bonus; then 2000 PlayerAsset.
+        // LevelResult 3002 of a treasure run (level.lt, level = the space type, rabbit = a piece run's). The score sent
+        // (its bonus applied in the race) is the run's; the gold (gold space) or core energy (energy space) collected is
+        // given with its bonus; a space run gives its score tier's reward (scoreRewardData), a piece run the rabbit's
+        // pieces (one, and one more each 1000 points); a run is counted. Reply: byte 1, byte 0 (no double gold), int score
+        // without its bonus, int score with bonus, int gold/energy given, short n x reward (byte type, int id, int num),
+        // byte a new best, float the gold/energy bonus; then 2000 PlayerAsset.
         private List<Frame> TreasureResult(Player p, ModeRace race, RaceResult res, int energy)
         {
-            int total = (int)(res.Score * (1 + ScoreBonus(p)));
+            int total = res.Score, score = (int)Math.Round(total / (1 + ScoreBonus(p)));
             int gathered = (int)((race.Level == TreasureGold ? res.Gold : energy) * (1 + ExtraBonus(p)));
             if (race.Level == TreasureGold) Add(p.Assets, 1001, gathered);
             else p.Energy += gathered;
@@ -473,7 +483,7 @@ namespace GameServer
             int bestKey = race.Rabbit != 0 ? 100 + race.Rabbit : race.Level;
             bool best = total > Has(p.TreasureBest, bestKey);
             if (best) p.TreasureBest[bestKey] = total;
-            Frame f = new Frame(3002).Byte(1).Byte(0).Int(res.Score).Int(total).Int(gathered).Short(rewards.Count);
+            Frame f = new Frame(3002).Byte(1).Byte(0).Int(score).Int(total).Int(gathered).Short(rewards.Count);
             foreach (int[] r in rewards) f.Byte(r[0]).Int(r[1]).Int(r[2]);
             return new List<Frame> { f.Byte(best ? 1 : 0).Float(ExtraBonus(p)), PlayerAsset(p) };
         }

@@ -68,11 +68,12 @@ public sealed class GameRun : IDisposable
         return all.Substring(from, all.IndexOf("> show " + mark, from) - from);
     }
 
-    /// <summary>Lets the game run until the condition holds (or the seconds pass); returns whether it holds.</summary>
-    public bool WaitUntil(Func<bool> done, float seconds)
+    /// <summary>Lets the game run until the condition holds (or the seconds pass), asking again every step seconds (0: at
+    /// once, for a condition that itself runs console lines); returns whether it holds.</summary>
+    public bool WaitUntil(Func<bool> done, float seconds, float step = 0.5f)
     {
         Stopwatch w = Stopwatch.StartNew();
-        while (!done() && w.Elapsed.TotalSeconds < seconds) Run("wait 0.5");
+        while (!done() && w.Elapsed.TotalSeconds < seconds) if (step > 0) Run("wait " + step);
         return done();
     }
 

@@ -131,23 +131,26 @@ public class ModesTests
     }
 
     [Fact]
-    public void B11_TheLadderSpendsPointsInItsShopAndItsMatchedRivalJumpsTheWallAndWins()
+    public void B11_TheLadderShopSpendsPointsTheRivalJumpsTheWallAndAWonLayerOpensTheShieldsRow()
     {
         using (GameRun run = new GameRun())
         {
+            run.Server.GetPlayer("racer1").Assets[1003] = 300;
             ToHub(run, "racer1");
             const string w = Hub + "Cav_Ladder/";
             run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");
             Assert.True(Shows(run, w + "List/Counts", "total_time  text=\"0\""));
             run.Click(w + "List/Shop");
-            Assert.True(Shows(run, w + "Shop/Points", "100"));
+            Assert.True(Shows(run, w + "Shop/Points", "300"));
             run.Click(w + "Shop/Grid/child1000/Exchange");                 // 100 ladder points for 2 chips
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua/RewardPop", "x2"));
             run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
             GameServer.Player p = run.Server.GetPlayer("racer1");
-            Assert.Equal(0, p.Assets[1003]);
+            Assert.Equal(200, p.Assets[1003]);
             Assert.Contains(1, p.LadderBought);
             run.Click(TopBar + "wBack");
+            run.Click(TopBar + "wBack");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");                // opened again: its shop list comes once
             run.Click(w + "List/Race");
             Assert.True(Shows(run, Hub + "Cav_RacePrepare/Prepare/Match", "Match"));
             run.Click(Hub + "Cav_RacePrepare/Prepare/Match");
@@ -156,18 +159,30 @@ public class ModesTests
             Assert.Equal(25, p.Stamina);
             StartRace(run);
             Assert.True(Shows(run, Hud + "/CenterUp/Progress", "Newbie", 20));      // the rival runs its replay of level 1007
-            // the start key once the count-down is over, the left curve; the player stops at the wall, which the rival's
-            // replay jumps: the rival is over it and first at the finish
-            Assert.True(run.WaitUntil(() => { run.Run("key W"); return Z(run, "player_1") > 1; }, 20));
-            Assert.True(Shows(run, Hud + "/Curve", "Left", 30));
-            run.Run("key A 1");
-            Assert.True(Shows(run, Hud + "/RightUp/Speed", "text=\"0\"", 30));
+            // the start key once the count-down is over, the left curve, the nitro, and a running jump just before the wall
+            // (which stops racers at about 38.7); the rival's replay jumps it too, close behind
+            Assert.True(run.WaitUntil(() => { run.Run("key W"); return Z(run, "player_1") > 1; }, 20, 0));
+            Assert.True(run.WaitUntil(() => run.Run("show " + Hud + "/Curve").Contains("Left"), 30, 0));
+            run.Run("key A 1", "key S");
+            Assert.True(run.WaitUntil(() => Z(run, "player_1") >= 37f, 30, 0));
+            run.Run("key Space");
             Assert.True(run.WaitUntil(() => Z(run, "player_2") > 40, 10));
-            run.Run("key Space", "wait 0.3", "key Space");
-            Assert.True(Shows(run, Result, "Lose", 60));
-            Assert.Equal(0, p.LadderWins);
-            Assert.Equal(1, p.LadderId);
-            Assert.Equal(5, p.Assets[1003]);                                   // a loss's ladder points
+            Assert.True(Shows(run, Result, "WinFirst", 60));
+            Assert.Equal(1, p.LadderWins);
+            Assert.Equal(2, p.LadderId);                                       // its 3 stars were full: up a layer
+            Assert.Equal(2, p.LadderTreasure);
+            Assert.Equal(220, p.Assets[1003]);                                 // a win's ladder points
+            // layer 2 opens the Shield's shop row (8000), which then sells
+            Assert.True(run.WaitUntil(() => run.Run("click " + Result + "WinFirst/Tap", "show " + Result).Contains("WinSecond"), 20));
+            run.Click(Result + "WinSecond/Buttons/Back");
+            Assert.True(Shows(run, Hub, "Cav_TopBarLua", 40));
+            run.Click(TopBar + "wBack");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wLadder");
+            run.Click(w + "List/Shop");
+            Assert.True(Shows(run, w + "Shop/Points", "220"));
+            run.Click(w + "Shop/Grid/child1001/Exchange");
+            Assert.True(Shows(run, Pop + "Cav_RewardPopLua/RewardPop", "Shield x1"));
+            Assert.Equal(20, p.Assets[1003]);
         }
     }
 
@@ -194,6 +209,8 @@ public class ModesTests
             Assert.True(Shows(run, Result + "Treasure", "Back", 90));       // the space's time runs out or its end is reached
             string result = run.Run("show " + Result + "Treasure");
             Assert.Contains("Gold+10%", result);                              // the worn core's star
+            Assert.Contains("Score bonus+5%", result);                        // the racing rabbit's level, as on the Ready window
+            Assert.Contains("Score  text=\"" + p.TreasureBest[1] + "\"", result);   // counted up to the run's total
             Assert.Equal(2, p.TreasureRuns[1]);
             Assert.True(p.TreasureBest[1] > 0);
             Assert.True(p.Assets[1001] > 5000);                               // the gold collected with its bonus, and the tier's
