@@ -28,6 +28,8 @@ public static partial class Scenes
         leader.AddComponent<CameraLeaderController>();
         // the PvP race's network (PVPNetwork turns itself off in other races)
         new GameObject("PVPNetwork").AddComponent<PVPNetwork>();
+        // HomelandWin: the window root the window stack finds by name (view Start/GameDemoHomelandWin)
+        Object.Instantiate(Resources.Load("Start/GameDemoHomelandWin")).name = "HomelandWin";
     }
 
     /// <summary>

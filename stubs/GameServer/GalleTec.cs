@@ -1,18 +1,41 @@
 // Stand-in for the GalleTec web service that the game's own GalleTec class posts to off-device (api.gamebackend.example,
 // which the host map points at this server): the sign-in book (SignBook/GetStatus, Signin, SignList, SignLongList) of
 // the local user -- the player who logged in last; GalleTec grants the sign-in rewards to that player; the platform
-// calls are GalleTecPlatform.cs's. JSON as GalleTec's readers take it.
+// calls are GalleTecPlatform.cs's. The sign-in book answers a beat after the platform calls. JSON as GalleTec's readers
+// take it.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Net;
 using System.Text.Json;
+using System.Threading.Tasks;
 
 namespace GameServer
 {
     public sealed partial class Server
     {
         private static bool IsGalleTec(string path) { return path.StartsWith("/SignBook/") || path.StartsWith("/Dalsarex/") || path == "/Facebook/Identity/Converter"; }
+
+        // The sign-in book is slower than the platform calls: it answers a beat after the later of its request and the last
+        // platform answer. At a login the hub asks for the day's sign-in and for its notices in one frame and counts on the
+        // notices first (MainShip.OnCallBack: while the sign-in check runs it asks for the offers alone; once the check has
+        // opened the sign-in window, that window's query is pending and the hub's is dropped); a client sees the replies
+        // only between its frames, so the beat spans frames.
+        private static readonly TimeSpan BookBeat = TimeSpan.FromSeconds(0.5);
+        private DateTime _platformAnswered;
+
+        private void AnswerBookLater(HttpListenerContext ctx, byte[] body, string line)
+        {
+            DateTime asked = DateTime.UtcNow;
+            Task.Run(async () =>
+            {
+                TimeSpan wait;
+                while ((wait = (asked > _platformAnswered ? asked : _platformAnswered) + BookBeat - DateTime.UtcNow) > TimeSpan.Zero) await Task.Delay(wait);
+                Reply(ctx, 200, body, "application/json");
+                Log(line);
+            });
+        }
 
         /// <summary>The GalleTec reply for this path.</summary>
         private string GalleTecApi(string path, NameValueCollection form)

@@ -135,8 +135,11 @@ namespace GameServer
                 NameValueCollection form = HttpUtility.ParseQueryString(Encoding.UTF8.GetString(body));
                 string json;
                 lock (_lock) json = GalleTecApi(path, form);
+                string line = "POST " + (ctx.Request.Headers["X-Forwarded-Host"] ?? ctx.Request.Url.Host) + path + " -> " + Short(json);
+                if (path.StartsWith("/SignBook/")) { AnswerBookLater(ctx, Encoding.UTF8.GetBytes(json), line); return; }
                 Reply(ctx, 200, Encoding.UTF8.GetBytes(json), "application/json");
-                Log("POST " + (ctx.Request.Headers["X-Forwarded-Host"] ?? ctx.Request.Url.Host) + path + " -> " + Short(json));
+                _platformAnswered = DateTime.UtcNow;
+                Log(line);
             }
             else if (path == "/Image/Game/Generator" || path == "/Image/Dalsarex/Generator")
             {

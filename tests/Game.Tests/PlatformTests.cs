@@ -76,27 +76,33 @@ public class PlatformTests
         }
     }
 
+    // racer1's endless run, given up, to its result's share card.
+    private static void ShareEndlessResult(GameRun run)
+    {
+        EnterHub(run, "racer1");
+        run.Click(Hub + "wEndless");
+        run.Click("HomelandWin/Hang/Cav_Endless/Go");
+        Assert.True(Shows(run, "RaceScene/UI/RaceUI", "Screen", 40));
+        run.WaitUntil(() => run.Run("click RaceScene/UI/RaceUI/Screen", "wait 1", "show RaceScene/UI/RaceUI").IndexOf("  Screen") < 0, 30);
+        Assert.True(Shows(run, "RaceScene/UI/ResultEndless/Detail1", "Give up", 120));
+        run.Click("RaceScene/UI/ResultEndless/Detail1/GiveUp");
+        const string result = "RaceScene/UI/ResultUI/Cav_RaceResult/";
+        Assert.True(Shows(run, result + "WinFirst", "Endless result", 20));
+        run.Click(result + "WinFirst/Tap");
+        run.Click(result + "WinFirst/Tap");
+        Assert.True(Shows(run, result + "Endless/Down", "ShareFriends"));
+        run.Click(result + "Endless/Down/ShareFriends");
+        Assert.True(Shows(run, "Share_Win/View", "Racer ran"));
+    }
+
     [Fact]
     public void D2_AnEndlessResultsShareIsRewardedAndTheRunCountsForItsDailyJob()
     {
         using (GameRun run = new GameRun())
         {
-            EnterHub(run, "racer1");
             GameServer.Player p = run.Server.GetPlayer("racer1");
             int diamonds = p.Assets[1002];
-            run.Click(Hub + "wEndless");
-            run.Click("HomelandWin/Hang/Cav_Endless/Go");
-            Assert.True(Shows(run, "RaceScene/UI/RaceUI", "Screen", 40));
-            run.WaitUntil(() => run.Run("click RaceScene/UI/RaceUI/Screen", "wait 1", "show RaceScene/UI/RaceUI").IndexOf("  Screen") < 0, 30);
-            Assert.True(Shows(run, "RaceScene/UI/ResultEndless/Detail1", "Give up", 120));
-            run.Click("RaceScene/UI/ResultEndless/Detail1/GiveUp");
-            const string result = "RaceScene/UI/ResultUI/Cav_RaceResult/";
-            Assert.True(Shows(run, result + "WinFirst", "Endless result", 20));
-            run.Click(result + "WinFirst/Tap");
-            run.Click(result + "WinFirst/Tap");
-            Assert.True(Shows(run, result + "Endless/Down", "ShareFriends"));
-            run.Click(result + "Endless/Down/ShareFriends");
-            Assert.True(Shows(run, "Share_Win/View", "Racer ran"));
+            ShareEndlessResult(run);
             run.Click("Share_Win/View/Buttons/Wechat");
             Assert.True(run.WaitUntil(() => p.Shared, 10));
             Assert.Equal(diamonds + 50, p.Assets[1002]);
@@ -105,8 +111,37 @@ public class PlatformTests
     }
 
     [Fact]
+    public void D2_UnderGalleTecAResultsShareConfirmsTheFacebookSignInInTheRaceAndItsFeedIsRewarded()
+    {
+        using (GameRun run = new GameRun(null, "--publisher GalleTec --login-id"))
+        {
+            GameServer.Player p = run.Server.GetPlayer("racer1");
+            int diamonds = p.Assets[1002];
+            ShareEndlessResult(run);
+            run.Click("Share_Win/View/Buttons/Facebook");
+            run.Click(Pop + "Cav_TipMessage/Confirm");
+            Assert.True(run.WaitUntil(() => p.Shared, 10));
+            Assert.Equal(diamonds + 50 + 5, p.Assets[1002]);            // the first share's, the Wall job's
+            Assert.Equal(1, p.JobProgress["Job.Daily.Facebook.Wall"]);
+            Assert.DoesNotContain("Exception", run.Output);
+        }
+    }
+
+    [Fact]
     public void D3_TheShipsVideoGiftAndTheStaminaOfferGiveTheirRewardsAndCountTheVideos()
     {
+        const string detail = "HomelandWin/Hang/Cav_LevelDetailLua/Detail/";
+        using (GameRun run = new GameRun())                // NoSDK: the offers are asked at the first login too
+        {
+            run.Server.GetPlayer("racer1").Stamina = 0;
+            EnterHub(run, "racer1");
+            run.Click(Hub + "wLevel");
+            Assert.True(Shows(run, "Chapter_02(Clone)", "LT_UI_Point_1"));
+            run.Click("Chapter_02(Clone)/LT_UI_Point_1");
+            Assert.True(Shows(run, detail + "wSweep", "\"Sweep\""));
+            run.Click(detail + "wSweep");
+            Assert.True(Shows(run, Pop + "Cav_TipMessage/Cpm", "Videos 0/5"));
+        }
         using (GameRun run = new GameRun(null, "--publisher GalleTec"))
         {
             GameServer.Player p = run.Server.GetPlayer("gt_tester");
@@ -121,7 +156,6 @@ public class PlatformTests
 
             run.Click(Hub + "wLevel");
             run.Click("Chapter_01(Clone)/LT_UI_Point_1");
-            const string detail = "HomelandWin/Hang/Cav_LevelDetailLua/Detail/";
             Assert.True(Shows(run, detail + "wSweepAll", "Sweep all"));
             run.Click(detail + "wSweepAll");
             Assert.True(Shows(run, Pop + "Cav_TipMessage/Cpm", "Videos 0/5"));
