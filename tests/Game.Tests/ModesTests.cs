@@ -202,6 +202,8 @@ public class ModesTests
             Assert.True(Shows(run, Pop + "Cav_PopTreasureReward/List", "Gold"));
             run.Click(Pop + "Cav_PopTreasureReward/Close");
             run.Click(ready + "Go");
+            Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=1 ") || run.Run("show " + Pop).Contains("Cav_TipMessageAdLua"), 15));
+            if (!run.ServerLog.Contains("levelId=1 ")) run.Click(Pop + "Cav_TipMessageAdLua/Ad/wGo");   // the ad offer (most Go's)
             Assert.True(run.WaitUntil(() => run.ServerLog.Contains("levelId=1 "), 15));
             GameServer.Player p = run.Server.GetPlayer("racer1");
             Assert.Equal(24, p.Stamina);
