@@ -3,9 +3,8 @@
 // charges the payment service and answers unpaid unless it is paid; the local reminders are listed on the console
 // (Debug.Log) when added and when cleared; the service calls (sign-in book, notices, ads, daily jobs, friends, Facebook
 // link, gifts, login reward) go to the GalleTec web service with the fields its off-device calls send, and come back
-// to the named method as {code, info}, code 1 on success, as GalleTec's own off-device calls normalise them; the
-// sign-in book's answers after those of the platform calls in flight. Event logs, achievements, the support centre
-// and sign-out do nothing.
+// to the named method as {code, info}, code 1 on success, as GalleTec's own off-device calls normalise them. Event
+// logs, achievements, the support centre and sign-out do nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,11 +20,6 @@ namespace AndroidSdk
         private const string Api = "http://api.gamebackend.example";
         private static readonly List<string> reminders = new List<string>();
         private static string uid = string.Empty;
-        // The sign-in book answers after the platform calls in flight: the hub asks for the day's sign-in, then for its
-        // notices, and counts on the notices' answer first (MainShip.OnCallBack: while the sign-in check runs it asks for
-        // the offers alone; once the check has opened the sign-in window, that window's query is pending).
-        private static int platformCalls;
-        private static readonly List<Action> bookAnswers = new List<Action>();
 
         public static void Register()
         {
@@ -102,8 +96,6 @@ namespace AndroidSdk
         // gives its "data"; a failed call gives code -99.
         private static object Forward(object[] a, string path, params object[] fields)
         {
-            bool book = path.StartsWith("/SignBook/");
-            if (!book) platformCalls++;
             List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
             for (int i = 0; i + 1 < fields.Length; i += 2) form.Add(new KeyValuePair<string, string>((string)fields[i], Convert.ToString(fields[i + 1])));
             JavaSide.Post(Api + path, form, text =>
@@ -118,14 +110,7 @@ namespace AndroidSdk
                     else if (reply != null && reply.ContainsKey("code") && Convert.ToInt32(reply["code"]) != 1) { code = Convert.ToInt32(reply["code"]); info = reply["message"]; }
                     else if (path == "/Facebook/Identity/Converter" && reply != null) info = Convert.ToString(reply["data"]);
                 }
-                string json = MiniJSON.jsonEncode(new Hashtable { { "code", code }, { "info", info ?? string.Empty } });
-                if (book && platformCalls > 0) { bookAnswers.Add(() => Answer(a, json)); return; }
-                if (!book) platformCalls--;
-                Answer(a, json);
-                if (platformCalls > 0) return;
-                List<Action> held = new List<Action>(bookAnswers);
-                bookAnswers.Clear();
-                foreach (Action answer in held) answer();
+                Answer(a, MiniJSON.jsonEncode(new Hashtable { { "code", code }, { "info", info ?? string.Empty } }));
             });
             return null;
         }
