@@ -1308,10 +1308,11 @@ public class Message_Level
 		{
 			//提前定义
 			int ownerLevelId = 0;
-			// When args were passed, they must be an array of [owner level id, UnityAction].
-			// Without args the level screen opens with id 0.
+			// Args are an array of [owner level id, UnityAction], or an Action run once the level
+			// screen is open with id 0. Without args the level screen opens with id 0.
 			object paras = ProtoMsgCheckState.GetParas(CmdConstant.LevelListOpen);
-			if (paras != null)
+			System.Action then = paras as System.Action;
+			if (paras != null && then == null)
 			{
 				object[] ps = paras as object[];
 				ownerLevelId = (int)ps[0];
@@ -1319,6 +1320,7 @@ public class Message_Level
 				BpUtil.DoAction(action);
 			}
 			LuaCavManager.PushCavNode(UIRootType.Level , ownerLevelId);
+			if (then != null) then();
 		}
 	}
 

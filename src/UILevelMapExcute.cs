@@ -270,6 +270,12 @@ public class UILevelMapExcute : UIScriptBase
 		}
 	}
 
+	// The star treasure's one-time jump (Message_Level.SendLevelListOpenMessageToTreasure) clicks the box.
+	private void OnTreasureAutoClick()
+	{
+		this.OnBtnTreasureClick();
+	}
+
 	private void UpdateTreasure()
 	{
 		LevelInfoController.Instance.curChapter.isGotTreasure = true;

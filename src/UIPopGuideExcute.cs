@@ -169,19 +169,26 @@ public class UIPopGuideExcute : UIScriptBase
                         GameHomeland.Ghl.OnPieceViewEnter(tmparg);
                     });
                     break;
-                // These systems only set enable; the response keeps whatever handler it had
-                // before.
                 case UISystemLinkType.SiCongPieces:
                     enable = SystemInfoManager.Instance.IsSystemOpenStatus(17);
+                    var sicongArg = guide[i].arg1;
+                    guideItems[i].response.ResetEvent(() =>
+                    {
+                        LuaCavManager.PopCavNode(UIRootType.PopGuide);
+                        GameHomeland.Ghl.OnPieceViewEnter(sicongArg);
+                    });
                     break;
                 case UISystemLinkType.GoldTreasure:
                     enable = SystemInfoManager.Instance.IsSystemOpenStatus(12);
+                    guideItems[i].response.ResetEvent(OpenTreasure);
                     break;
                 case UISystemLinkType.EnergyTreasure:
                     enable = SystemInfoManager.Instance.IsSystemOpenStatus(13);
+                    guideItems[i].response.ResetEvent(OpenTreasure);
                     break;
                 case UISystemLinkType.BoxTreasure:
                     enable = SystemInfoManager.Instance.IsSystemOpenStatus(14);
+                    guideItems[i].response.ResetEvent(OpenTreasure);
                     break;
 
                 // Any origin type without a case stops rendering the rest of the list.
@@ -200,5 +207,10 @@ public class UIPopGuideExcute : UIScriptBase
 
     public void GoToLevle()
     {
+    }
+
+    private void OpenTreasure()
+    {
+        LuaCavManager.PopCavNode(UIRootType.PopGuide, () => GameHomeland.Ghl.OnTreasureMainEnter(false));
     }
 }

@@ -77,7 +77,7 @@ namespace GameServer
             Frame f = new Frame(3010).Byte(1).Int(1).Int(TotalStars(p));
             List<Player> helpers = _players.Where(x => p.Helpers.Contains(x.PlayerId)).ToList();
             f.Short(helpers.Count);
-            foreach (Player h in helpers) f.Str(h.Name).Str("0|1").Int(0).Byte(0);
+            foreach (Player h in helpers) f.Str(h.Name).Str("0|1").Int(0).BlueVip(h);
             return f;
         }
 
@@ -90,7 +90,7 @@ namespace GameServer
                 .Select(x => new { Friend = x, Last = OpenLevels(x).LastOrDefault() })
                 .Where(x => x.Last != null && x.Last.ChapterId == chapter).ToList();
             f.Short(there.Count);
-            foreach (var x in there) f.Str(x.Friend.PlayerId).Str(x.Friend.Name).Str("0|1").Int(x.Last.Id).Int(0).Byte(0);
+            foreach (var x in there) f.Str(x.Friend.PlayerId).Str(x.Friend.Name).Str("0|1").Int(x.Last.Id).Int(0).BlueVip(x.Friend);
             return f;
         }
 
@@ -163,7 +163,7 @@ namespace GameServer
         {
             List<Player> toAsk = _players.Where(x => p.Friends.Contains(x.PlayerId) && !p.Helpers.Contains(x.PlayerId) && !p.Asked.Contains(x.PlayerId)).ToList();
             Frame f = new Frame(3009).Byte(1).Int(p.Helpers.Count).Short(toAsk.Count);
-            foreach (Player x in toAsk) f.Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).Byte(0);
+            foreach (Player x in toAsk) f.Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).BlueVip(x);
             return f;
         }
 

@@ -110,7 +110,7 @@ namespace GameServer
         }
 
         // The friends who have run the endless track, as markers on it: short n x (string id, string name, string icon,
-        // int vip, byte 0 (no blue VIP), int rabbit, int avatar, float best distance), nearest first.
+        // int vip, blue VIP, int rabbit, int avatar, float best distance), nearest first.
         private Frame EndlessFriends(Frame f, Player p)
         {
             List<Player> friends = _players.Where(x => p.Friends.Contains(x.PlayerId) && x.EndlessBestDistance > 0)
@@ -119,7 +119,7 @@ namespace GameServer
             foreach (Player x in friends)
             {
                 GameData.Rabbit r = RaceRabbit(x);
-                f.Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).Byte(0).Int(r.Id)
+                f.Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).BlueVip(x).Int(r.Id)
                     .Int(x.Rabbits.ContainsKey(r.Id) ? x.Rabbits[r.Id].Avatar : r.DefaultAvId).Float(x.EndlessBestDistance);
             }
             return f;
@@ -185,7 +185,7 @@ namespace GameServer
         // 3032 GetCakeInfo (applyMatchType 1: the player's league group, 2: friends): byte 1, byte 0 (no alert), byte
         // match type, int group, long ms to the round's end (Monday 00:00 UTC), string nation, short the player's rank,
         // int round score, byte moving up, int best endless score, short n x CakeRankInfo (string nation, short rank,
-        // string id, string name, string icon, int vip, byte 0 (no blue VIP), int score, byte moving up), then in the
+        // string id, string name, string icon, int vip, blue VIP, int score, byte moving up), then in the
         // league byte 0 (no piece alert). Ranked by the round's best endless score in the league's match types; the
         // group's top three who have raced move up.
         private Frame CakeInfo(Player p, int type)
@@ -202,7 +202,7 @@ namespace GameServer
             for (int i = 0; i < ranked.Count; i++)
             {
                 Player x = ranked[i];
-                f.Str("US").Short(i + 1).Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).Byte(0).Int(x.CakeScore).Byte(up(x) ? 1 : 0);
+                f.Str("US").Short(i + 1).Str(x.PlayerId).Str(x.Name).Str("0|1").Int(0).BlueVip(x).Int(x.CakeScore).Byte(up(x) ? 1 : 0);
             }
             if (type == 1) f.Byte(0);
             return f;

@@ -62,8 +62,7 @@ namespace GameServer
             if (string.IsNullOrEmpty(openId) || string.IsNullOrEmpty(openKey)) return new Frame(1012).Byte(0).Str(QQKeyRefused);
             Player p = _players.FirstOrDefault(x => x.LoginId == openId);
             Frame f = new Frame(1012).Byte(1).Str(p != null ? p.Name : "QQ " + openId).Str("http://avatar.example/" + openId + ".png");
-            if (p == null || p.QQVipLevel == 0) return f.Byte(0);
-            return f.Byte(1).Byte(p.QQVipYear ? 1 : 0).Byte(p.QQVipSuper ? 1 : 0).Int(p.QQVipLevel);
+            return f.BlueVip(p);
         }
 
         // 10000 PayOrder (loginType, productCode: the diamond product's pay code): byte 1, string the order id; byte 0 for

@@ -113,7 +113,7 @@ namespace GameServer
         }
 
         // 3007 LevelFriendRank (levelId): byte 1, short the player's rank, short n x (short rank, string playerId,
-        // string name, int rabbit, int rabbit level, string icon, int vip, byte 0 (no blue VIP), float best score),
+        // string name, int rabbit, int rabbit level, string icon, int vip, blue VIP, float best score),
         // string the ranked players' login ids (comma list). Ranked: the player and the friends who raced the level.
         private List<Frame> FriendRank(Player p, int levelId)
         {
@@ -124,7 +124,7 @@ namespace GameServer
             for (int i = 0; i < ranked.Count; i++)
             {
                 Player x = ranked[i];
-                f.Short(i + 1).Str(x.PlayerId).Str(x.Name).Int(RaceRabbit(x).Id).Int(x.Level).Str("0|1").Int(0).Byte(0)
+                f.Short(i + 1).Str(x.PlayerId).Str(x.Name).Int(RaceRabbit(x).Id).Int(x.Level).Str("0|1").Int(0).BlueVip(x)
                     .Float(x.Scores.ContainsKey(levelId) ? x.Scores[levelId] : 0);
             }
             return One(f.Str(string.Join(",", ranked.Select(x => x.LoginId))));

@@ -28,7 +28,7 @@ namespace GameServer
                 case 1016: return QQCheckInClaim(p, Int(form["id"]));
                 case 5200: return One(Lottery(p));
                 case 5201: return LotteryDraw(p, Int(form["randomType"]));
-                case 2002: return MallTab(Int(form["tabCode"]));
+                case 2002: return MallTab(p, Int(form["tabCode"]));
                 case 2003: return MallBuy(p, Int(form["tabCode"]), Int(form["shopId"]));
                 case 2001: return DiamondList();
                 case 6200: return StoreBuy(p, Int(form["storeCode"]));
@@ -100,11 +100,21 @@ namespace GameServer
         {
             string[] r = reward.Split('_');
             int type = int.Parse(r[0]), id = int.Parse(r[1]);
-            if (type == 8) return !p.Rabbits.ContainsKey(id);
-            if (type == 13) return !p.Cores.ContainsKey(id);
+            if (type == 8 || type == 13) return !Owns(p, reward);
             if (type != 7) return true;
             GameData.Avatar av = _data.Avatars.FirstOrDefault(a => a.Id == id);
-            return av != null && p.Rabbits.ContainsKey(av.RabbitId) && !p.Rabbits[av.RabbitId].Avatars.Contains(id);
+            return av != null && p.Rabbits.ContainsKey(av.RabbitId) && !Owns(p, reward);
+        }
+
+        /// <summary>The player holds this rabbit (8), avatar (7) or core (13).</summary>
+        private bool Owns(Player p, string reward)
+        {
+            string[] r = reward.Split('_');
+            int type = int.Parse(r[0]), id = int.Parse(r[1]);
+            if (type == 8) return p.Rabbits.ContainsKey(id);
+            if (type == 13) return p.Cores.ContainsKey(id);
+            GameData.Avatar av = type == 7 ? _data.Avatars.FirstOrDefault(a => a.Id == id) : null;
+            return av != null && p.Rabbits.ContainsKey(av.RabbitId) && p.Rabbits[av.RabbitId].Avatars.Contains(id);
         }
 
         // ---- C8 sign-in: one sign-in book per player (Player.SignedDays), kept by the GalleTec stand-in ----
@@ -243,12 +253,18 @@ namespace GameServer
             }
         }
 
-        // 2002 MallTabInfo (tabCode): byte 1, short n x (int shopId, byte tip 1 = hot (special) / 0 = none, byte limit 0 = none).
-        private List<Frame> MallTab(int tab)
+        // 2002 MallTabInfo (tabCode): byte 1, short n x (int shopId, byte tip 1 = hot (special) / 0 = none, byte limit:
+        // 0 = none on "Hot", 3 = owned once for a rabbit, avatar or core, with int owned, int 1).
+        private List<Frame> MallTab(Player p, int tab)
         {
             List<GameData.Good> goods = _data.Mall.Where(g => MallTabOf(g) == tab).ToList();
             Frame f = new Frame(2002).Byte(1).Short(goods.Count);
-            foreach (GameData.Good g in goods) f.Int(g.Id).Byte(g.Special ? 1 : 0).Byte(0);
+            foreach (GameData.Good g in goods)
+            {
+                f.Int(g.Id).Byte(g.Special ? 1 : 0);
+                if (tab == 0) f.Byte(0);
+                else f.Byte(3).Int(p != null && Owns(p, g.Reward) ? 1 : 0).Int(1);
+            }
             return One(f);
         }
 

@@ -75,7 +75,7 @@ namespace GameServer
 
         // 1008 PlayerInfo (lookUserId): byte 1, byte 0 (self): ladder part, int pvp wins, int pvp races, int endless best,
         // int best tier, int perfects, int best combo, int likes. Byte 1 (another player): string name, string icon, int vip,
-        // byte 0 (no blue VIP), string short id, string id, ladder part, int level percent, int pvp wins, int pvp races,
+        // blue VIP, string short id, string id, ladder part, int level percent, int pvp wins, int pvp races,
         // int endless best, int best tier, int perfects, int best combo, short n x int achievement, short m x (int rabbit,
         // int level), int likes, byte liked by the viewer.
         private Frame PlayerInfo(Player p, Player look)
@@ -87,7 +87,7 @@ namespace GameServer
                 Ladder(f, p);
                 return f.Int(0).Int(0).Int(p.EndlessBest).Int(LadderTier(p)).Int(0).Int(0).Int(p.LikedBy.Count);
             }
-            f.Byte(1).Str(look.Name).Str(look.Icon).Int(0).Byte(0).Str(look.PlayerId).Str(look.PlayerId);
+            f.Byte(1).Str(look.Name).Str(look.Icon).Int(0).BlueVip(look).Str(look.PlayerId).Str(look.PlayerId);
             Ladder(f, look);
             int levels = Math.Max(1, _data.Levels.Count(l => l.ChapterId != 0));
             f.Int(look.Stars.Count * 100 / levels).Int(0).Int(0).Int(look.EndlessBest).Int(LadderTier(look)).Int(0).Int(0)
@@ -96,25 +96,25 @@ namespace GameServer
         }
 
         // 5001 FriendList (no status byte): short n x (string platform id, string id, string name, string icon, int vip,
-        // byte 0 (no blue VIP), int rabbit, int rabbit level, int ship, byte 0 (not a ladder king), byte asked for stamina
+        // blue VIP, int rabbit, int rabbit level, int ship, byte 0 (not a ladder king), byte asked for stamina
         // today, byte last login (0 today, n days ago: n + 1, at most 6)).
         private Frame FriendList(Player p)
         {
             List<Player> friends = FriendsOf(p).ToList();
             Frame f = new Frame(5001).Short(friends.Count);
             foreach (Player o in friends)
-                f.Str(o.LoginId).Str(o.PlayerId).Str(o.Name).Str(o.Icon).Int(0).Byte(0).Int(RaceRabbit(o).Id).Int(o.Level).Int(0)
+                f.Str(o.LoginId).Str(o.PlayerId).Str(o.Name).Str(o.Icon).Int(0).BlueVip(o).Int(RaceRabbit(o).Id).Int(o.Level).Int(0)
                     .Byte(0).Byte(p.AskedVit.Contains(o.PlayerId) ? 1 : 0).Byte(o.DaysAway == 0 ? 0 : Math.Min(o.DaysAway, 5) + 1);
             return f;
         }
 
-        // 5002 FriendReCommend: byte 1, short n x (string short id, string id, string name, string icon, int vip, byte 0):
+        // 5002 FriendReCommend: byte 1, short n x (string short id, string id, string name, string icon, int vip, blue VIP):
         // named players who are neither this player nor a friend.
         private Frame Recommend(Player p)
         {
             List<Player> others = _players.Where(o => o != p && o.Named && !p.Friends.Contains(o.PlayerId)).Take(10).ToList();
             Frame f = new Frame(5002).Byte(1).Short(others.Count);
-            foreach (Player o in others) f.Str(o.PlayerId).Str(o.PlayerId).Str(o.Name).Str(o.Icon).Int(0).Byte(0);
+            foreach (Player o in others) f.Str(o.PlayerId).Str(o.PlayerId).Str(o.Name).Str(o.Icon).Int(0).BlueVip(o);
             return f;
         }
 
@@ -176,7 +176,7 @@ namespace GameServer
         }
 
         // 5005 MailList (mailType), no status byte: byte type, short n x mail, then for the gift mail int gifts still to
-        // receive, int to give. Friend request: string id, string from, string name, string icon, int vip, byte 0, int ship,
+        // receive, int to give. Friend request: string id, string from, string name, string icon, int vip, blue VIP, int ship,
         // long time. Gift: the same with byte 0 (an ask: give to) / 1 (a gift: receive) before the time. System: string id,
         // byte 1 notice / 2 rewards, byte read, string title word, string text word, short 0 (no parameters), rewards only:
         // short n x (byte type, short 1, int id, int count), long time. Level unlock: string id, string from, string name,
@@ -201,7 +201,7 @@ namespace GameServer
                 else if (type == 4) f.Str(from.PlayerId).Str(from.Name).Str(from.Icon).Int(0).Int(0).Int(m.LevelId).Byte(0);
                 else
                 {
-                    f.Str(from.PlayerId).Str(from.Name).Str(from.Icon).Int(0).Byte(0).Int(0);
+                    f.Str(from.PlayerId).Str(from.Name).Str(from.Icon).Int(0).BlueVip(from).Int(0);
                     if (type == 2) f.Byte(m.Ask ? 0 : 1);
                 }
                 f.Long(m.Time);
@@ -272,7 +272,7 @@ namespace GameServer
             return RewardList(rewards);
         }
 
-        // 6300 GetInviteFrd: byte 1, byte bound to an inviter, short n x invitee (string id, string icon, int vip, byte 0,
+        // 6300 GetInviteFrd: byte 1, byte bound to an inviter, short n x invitee (string id, string icon, int vip, blue VIP,
         // string name, short m x (int box, byte opened)): the boxes the invitee's level has reached.
         private Frame Invites(Player p)
         {
@@ -281,7 +281,7 @@ namespace GameServer
             foreach (Player o in invitees)
             {
                 List<int> boxes = _social.InviteBoxes.Where(b => o.Level >= b.Level).Select(b => b.Id).ToList();
-                f.Str(o.PlayerId).Str(o.Icon).Int(0).Byte(0).Str(o.Name).Short(boxes.Count);
+                f.Str(o.PlayerId).Str(o.Icon).Int(0).BlueVip(o).Str(o.Name).Short(boxes.Count);
                 foreach (int box in boxes) f.Int(box).Byte(p.InviteBoxesOpened.Contains(o.PlayerId + "_" + box) ? 1 : 0);
             }
             return f;
@@ -333,7 +333,7 @@ namespace GameServer
             Frame f = new Frame(3003).Byte(1).Byte(0).Long(type == 2 ? 7 * 1440 : 0).Str("US").Short(mine).Int(score(p))
                 .Int(r.Id).Int(p.Level).Int(r.DefaultAvId).Short(rows.Count);
             for (int i = 0; i < rows.Count; i++)
-                f.Str("US").Short(i + 1).Str(rows[i].PlayerId).Str(rows[i].Name).Str(rows[i].Icon).Int(0).Byte(0).Int(score(rows[i]))
+                f.Str("US").Short(i + 1).Str(rows[i].PlayerId).Str(rows[i].Name).Str(rows[i].Icon).Int(0).BlueVip(rows[i]).Int(score(rows[i]))
                     .Int(RaceRabbit(rows[i]).Id).Int(rows[i].Level).Int(RaceRabbit(rows[i]).DefaultAvId);
             return f;
         }

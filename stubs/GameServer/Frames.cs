@@ -37,6 +37,14 @@ namespace GameServer
             return this;
         }
 
+        /// <summary>A player's blue VIP block as QQBlueVipInfo reads it: byte 1, byte yearly, byte super, int level; byte 0
+        /// for no blue VIP.</summary>
+        public Frame BlueVip(Player p)
+        {
+            if (p == null || p.QQVipLevel == 0) return Byte(0);
+            return Byte(1).Byte(p.QQVipYear ? 1 : 0).Byte(p.QQVipSuper ? 1 : 0).Int(p.QQVipLevel);
+        }
+
         /// <summary>Bytes as they are (the rest of a client's frame that the PvP side relays).</summary>
         public Frame Bytes(byte[] b) { return Raw(b); }
 

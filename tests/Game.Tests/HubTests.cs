@@ -279,7 +279,7 @@ public class HubTests
     }
 
     [Fact]
-    public void C20_APiecesSourceLeadsToTheMallAndBackAndALockedSourceStaysShut()
+    public void C20_SourcesLeadToTheMallTheStarTreasureAndTheTreasuresAndALockedSourceStaysShut()
     {
         using (GameRun run = new GameRun())
         {
@@ -300,7 +300,19 @@ public class HubTests
             run.Click(guide + "Source1/Locked");                                // its piece runs are shut
             run.Run("wait 2");
             Assert.DoesNotContain("actId=3031", run.ServerLog);
+            run.Click(guide + "Source4/Open");                                  // Star treasure: the chapter's treasure
+            Assert.True(Shows(run, Pop + "Cav_PopLevel/Select", "Chapter treasure"));
+            Assert.DoesNotContain("actId=9001", run.ServerLog);
+            run.Click(Pop + "Cav_PopLevel/Select/Close");
+            run.Click(TopBar + "/TopBar/wBack");
+            run.Click(Hub + "wCore");                                           // a core chip's popup reuses the rows
+            run.Click("HomelandWin/Hang/Cav_Core/Split/Add");
+            Assert.True(Shows(run, guide + "Source1", "Gold treasure"));
+            run.Click(guide + "Source1/Open");
+            Assert.True(Shows(run, "HomelandWin/Hang/Cav_TreasureMainLua", "Gold Treasure"));
+            Assert.DoesNotContain("actId=3031", run.ServerLog);
             Assert.DoesNotContain("[exception]", run.Output);
+            Assert.DoesNotContain("[error]", run.Output);
         }
     }
 }

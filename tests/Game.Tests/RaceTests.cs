@@ -87,8 +87,15 @@ public class RaceTests
     }
 
     [Fact]
-    public void B2_ALevelIsRacedFromTheLevelDetail()
+    public void B2_ALevelIsRacedFromTheLevelDetailAndWithoutStaminaRaceOpensTheStaminaOffer()
     {
+        using (GameRun run = new GameRun())
+        {
+            run.Server.GetPlayer("racer1").Stamina = 0;
+            EnterLevel(run, "racer1", "Chapter_02", 3);
+            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_TipMessage").Contains("more stamina"), 10));
+            Assert.DoesNotContain("actId=3001", run.ServerLog);
+        }
         using (GameRun run = new GameRun())
         {
             EnterLevel(run, "racer1", "Chapter_02", 3);

@@ -61,6 +61,13 @@ public class ShopTests
         {
             Assert.True(run.WaitUntil(() => run.Run("show " + Pop + "Cav_SignIn").Contains("SignBtn"), 40));
             run.Click(Pop + "Cav_SignIn/Black");
+            run.Click(Hub + "Cav_BackgroundLua/Main/wRank");
+            Assert.True(Shows(run, Hub + "Cav_Rank/List/Grid/child1004", "Penguin"));       // unranked, last
+            Assert.Contains("BlueVip", run.Run("show " + Hub + "Cav_Rank/List/Grid/child1004"));
+            string bolt = run.Run("show " + Hub + "Cav_Rank/List/Grid/child1000");            // no blue VIP
+            Assert.Contains("Bolt", bolt);
+            Assert.DoesNotContain("BlueVip", bolt);
+            run.Click(Hub + "Cav_Rank/Back");
             run.Click(Hub + "Cav_BackgroundLua/Main/wQQCheckIn");
             Assert.True(Shows(run, Pop + "Cav_QQCheckIn/Buy", "Renew blue VIP"));
             run.Click("Cav_PopWIn/BackBtn");
@@ -111,7 +118,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void C11_BuyingInTheMallGivesTheGoodAndTakesItsPrice()
+    public void C11_BuyingInTheMallGivesTheGoodTakesItsPriceAndAnOwnedGoodIsNotSoldAgain()
     {
         using (GameRun run = new GameRun())
         {
@@ -123,15 +130,22 @@ public class ShopTests
             Assert.True(Shows(run, TopBar + "wGold", "\"4000\""));
             Assert.Equal(60, p.Assets[1014]);
             string[] goods = { "Dalsarex", "Bunny Racer Outfit", "Turbo Core" };     // the Rabbit, Avatar and Core tabs
+            string[] got = { "Dalsarex x1", "Bunny Racer x1", "Turbo Core x1" };
             for (int tab = 1; tab <= 3; tab++)
             {
+                run.Click(Pop + "Cav_RewardPopLua/RewardPop/wOk");
                 run.Click(Hub + "Cav_Mall/Tabs/Tab" + tab + "/In");
                 Assert.True(Shows(run, Hub + "Cav_Mall/Goods/Grid/child1000/Name", goods[tab - 1]));
                 run.Click(Hub + "Cav_Mall/Goods/Grid/child1000/Buy");
+                Assert.True(Shows(run, Pop + "Cav_RewardPopLua", got[tab - 1]));
             }
             Assert.True(Shows(run, TopBar + "wGold", "\"3000\""));
             Assert.True(p.Rabbits.ContainsKey(2) && p.Rabbits[1].Avatars.Contains(102) && p.Cores.ContainsKey(3));
             Assert.Equal(0, p.Assets[1002]);
+            Assert.True(Shows(run, Hub + "Cav_Mall/Goods/Grid/child1000/Limit", "1/1"));    // owned once: no second buy
+            run.Click(Hub + "Cav_Mall/Goods/Grid/child1000/Buy");
+            run.Run("wait 2");
+            Assert.Equal(3000, p.Assets[1001]);
         }
     }
 

@@ -66,7 +66,10 @@ function W.Refresh()
 end
 
 function W.OnRace()
-    Message_Level.DisposeLevelEnterRequest(W.LevelId())
+    local info = LevelInfoController.Instance:GetLevelInfo(W.LevelId())
+    if ResourceManager.HaveEnoughRes(STAMINA, info.StaminaCost) then
+        Message_Level.DisposeLevelEnterRequest(W.LevelId())
+    end
 end
 
 -- times 0: every sweep left today
