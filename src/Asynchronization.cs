@@ -103,12 +103,12 @@ public class Asynchronization
     // ------------------------------------------------
     public int CalcInputFigturePlus(int figture, int time)
     {
-        // For figture 2 and time 3 the terms are 2, 22 and 62, so the result is 86.
+        // For figture 2 and time 3 the terms are 2, 22 and 222, so the result is 246.
         int tmp = figture;
         int result = tmp;
         for (int i = 1; i < time; i++)
         {
-            tmp = tmp + i * 10 * figture;
+            tmp = tmp * 10 + figture;
             result = result + tmp;
         }
         return result;
@@ -126,12 +126,15 @@ public class Asynchronization
             {
                 continue;
             }
-            // The sum is 1 plus the prime factors with repeats. 6 gives 1+2+3 = 6 and is kept; 28
-            // gives 1+2+2+7 = 12 and is not. Primes are skipped.
+            // The sum is 1 plus every divisor from 2 below i. 6 gives 1+2+3 = 6 and 28 gives
+            // 1+2+4+7+14 = 28, so both are kept. Primes are skipped.
             int sum = 1;
-            for (int j = 0; j < analysized.Count; j++)
+            for (int j = 2; j < i; j++)
             {
-                sum += analysized[j];
+                if (i % j == 0)
+                {
+                    sum += j;
+                }
             }
             if (sum == i)
             {
