@@ -296,6 +296,7 @@ public class AudioManager : MonoBehaviour
 		{
 			// DoPlayBGM runs only after the fade-out ends, so the clip switch happens at silence;
 			// the target volume is read then from _bgmVolumn.
+			_bgm.DOKill();
 			_bgm.DOFade(0f, 0.5f).OnComplete(DoPlayBGM);
 		}
 	}
@@ -460,9 +461,9 @@ public class AudioManager : MonoBehaviour
 			if(!isLoop)
 			{
 				source.loop = false;
-				// One-shot sources return to the pool after the clip length; the wait does not
-				// include a PlayDelayed delay. Looping sources stay out until StopLoopEffect.
-				StartCoroutine(DespawnAudioSource(sfx, clip.length));
+				// One-shot sources return to the pool after the clip length; the wait also
+				// includes a PlayDelayed delay. Looping sources stay out until StopLoopEffect.
+				StartCoroutine(DespawnAudioSource(sfx, clip.length + delay));
 			}else
 			{
 				source.loop = true;
