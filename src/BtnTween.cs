@@ -14,6 +14,8 @@ public class BtnTween : MonoBehaviour,IPointerDownHandler,IPointerUpHandler  {
 
     Vector3 originPos;
 
+    Tween pressTween;
+
 	public void OnPointerDown(PointerEventData eventData)
 	{
         // The rest position is saved only once so repeated presses don't drift; later presses
@@ -35,7 +37,7 @@ public class BtnTween : MonoBehaviour,IPointerDownHandler,IPointerUpHandler  {
             Rest();
         }
 
-	    transform.DOBlendableLocalMoveBy(new Vector2(3, -2), 0.1f);
+	    pressTween = transform.DOBlendableLocalMoveBy(new Vector2(3, -2), 0.1f);
 	}
 
 	public void OnPointerUp(PointerEventData eventData)
@@ -45,6 +47,11 @@ public class BtnTween : MonoBehaviour,IPointerDownHandler,IPointerUpHandler  {
 
     void Rest()
     {
+        if (pressTween != null)
+        {
+            pressTween.Kill();
+            pressTween = null;
+        }
         if (worldPos)
         {
             transform.position = originPos;
