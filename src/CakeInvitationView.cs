@@ -64,7 +64,7 @@ public class CakeInvitationView : MonoBehaviour
 			ExtensionFunction.Visible(this.cake, true);
 			break;
 		}
-		ExtensionFunction.ReplaceSymbol(this.content.text);
+		this.content.text = ExtensionFunction.ReplaceSymbol(this.content.text);
 		// An unlisted alert type still shows the view, but with the title and content from the
 		// previous call.
 		ExtensionFunction.Visible(this, true);
