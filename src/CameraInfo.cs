@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -61,21 +62,21 @@ public class CameraInfo
 	{
 		string result = string.Concat(new object[]
 		{
-			this.distance,
+			this.distance.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.height,
+			this.height.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.rotateAngle,
+			this.rotateAngle.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.leaderHeight,
+			this.leaderHeight.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.minDTP,
+			this.minDTP.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.moveDamping,
+			this.moveDamping.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.rotationDamping,
+			this.rotationDamping.ToString(CultureInfo.InvariantCulture),
 			",",
-			this.duration
+			this.duration.ToString(CultureInfo.InvariantCulture)
 		});
 		return result;
 	}
@@ -91,16 +92,16 @@ public class CameraInfo
 		{
 			','
 		});
-		// float.Parse uses the current culture, so both the writing and the reading side must use
-		// the same decimal separator.
-		this.distance = float.Parse(array[0]);
-		this.height = float.Parse(array[1]);
-		this.rotateAngle = float.Parse(array[2]);
-		this.leaderHeight = float.Parse(array[3]);
-		this.minDTP = float.Parse(array[4]);
-		this.moveDamping = float.Parse(array[5]);
-		this.rotationDamping = float.Parse(array[6]);
-		this.duration = float.Parse(array[7]);
+		// Values are parsed with the invariant culture, matching ToString, so the decimal separator
+		// is the same on every device.
+		this.distance = float.Parse(array[0], CultureInfo.InvariantCulture);
+		this.height = float.Parse(array[1], CultureInfo.InvariantCulture);
+		this.rotateAngle = float.Parse(array[2], CultureInfo.InvariantCulture);
+		this.leaderHeight = float.Parse(array[3], CultureInfo.InvariantCulture);
+		this.minDTP = float.Parse(array[4], CultureInfo.InvariantCulture);
+		this.moveDamping = float.Parse(array[5], CultureInfo.InvariantCulture);
+		this.rotationDamping = float.Parse(array[6], CultureInfo.InvariantCulture);
+		this.duration = float.Parse(array[7], CultureInfo.InvariantCulture);
 	}
 
 	public bool HasValue()
