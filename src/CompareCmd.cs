@@ -37,7 +37,7 @@ public static class CompareCmd
     {
         // Higher level first. At equal level, equipped items come first.
         return font.lv == behind.lv ? 
-            ((font.isEquiped == behind.isEquiped) ? 1 : (font.isEquiped ? -1 : 1))
+            ((font.isEquiped == behind.isEquiped) ? 0 : (font.isEquiped ? -1 : 1))
             : behind.lv - font.lv ;
     }
 
@@ -110,7 +110,7 @@ public static class CompareCmd
         // SplitId 3000 always sorts first. The rest sort by quality descending, then by id.
         if (font.SplitId == 3000)
         {
-            return -1;
+            return behind.SplitId == 3000 ? 0 : -1;
         }
         if (behind.SplitId == 3000)
         {
@@ -141,7 +141,10 @@ public static class CompareCmd
     public static int DoCompare(NitroCoreInfo font, NitroCoreInfo behind)
     {
         // Orders a chain by previousId. A core with no predecessor sorts first, and a core
-        // directly following another sorts after it. Unrelated pairs compare as 0.
+        // directly following another sorts after it. Unrelated pairs, and a core with itself,
+        // compare as 0.
+        if (font.Id == behind.Id)
+            return 0;
         var previousId = font.BaseInfo.previousId;
         if (previousId == 0)
             return -1;
