@@ -117,10 +117,11 @@ public class CoreFatigueInfo
 	public bool SyncFatigueBroken(ByteMessage bm)
 	{
 		// A 0 byte means no fatigue data follows and the return value is true. Unlike
-		// SyncSrvFatigue, IsMax is not changed here.
+		// SyncSrvFatigue, IsMax is only changed here when fatigue data follows.
 		bool noFatigue = bm.readByte() == 0;
 		if(noFatigue == false)
 		{
+			IsMax = false;
 			nowFatigue = bm.readInt();
 			long startTime = bm.readLong();
 			long srvCurrentTime = bm.readLong();
