@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using JalraVio;
 using UnityEngine;
 
@@ -54,7 +55,7 @@ public class CurveInfo
         // Nine comma-separated fields in a fixed order that InitWithString reads back by position;
         // the direction is written as its int value.
         string s = curveQTEUIOn + "," + curveQTEUIOff + "," + curveQTEOn + "," + curveQTEOff + "," + perfectPoint + "," + perfectDiff + "," +
-                   goodDiff + "," + slideDamp + "," + (int)curveDirection;
+                   goodDiff + "," + slideDamp.ToString(CultureInfo.InvariantCulture) + "," + (int)curveDirection;
         return s;
     }
 
@@ -79,9 +80,9 @@ public class CurveInfo
         perfectPoint = int.Parse(strArr[4]);
         perfectDiff = int.Parse(strArr[5]);
         goodDiff = int.Parse(strArr[6]);
-        // float.Parse uses the current culture, so a value written under a comma-decimal culture
-        // would also split on its own comma.
-        slideDamp = float.Parse(strArr[7]);
+        // slideDamp is written and read with the invariant culture, so its decimal point never
+        // adds a comma.
+        slideDamp = float.Parse(strArr[7], CultureInfo.InvariantCulture);
         curveDirection = (CurveDirection)int.Parse(strArr[8]);
     }
 
