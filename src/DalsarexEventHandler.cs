@@ -45,15 +45,17 @@ public static class DalsarexEventHandler
     }
 
     /// <summary>
-    /// Only the earliest registered listener gets the event; later ones are never called here.
+    /// Every registered listener gets the event, in registration order.
     /// </summary>
     public static void FireEvent(DalsarexEvent evt)
     {
         LinkedListNode<ProcessEventLister> currentNode = gameEventList.First;
 
-        if (currentNode != null)
+        while (currentNode != null)
         {
+            LinkedListNode<ProcessEventLister> nextNode = currentNode.Next;
             currentNode.Value.ProcessEvent(evt);
+            currentNode = nextNode;
         }
     }
 }
