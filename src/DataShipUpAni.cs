@@ -47,6 +47,7 @@ using System.Security;
                 newEfx = srcData.newEfx,
                 uvOffsetMax = srcData.uvOffsetMax,
                 tmpAniType = srcData.tmpAniType,
+                aniType = srcData.aniType,
 
             };
         }
