@@ -82,6 +82,9 @@ public class DataStartItem
             startItemCoverId = srcData.startItemCoverId,
             starItemPrice = srcData.starItemPrice,
             startItemIsHighLayer = srcData.startItemIsHighLayer,
+            startItemModes = srcData.startItemModes == null ? null : new List<int>(srcData.startItemModes),
+            ladderClassify = new SpawnBase { id = srcData.ladderClassify.id, para = srcData.ladderClassify.para },
+            itemPrice = new SpawnBase { id = srcData.itemPrice.id, para = srcData.itemPrice.para },
         };
     }
 }
