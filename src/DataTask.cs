@@ -95,6 +95,10 @@ public class DataTask
             taskUiReward = srcData.taskUiReward,
             taskGroup = srcData.taskGroup,
             taskWeight = srcData.taskWeight,
+            rewardLocal = srcData.rewardLocal,
+            groupArgs = srcData.groupArgs,
+            ConditionLang = srcData.ConditionLang,
+            maxValue = srcData.maxValue,
         };
     }
 
