@@ -36,9 +36,6 @@ public class DataLeagueReward
             rewardList.Add(ResourceManager.PackRewardBasePara(new RewardItem(strs[i])));
     }
 
-    /// <summary>
-    /// rewardList is not copied, so the clone starts with an empty list.
-    /// </summary>
     public static DataLeagueReward DeepClone(DataLeagueReward srcData)
     {
         DataLeagueReward cloneData = new DataLeagueReward()
@@ -48,7 +45,8 @@ public class DataLeagueReward
             leagueRank = srcData.leagueRank,
             scoreUiReward = srcData.scoreUiReward,
             rewardId = srcData.rewardId,
-            leagueAdvantage = srcData.leagueAdvantage
+            leagueAdvantage = srcData.leagueAdvantage,
+            rewardList = new List<RewardLocalBase>(srcData.rewardList)
         };
         return cloneData;
     }

@@ -10,7 +10,7 @@ public class DataVipTencentReward
         Onece = 4
     }
     /// <summary>
-    /// state is not read from XML, so every new instance starts as Normal (0).
+    /// state is not read from XML, so every instance loaded from XML starts as Normal (0).
     /// </summary>
     public enum State
     {
@@ -49,6 +49,8 @@ public class DataVipTencentReward
             tencentLevel = srcData.tencentLevel,
             uiReward = srcData.uiReward,
             rewardId = srcData.rewardId,
+            rewardList = new List<RewardLocalBase>(srcData.rewardList),
+            state = srcData.state,
         };
     }
 
