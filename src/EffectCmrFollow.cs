@@ -12,9 +12,8 @@ public class EffectCmrFollow : MonoBehaviour
         }
         if (!cmr2DShader)
         {
-            // GetComponentInParent checks this object first, so it can return the same camera as
-            // cmrSelf.
-            cmr2DShader = this.GetComponentInParent<Camera>();
+            // The search starts at the parent, so this object's own camera (cmrSelf) is skipped.
+            cmr2DShader = transform.parent.GetComponentInParent<Camera>();
         }
 
         SetEffectSplitArgs();//控制2d特效层级相关
