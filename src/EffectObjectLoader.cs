@@ -27,7 +27,7 @@ public static class EffectObjectLoader
             return null;
         }
         GameObject effectObj;
-        if (!EffectObjectLoader.effectObjectDict.TryGetValue(loadType, out effectObj))
+        if (!EffectObjectLoader.effectObjectDict.TryGetValue(loadType, out effectObj) || effectObj == null)
         {
             // The enum member's name doubles as the prefab name under EFFECT_PATH.
             UnityEngine.Object resObj = GameAssetManager.getInstance().LoadPrefab(GlobalConstant.EFFECT_PATH, loadType.ToString());
