@@ -29,8 +29,8 @@ public class EquipInfo
 
     public bool IsOwned
     {
-        // True when Inst is null or empty.
-        get { return string.IsNullOrEmpty(Inst);}
+        // True when Inst is neither null nor empty.
+        get { return !string.IsNullOrEmpty(Inst);}
     }
 
     public DataEquipBase BaseProp { get; private set; }
