@@ -129,8 +129,8 @@ public static class ExtensionFunction
 
     public static void SetParent(this Component go, Component parent)
     {
-        // Makes go a sibling of parent, since it takes parent's own parent.
-        go.transform.parent = parent.transform.parent;
+        // Makes go a child of parent.
+        go.transform.parent = parent.transform;
     }
 
     public static void AddEvent(this Button btn, UnityAction act)
