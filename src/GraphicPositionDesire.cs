@@ -75,6 +75,8 @@ public class GraphicPositionDesire : GraphicDesire
     void OnGrahpicParentChange(bool backToOrigin)
     {
         this.Kill();
+        // The next press takes the rest position again, under the new parent.
+        mTween = null;
     }
 
     void OnPointEnter()
@@ -83,9 +85,9 @@ public class GraphicPositionDesire : GraphicDesire
 
     void OnPointDown()
     {
-        // The position is captured at press time, so the up tween returns to where the press
-        // began.
-        loc = graphicRct.anchoredPosition;
+        // The rest position is captured at the first press, so the up tween returns to where
+        // that press began.
+        if (mTween == null) loc = graphicRct.anchoredPosition;
         var tween = Set(loc + pressedOffset);
         tween.OnComplete(OnDownCompleted);
     }
