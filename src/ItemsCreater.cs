@@ -58,13 +58,14 @@ public class ItemsCreater : MonoBehaviour
     public Coroutine Create(List<GameObject> origin, int realLth,
         GameObject temp, Transform parent, ItemCretaterDel onItemCreater, System.Action onComplete)
     {
-        // Here name refers to the inherited object name, so the jobs are keyed by this
-        // GameObject's name.
-        StopCoroutine(name);
+        // Jobs are keyed by the origin list, so only a new sync of the same list cancels the
+        // earlier one.
+        string key = "origin" + origin.GetHashCode();
+        StopCoroutine(key);
 
         Coroutine cor = StartCoroutine(SyncDynamicScrList(origin, realLth, temp, parent, onItemCreater, onComplete));
 
-        AddToDict(name, cor);
+        AddToDict(key, cor);
 
         return cor;
     }
