@@ -90,6 +90,7 @@ public class HighWallModel : ObstacleModelBase
         {
             colliderArr[i].enabled = true;
         }
+        _isCracked = false;
     }
 
     public override void DisableCollider()

@@ -23,8 +23,8 @@ public class LowWallModel : ObstacleModelBase
 
     void Update()
     {
-        // Guards Update because the renderer may be unset on this prefab; ShowObstacle,
-        // HideObstacle and SetLayer4Guide have no such guard.
+        // Guards Update because the renderer may be unset on this prefab; ShowObstacle
+        // and SetLayer4Guide have no such guard.
         if (wallRenderer == null)
         {
             return;
@@ -83,7 +83,7 @@ public class LowWallModel : ObstacleModelBase
 
     public override void HideObstacle()
     {
-        wallRenderer.gameObject.SetActive(false);
+        if (wallRenderer != null) wallRenderer.gameObject.SetActive(false);
         perfectTrigger.gameObject.SetActive(false);
         goodTrigger.gameObject.SetActive(false);
     }
@@ -95,6 +95,7 @@ public class LowWallModel : ObstacleModelBase
             return;
         }
         collider.enabled = true;
+        _isCracked = false;
 
         // Re-enables every explode piece as well, so a reused wall shows all its fragments again.
         for (int i = 0; i < explodeGoArr.Length; i++)
