@@ -75,8 +75,8 @@ public class LuaUILayout : LuaUIWidget
 
     public LuaUIObject GetElement(int slot)
     {
-        // Throws for a slot outside the list; before the first SetLayoutCount call the list is
-        // still null.
+        // Throws for a slot outside the list.
+        Init();
         return mLayoutList[slot];
     }
 }
