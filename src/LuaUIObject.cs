@@ -358,9 +358,12 @@ public class LuaUIObject : LuaUIBase
         }
         else
         {
-            // This turns a local offset into a world direction and does not add the parent's
-            // position.
-            transform.position = target.transform.parent.TransformDirection(target.transform.localPosition + offset);
+            // This turns the target's local position plus the offset into a world point through
+            // the target's parent, if it has one.
+            Transform targetParent = target.transform.parent;
+            transform.position = targetParent != null
+                ? targetParent.TransformPoint(target.transform.localPosition + offset)
+                : target.transform.localPosition + offset;
         }
     }
 
