@@ -37,6 +37,7 @@ public class MainFunctionMoveEffect : MonoBehaviour
         fg.DOFade(1f, 1f).OnComplete(() =>
         {
             fg.Visible(false);
+            mEffectInfo = info;
             OnEffectComplte();
             LuaCavManager.OnBGRefresh();
         });

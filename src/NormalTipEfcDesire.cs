@@ -10,12 +10,17 @@ public class NormalTipEfcDesire : MonoBehaviour
 
     /// <summary>
     /// Scales to 1.1 over 0.3 s. The fade starts 0.1 s in and lasts 0.2 s, so both end at 0.3 s;
-    /// combine keeps the scale tween alive. Lua is called when the scale completes.
+    /// combine keeps the scale tween alive. Lua is called when the scale completes, also when
+    /// OnDisable has cleared the function in between.
     /// </summary>
     void Excute(object luaFunc)
     {
         mOnLuaFunc = luaFunc;
-        ani.DoTweenerScaleAni(new Vector3(1.1f, 1.1f, 1), 0.3f, Complete);
+        ani.DoTweenerScaleAni(new Vector3(1.1f, 1.1f, 1), 0.3f, () =>
+        {
+            mOnLuaFunc = luaFunc;
+            Complete();
+        });
         StartCoroutine(DelayPlay());
     }
 
