@@ -26,11 +26,10 @@ public class MainModelMoveEffect : MonoBehaviour
         effectGo.SetActive(true);
         effectGo.SendMessage("PlayEffect", SendMessageOptions.DontRequireReceiver);
 
-        // The coroutine reads mModelInfo one second later, after it is assigned below in this same
-        // call.
-        StartCoroutine(OnLockBreakComplete());
-
+        // The coroutine keeps its own copy of mModelInfo, which is assigned just before it starts.
         mModelInfo = modelInfo;
+
+        StartCoroutine(OnLockBreakComplete());
 
         GameManager.CurrEvent.enabled = false;
     }
@@ -41,8 +40,9 @@ public class MainModelMoveEffect : MonoBehaviour
     /// </summary>
     IEnumerator OnLockBreakComplete()
     {
+        LuaModelEffetInfo info = mModelInfo;
         yield return new WaitForSeconds(1f);
-        LuaCmdSender.OnLua(mModelInfo.onLua, mModelInfo.id);
+        LuaCmdSender.OnLua(info.onLua, info.id);
         GameManager.CurrEvent.enabled = true;
     }
 
