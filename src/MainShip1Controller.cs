@@ -80,7 +80,7 @@ public class MainShip1Controller : MonoBehaviour
         {
             showUvAni(newPartList[data.newPart], data.uvOffsetMax, () =>
             {
-                ChangePart(true, tmpData);
+                ChangePart(true, data);
             });
         }
 
