@@ -16,6 +16,7 @@ public class MultilayerSlider : MonoBehaviour {
 	private float minValue;
 
 	Coroutine tmpAniCor;
+	float curPercent;
 
 	/// <summary>
 	/// percent counts in layers. With 4 sprites, 0.6 makes 2.4 layers: front sprite index 2, back
@@ -32,6 +33,7 @@ public class MultilayerSlider : MonoBehaviour {
 		// Zero stays empty; any other value is raised to at least minValue.
 		float sliderValue = percent == 0 ? 0 : Math.Max(minValue, percent * sliderBgList.Count - frontValue);
 		slider.value = sliderValue;
+		curPercent = percent;
 		value.text = val;
 		topBg.sprite = sliderBgList[frontValue];
 		if(backValue >= 0)
@@ -49,7 +51,7 @@ public class MultilayerSlider : MonoBehaviour {
 		StopSliderAni();
 		// Coroutines cannot start on an inactive object, so in that case the value is set
 		// directly.
-		if(gameObject.activeSelf)
+		if(gameObject.activeInHierarchy)
 		{
 			tmpAniCor = StartCoroutine(SliderAni(percent, val));
 		}else
@@ -61,10 +63,10 @@ public class MultilayerSlider : MonoBehaviour {
 	IEnumerator SliderAni(float percent, string val)
 	{
 		// It steps by 0.05 every 0.1 s, and ends by setting the exact value, at once when the
-		// target is not above slider.value + 0.05.
-		while(percent > slider.value + 0.05f)
+		// target is not above the current overall percent + 0.05.
+		while(percent > curPercent + 0.05f)
 		{
-			SetSliderValue(slider.value + 0.05f, val);
+			SetSliderValue(curPercent + 0.05f, val);
 			yield return new WaitForSeconds(0.1f);
 		}
 		SetSliderValue(percent, val);
