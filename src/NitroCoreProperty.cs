@@ -61,8 +61,8 @@ public struct NitroCoreProperty
     //从消息包构造属性
     public void ConstructProperty(ByteMessage bm)
     {
-        // Each entry is an id followed by an int value. For an id not handled here, no value is
-        // read.
+        // Each entry is an id followed by an int value. For an id not handled here, the value is
+        // read and skipped.
         short length = bm.readArrLength();
         for (short i = 0; i < length; i++)
         {
@@ -82,6 +82,7 @@ public struct NitroCoreProperty
                     emissionSpeed = bm.readInt();
                     break;
                 default:
+                    bm.readInt();
                     break;
             }
         }
