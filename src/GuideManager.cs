@@ -146,11 +146,12 @@ public class GuideManager : MonoBehaviour
 
 		if (dataGuide.highlightObs == 1) {
 			// The nearest obstacle is moved to the Guide3D layer, and its old layer is kept so
-			// DoGuide can restore it; this assumes GetNearestObs returns an obstacle, since its
-			// layer is read straight away.
+			// DoGuide can restore it; with no obstacle in the group, none is highlighted.
 			_guideObsModel = ObstacleManager.getInstance ().GetNearestObs (RaceScene.getInstance ().GetYourPlayerController ().transform.position);
-			_oldObsLayer = _guideObsModel.gameObject.layer;
-			_guideObsModel.SetLayer4Guide (LayerMask.NameToLayer ("Guide3D"));
+			if (_guideObsModel != null) {
+				_oldObsLayer = _guideObsModel.gameObject.layer;
+				_guideObsModel.SetLayer4Guide (LayerMask.NameToLayer ("Guide3D"));
+			}
 		}
 		if (dataGuide.highlightNitroSlide == 1) {
 			// Parent and sibling index are saved before reparenting under the guide canvas, so the
@@ -215,7 +216,7 @@ public class GuideManager : MonoBehaviour
 		if (!isCurveGuide) {
 			cavGuideTrans.gameObject.SetActive(false);
 		}
-		if (dataGuide.highlightObs == 1) {
+		if (dataGuide.highlightObs == 1 && _guideObsModel != null) {
 			_guideObsModel.SetLayer4Guide (_oldObsLayer);
 			_guideObsModel = null;
 		}

@@ -397,6 +397,10 @@ public class ObstacleGroup : MonoBehaviour
 			}
 		}
 		// With no obstacles, nearestGo stays null.
+		if (nearestGo == null)
+		{
+			return null;
+		}
 		ObstacleModelBase obstacleModelBase = nearestGo.GetComponent<ObstacleModelBase>();
 		if (obstacleModelBase == null)
 		{
