@@ -126,9 +126,9 @@ public class ObstacleManager : MonoBehaviour
             obsGroup.RemoveObsGroup();
             PoolManager.Pools[DalsarexConstant.BP_OBS_POOL].Despawn(obsGroup.transform);
             obsGroup = obsGroup1;
-            obsGroup.gameObject.SetActive(true);
+            if (obsGroup != null) obsGroup.gameObject.SetActive(true);
             obsGroup1 = obsGroup2;
-            obsGroup1.gameObject.SetActive(true);
+            if (obsGroup1 != null) obsGroup1.gameObject.SetActive(true);
         }
     }
 
