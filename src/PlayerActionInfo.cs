@@ -249,12 +249,13 @@ public class PlayerActionInfo
     }
 
     /// <summary>
-    /// stepCount is not reset here, so the next snapshot may not go to slot 0.
+    /// stepCount is reset here, so the next snapshot goes to slot 0.
     /// </summary>
     public void ClearPlayerState()
     {
         playerStateList.Clear();
         animatorSpeedList.Clear();
+        stepCount = 0;
         for (int i = 0; i < animatorParamArr.Length; i++)
         {
             animatorParamArr[i].ResetData();
