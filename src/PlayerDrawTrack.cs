@@ -41,11 +41,12 @@ public class PlayerDrawTrack : MonoBehaviour
 
     void Update()
     {
-        // lastPos advances each time the character has moved at least cubeDistance, but no marker
-        // is placed, so only the starting marker is ever drawn.
+        // lastPos advances each time the character has moved at least cubeDistance, and a marker
+        // is placed at the new position.
         if (Vector3.Distance(lastPos, transform.position) >= cubeDistance)
         {
             lastPos = transform.position;
+            DrawTrackCube(lastPos);
         }
     }
 }
