@@ -21,6 +21,7 @@ public class PlayerSkillController : MonoBehaviour {
 
     private RacePlayerSkillInfo _nitroSkillInfo;
     private Coroutine _nitroCoroutine;
+    private List<Coroutine> _nitroCoroutineList = new List<Coroutine>();
 
     /// <summary>
     /// Needs InitSkillInfo to have run first, since _raceInfo and _racePlayerInfo are read here.
@@ -111,10 +112,13 @@ public class PlayerSkillController : MonoBehaviour {
                     // value -1 means nitro stopped. It cancels any pending delayed start, then
                     // ends the effect.
                     if (value == -1) {
-                        if (_nitroCoroutine != null) {
-                            StopCoroutine(_nitroCoroutine);
-                            _nitroCoroutine = null;
+                        for (int j = 0; j < _nitroCoroutineList.Count; j++) {
+                            if (_nitroCoroutineList[j] != null) {
+                                StopCoroutine(_nitroCoroutineList[j]);
+                            }
                         }
+                        _nitroCoroutineList.Clear();
+                        _nitroCoroutine = null;
                         DoEndSkillEffect(skillInfo);
                     } else {
                         // triggerValue 0 starts at once; any other value is a delay in seconds
@@ -123,6 +127,7 @@ public class PlayerSkillController : MonoBehaviour {
                             DoStartSkillEffect(skillInfo);
                         } else {
                             _nitroCoroutine = StartCoroutine(DoNitroTriggerCoroutine(skillInfo));
+                            _nitroCoroutineList.Add(_nitroCoroutine);
                         }
                     }
                 } else {
@@ -231,6 +236,7 @@ public class PlayerSkillController : MonoBehaviour {
                     break;
                 case SkillEffectType.NitroSpeed:
                     _racePlayerInfo.nitroMgr.nitroSpeed = skillInfo.oldValue;
+                    _playerController.RefreshNitroSpeed();
                     break;
                 case SkillEffectType.NitroHp:
                     _racePlayerInfo.nitroMgr.nitroHpConsumeSpeed = skillInfo.oldValue;
