@@ -121,17 +121,20 @@ public class ProtoFileLog
         {
             Directory.CreateDirectory(stageDirPath);
         }
-        // The log text itself is used as the file name, so each entry opens its own file.
-        string fileName = stageDirPath + "/" + value;
+        // The log text, with characters not allowed in file names replaced, is used as the file
+        // name, so each entry opens its own file.
+        string fileName = stageDirPath + "/" + string.Join("_", value.Split(Path.GetInvalidFileNameChars()));
         return new FileStream(fileName, FileMode.OpenOrCreate);
     }
 
     private void Write(GameStage stage, string var)
     {
-        FileStream fs = OpenLogFile(stage, var);
-        byte[] bytes = System.Text.Encoding.Default.GetBytes(var);
-        fs.Write(bytes, 0, bytes.Length);
-        fs.Flush();
+        using (FileStream fs = OpenLogFile(stage, var))
+        {
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(var);
+            fs.Write(bytes, 0, bytes.Length);
+            fs.Flush();
+        }
     }
 
 }
