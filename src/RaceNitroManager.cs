@@ -156,8 +156,8 @@ public class RaceNitroManager
 
     public void RemoveNitroConsumeFactor(float value)
     {
+        nitroConsumeSpeed /= nitroConsumeFactor;
         nitroConsumeFactor /= (1 + value);
-        nitroConsumeSpeed *= nitroConsumeFactor;
     }
 
     /// <summary>
