@@ -31,6 +31,7 @@ public class RaceRankingItem : UIScriptItem, IItems<RankLevelInfo> {
         }
         else
         {
+            rank_Text.gameObject.SetActive(true);
             uGUIPlayTool.LoadTextruePrefab("Rank/rank_icon_default", rank_Img);
             rank_Text.text = info.rankNo.ToString();
         }

@@ -1092,6 +1092,7 @@ public class UIRacePlayerController : MonoBehaviour
 							}
 							else
 							{
+								rankText.gameObject.SetActive(true);
 								uGUIPlayTool.LoadTextruePrefab("Rank/rank_icon_default", bgImage, true);
 								rankText.text = info.levelRankList[i].rankNo.ToString();
 							}
