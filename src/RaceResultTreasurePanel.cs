@@ -40,9 +40,9 @@ public class RaceResultTreasurePanel : UIScriptModule
         TreasureSpaceInfo tsInfo = TreasureSpaceManager.getInstance().GetTSInfo();
 
         scoreText.text = pInfo.curScore.GetValue().ToString();
-        // Score bonus is stored as a multiplier, e.g. 1.25 shows +25%; CeilToInt rounds any
-        // fraction up.
-        extraScorePercentText.text = ConfigDataModel.getInstance().GetBpWordById("tip_attr_1018") + "+" + Mathf.CeilToInt((pInfo.extraPercentScore.GetValue() - 1) * 100) + "%";
+        // Score bonus is stored as a multiplier, e.g. 1.25 shows +25%; RoundToInt rounds to the
+        // nearest whole percent.
+        extraScorePercentText.text = ConfigDataModel.getInstance().GetBpWordById("tip_attr_1018") + "+" + Mathf.RoundToInt((pInfo.extraPercentScore.GetValue() - 1) * 100) + "%";
 
         if (pInfo.isBestScore)
         {
@@ -64,14 +64,14 @@ public class RaceResultTreasurePanel : UIScriptModule
             reward.rewardNum = pInfo.curEnergy.GetValue();
             // Energy and gold bonuses are stored as plain fractions, unlike the score multiplier,
             // e.g. 0.3 shows +30%.
-            extraGoldPercentText.text = ConfigDataModel.getInstance().GetBpWordById("name_item_1013") + "+" + Mathf.CeilToInt((pInfo.extraPercentEnergy.GetValue()) * 100) + "%";
+            extraGoldPercentText.text = ConfigDataModel.getInstance().GetBpWordById("name_item_1013") + "+" + Mathf.RoundToInt((pInfo.extraPercentEnergy.GetValue()) * 100) + "%";
         }
         else
         {
             reward.rewardType = 1;
             reward.rewardId = 1001;
             reward.rewardNum = pInfo.curGold.GetValue();
-            extraGoldPercentText.text = ConfigDataModel.getInstance().GetBpWordById("name_item_1001") + "+" + Mathf.CeilToInt((pInfo.extraPercentGold.GetValue()) * 100) + "%";
+            extraGoldPercentText.text = ConfigDataModel.getInstance().GetBpWordById("name_item_1001") + "+" + Mathf.RoundToInt((pInfo.extraPercentGold.GetValue()) * 100) + "%";
         }
 
         RewardLocalBase r1 = ResourceManager.PackRewardBasePara(reward);

@@ -193,8 +193,8 @@ public class TreasureView : UIScriptBase
                 RuleText.text = ExtensionFunction.ReplaceSymbol(ExtensionFunction.GetLanguage("dalsarex_title_" + _curInfo.pieceRabbitId));
             }
             DescText.text = ExtensionFunction.ReplaceSymbol(ExtensionFunction.GetLanguage("gold_title_3"));
-            // The factor is a fraction shown as a percent rounded up: 0.125 gives "+13%".
-            extraDes = ConfigDataModel.getInstance().GetBpWordById("name_item_1001") + "+" + Mathf.CeilToInt(_curInfo.extraFactor * 100) + "%";
+            // The factor is a fraction shown as the nearest whole percent: 0.3 gives "+30%".
+            extraDes = ConfigDataModel.getInstance().GetBpWordById("name_item_1001") + "+" + Mathf.RoundToInt(_curInfo.extraFactor * 100) + "%";
         }
         else if (_curInfo.tsType == TreasureSpaceType.Energy)
         {
@@ -209,10 +209,10 @@ public class TreasureView : UIScriptBase
                 RuleText.text = ExtensionFunction.ReplaceSymbol(ExtensionFunction.GetLanguage("dalsarex_title_" + _curInfo.pieceRabbitId));
             }            
             DescText.text = ExtensionFunction.ReplaceSymbol(ExtensionFunction.GetLanguage("energy_title_3"));
-            extraDes = ConfigDataModel.getInstance().GetBpWordById("name_item_1013") + "+" + Mathf.CeilToInt(_curInfo.extraFactor*100) + "%";  
+            extraDes = ConfigDataModel.getInstance().GetBpWordById("name_item_1013") + "+" + Mathf.RoundToInt(_curInfo.extraFactor*100) + "%";  
         }
         lbExtraPercent.text = extraDes;
-        lbExtraScorePercent.text = ConfigDataModel.getInstance().GetBpWordById("tip_attr_1018") + "+" + Mathf.CeilToInt(_curInfo.scoreFactor*100) + "%";
+        lbExtraScorePercent.text = ConfigDataModel.getInstance().GetBpWordById("tip_attr_1018") + "+" + Mathf.RoundToInt(_curInfo.scoreFactor*100) + "%";
         lbScore.text = _curInfo.bestScore.ToString();
         if (_curInfo.pieceRabbitId == 0)
         {
