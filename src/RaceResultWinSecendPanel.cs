@@ -485,6 +485,10 @@ public class RaceResultWinSecendPanel : UIScriptModule
         RaceInfo raceInfo = RaceManager.getInstance().raceInfo;
         bool isRankRace = raceInfo.isRankRace;
         ScaleTween(ScoreScoreBar, 0.3f);
+        foreach (RaceRankingItem rankingItem in raceRankingItem)
+        {
+            ExtensionFunction.Visible(rankingItem, true);
+        }
         for (int i = 0; i < RankItemList.Count; i++)
         {
             ScaleTween(RankItemList[i].transform, 0.3f).SetDelay((float)i * 0.3f);
