@@ -59,15 +59,15 @@ public class ScaleParticles : MonoBehaviour
 
         foreach (ParticleSystem effect in effects)
         {
-            // magnitude of a uniform scale s is s times about 1.732, so at ScaleSize 1 a start
-            // size of 2 becomes about 3.46.
-            effect.startSize = initialSizes[index++] * gameObject.transform.localScale.magnitude;            
+            // A uniform scale s multiplies each stored value by s, so at ScaleSize 1 a start
+            // size of 2 stays 2.
+            effect.startSize = initialSizes[index++] * ScaleSize;            
             
             ParticleSystemRenderer renderer = effect.GetComponent<ParticleSystemRenderer>();
             if (renderer)
             {
-                renderer.lengthScale = initialSizes[index++] * gameObject.transform.localScale.magnitude;
-                renderer.velocityScale = initialSizes[index++] * gameObject.transform.localScale.magnitude;
+                renderer.lengthScale = initialSizes[index++] * ScaleSize;
+                renderer.velocityScale = initialSizes[index++] * ScaleSize;
             }
         }
     }
