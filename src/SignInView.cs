@@ -48,6 +48,7 @@ public class SignInView : UIScriptModule
 
     private DateTime currentTime;
     private bool shouldReward;
+    private string middleDescriptionBase;
 
     private const string DAILY_SIGN = "daily_Sign";
     private const string DAILY_REWARD = "daily_Reward";
@@ -120,8 +121,12 @@ public class SignInView : UIScriptModule
             RewardItem rewardItem = new RewardItem(itemStr);
             RewardLocalBase rewardBase = ResourceManager.PackRewardBasePara(rewardItem);
             middle_Icon.ShowIcon(rewardBase);
-            // Appends to the existing text, so each successful callback adds another " xN" suffix.
-            middleDescription_Text.text += " x" + dailySignInfo.totalSignInInfo.reward_Count;
+            // Appends the count to the original text, so only one " xN" suffix is ever shown.
+            if (middleDescriptionBase == null)
+            {
+                middleDescriptionBase = middleDescription_Text.text;
+            }
+            middleDescription_Text.text = middleDescriptionBase + " x" + dailySignInfo.totalSignInInfo.reward_Count;
             string middleConditionStr = string.Format(ExtensionFunction.GetLanguage("invite_title_41"), "<color=#FF0000>" + dailySignInfo.totalSignInInfo.target_Count + "</color>");
             middleCondition_Text.text = middleConditionStr;
 
