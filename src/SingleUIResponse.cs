@@ -133,6 +133,11 @@ ISubmitHandler, ICancelHandler
         if (isExit)
         {
             GameArgEvent gEvent = ee as GameArgEvent;
+            if (gEvent == null)
+            {
+                gEvent = new GameArgEvent();
+                eventList[eventList.IndexOf(ee)] = gEvent;
+            }
             gEvent._AddListener(action, type);
         }
         else
@@ -155,6 +160,11 @@ ISubmitHandler, ICancelHandler
         if (isExit)
         {
             GameArgEvent<T> gEvent = ee as GameArgEvent<T>;
+            if (gEvent == null)
+            {
+                gEvent = new GameArgEvent<T>();
+                eventList[eventList.IndexOf(ee)] = gEvent;
+            }
             gEvent._AddListener(action,para, type);
         }
         else
