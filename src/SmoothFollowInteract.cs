@@ -119,7 +119,7 @@ public class SmoothFollowInteract : MonoBehaviour {
 		//设置截图摄像机区域
 		camera.rect = rect;
 		//设置视野
-		camera.fieldOfView = viewFieldDefault;
+		camera.fieldOfView = viewField;
 		//设置生效
 		camera.enabled = true;
 		//记录角度
