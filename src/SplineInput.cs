@@ -657,7 +657,7 @@ public class SplineInput : MonoBehaviour {
     }
 	
 	public void PutPlayerToWp(int wpIndex, Vector3 diff){
-		AIWaypoint wp = waypointList[currentWaypointIndex - 1];
+		AIWaypoint wp = waypointList[wpIndex];
 
         transform.position = wp.transform.position + diff;
 	}
