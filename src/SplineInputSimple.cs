@@ -180,10 +180,10 @@ public class SplineInputSimple : MonoBehaviour
                 NextWaypoint();
                 if(IsLastWP()) 
                 {
-                    // When FinishOneLoop returns false (path not looping), stop this frame before
-                    // indexing past the end of the list.
+                    // When FinishOneLoop returns false (path not looping) or leaves the index off
+                    // the end, stop this frame before indexing past the end of the list.
                     bool isNext = FinishOneLoop();
-                    if(!isNext)
+                    if(!isNext || IsLastWP())
                         return;
                 }
                 wpTransform = waypointList[currentWaypointIndex].transform;
