@@ -167,6 +167,8 @@ public class TaskProtoMgr : MonoBehaviour
                     GameManager.CurrEvent.enabled = true;
                 }            
                 lastUnRecProMch.Stop();
+                mTaskUnRecList.Clear();
+                lastWaitRecTaskId = -1;
             }
         }
     }
