@@ -40,11 +40,12 @@ public class TravalRabbitSlot : MonoBehaviour
     public void Rest()
     {
         ItsOn = false;
+        ShowOn(false);
 
         if (Info != null)
         {
-            // Discards the pending choice before hiding; with CurState reset first, ShowOn finds
-            // nothing to hide unless State is On.
+            // Hides while the pending choice is still set, then discards it; ShowOn runs again
+            // below for a saved State of On.
             Info.CurState = Info.State;
         }
 
