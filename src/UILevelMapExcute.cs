@@ -519,8 +519,11 @@ public class UILevelMapExcute : UIScriptBase
 				131
 			}
 		};
-		int result = 100;
-		dictionary.TryGetValue(chapterId, out result);
+		int result;
+		if (!dictionary.TryGetValue(chapterId, out result))
+		{
+			result = 100;
+		}
 		return result;
 	}
 
