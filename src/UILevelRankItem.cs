@@ -67,8 +67,9 @@ public class UILevelRankItem : UIScriptItem
         }
         else {
             uGUIPlayTool.LoadTextruePrefab("Rank/rank_icon_default", imgRank, true);
-            // The text object is not re-enabled here, so a pooled row that once showed rank 1 to 3
-            // keeps the number hidden.
+            // The text object is re-enabled here, so a pooled row that once showed rank 1 to 3
+            // shows the number again.
+            txtRank.gameObject.SetActive(true);
             txtRank.text = srvInfo.rankNo.ToString();
         }
         
