@@ -67,9 +67,9 @@ public class UIMallExcute : UIScriptBase
 			// Parameter layout: [0] tab type as int, [1] item position used to scroll the list in
 			// ShowMallPage.
 			MallGoodType tabType = (MallGoodType)(int)objs[0];
-			// On the first open the tab is set and shown directly, bypassing OnTabClick's same-tab
-			// early return.
-			if (firstOpen)
+			// On the first open, or when the tab is already current, the tab is set and shown
+			// directly, bypassing OnTabClick's same-tab early return.
+			if (firstOpen || tabType == currMallType)
 			{
 				currMallType = tabType;
 				ShowMallPage(tabType);
