@@ -28,8 +28,8 @@ public class UIPlayerFriendItem : UIScriptItem
             }
             else
             {
-                // playerId is still the previous value here, since it is only updated below.
-                HeadPicManager.getInstance().ShowHeadPic(icon, iconString[1], playerId);
+                // The playerId field is only updated below, so the incoming id is used here.
+                HeadPicManager.getInstance().ShowHeadPic(icon, iconString[1], friendInfo.playerId);
             }
         }
 		name.text = friendInfo.playerName;
