@@ -460,9 +460,6 @@ public partial class UIPlayerInfoExcute : UIScriptBase
                 button.ResetArgEvent<string>(OnFriendAddRequest, otherInfo.playerId, UnityEngine.EventSystems.EventTriggerType.PointerClick);
             }
             btnQuit.gameObject.SetActive(false);
-            // Hides the friend button again right after it may have been shown and bound, so it
-            // ends hidden in every case.
-            uGUIPlayTool.ToggleVisible(button, false);
             uGUIPlayTool.ToggleVisible(support_Button, false);
             uGUIPlayTool.ToggleVisible(like_Button, true);
             uGUIPlayTool.ToggleVisible(invite_Button, false);
