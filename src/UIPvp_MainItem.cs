@@ -24,7 +24,7 @@ public class UIPvp_MainItem : UIScriptItem {
 	{
 		priceIcon.ShowIcon(info.priceType, info.priceNum, false);
 		rewardIcon.ShowIcon(info.rewardType, info.rewardNum);
-		response.AddEvent(()=>{
+		response.ResetEvent(()=>{
 			script.OnPvpEnter(info.priceType, info.priceNum);
 		}, EventTriggerType.PointerClick);
 	}
