@@ -37,6 +37,7 @@ public class UIRaceTargetPanel : MonoBehaviour
    public void ShowSelf()
    {
       gameObject.SetActive(true);
+      if (_rectTransform == null) _rectTransform = GetComponent<RectTransform>();
       // Bounces into view at y -112 after a 1.5 s delay.
       _rectTransform.DOAnchorPosY(-112f, 0.8f, false).SetEase(Ease.OutBounce).SetDelay(1.5f);
    }
