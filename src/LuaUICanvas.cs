@@ -57,8 +57,11 @@ public class LuaUICanvas : LuaUIBase
             // the render handling runs only once it is already visible.
             if (!Visible)
             {
-                mInit = true;
-                Visible = true;
+                if (value)
+                {
+                    mInit = true;
+                    Visible = true;
+                }
             }
             else
             {

@@ -125,13 +125,16 @@ public class UIScriptBase : UGUIBase {
 	
 	//主要给斗技、战队、排位赛、大乱斗、天庭等内容时用 
 	public virtual bool RenderViewInRace{
-		// A hidden panel is only made visible here and its layout reset. Position, render and
-		// close run only when it is already visible.
+		// A hidden panel is only made visible here, when asked to show, and its layout reset.
+		// Position, render and close run only when it is already visible.
 		set{
             if (!this.Visible)
             {
-                mInit = false;
-                this.Visible = true;
+                if (value)
+                {
+                    mInit = false;
+                    this.Visible = true;
+                }
             }
             else
             {
@@ -159,8 +162,11 @@ public class UIScriptBase : UGUIBase {
 		{
             if (!this.Visible)
             {
-                mInit = false;
-                this.Visible = true;
+                if (value)
+                {
+                    mInit = false;
+                    this.Visible = true;
+                }
             }
             else
             {
