@@ -293,12 +293,16 @@ public class UITipMsgExcute : UIScriptBase
     }
 
     /// <summary>
-    /// Restores the plain pop on the left button so a diamond or cancel callback from this render
-    /// does not stay for the next one.
+    /// Restores the plain pop on the left and middle buttons so a diamond, cancel or ok callback
+    /// from this render does not stay for the next one.
     /// </summary>
     protected override void CloseOnRender()
     {
         leftBtn.ResetEvent(() =>
+        {
+            LuaCavManager.PopCavNode(1);
+        }, EventTriggerType.PointerClick);
+        middle.ResetEvent(() =>
         {
             LuaCavManager.PopCavNode(1);
         }, EventTriggerType.PointerClick);
