@@ -70,6 +70,7 @@ public class UIToggleSelect : MonoBehaviour
 		Debug.Log(base.name + "HandClick");
 		ExtensionFunction.Visible(this.fg, open);
 		ExtensionFunction.Visible(this.bg, !open);
+		this.curIsOn = open;
 		if (doAct)
 		{
 			this.toggleEvent.Invoke(open);
