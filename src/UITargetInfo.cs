@@ -109,7 +109,7 @@ public class UITargetInfo : MonoBehaviour {
             return;
 
         // A coroutine cannot start on an inactive object, so the result is kept for ShowAct.
-        if (!this.gameObject.activeSelf)
+        if (!this.gameObject.activeInHierarchy)
         {
             alreadyResult = 1;
             Debug.Log("hahah");
@@ -127,7 +127,7 @@ public class UITargetInfo : MonoBehaviour {
 
     public void ShowFail()
     {
-        if (!this.gameObject.activeSelf)
+        if (!this.gameObject.activeInHierarchy)
         {
             alreadyResult = 2;
             return;

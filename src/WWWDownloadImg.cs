@@ -52,7 +52,7 @@ public class WWWDownloadImg : MonoBehaviour
         
         // Coroutines cannot start on an inactive object, so the request is stored and replayed in
         // OnEnable.
-        if (gameObject.activeSelf)
+        if (gameObject.activeInHierarchy)
         {
             //keep one coroutine only
             if (downCoroutine != null)
