@@ -39,6 +39,10 @@ public class HubTests
             Assert.True(Shows(run, "BgmGo(Clone)", "playing=False"));
             run.Click(config + "Bgm");
             Assert.True(Shows(run, "BgmGo(Clone)", "playing=True"));
+            run.Click(config + "Bgm");
+            run.Click(config + "Bgm");                                          // off and at once on again: the music stays
+            run.Run("wait 3");
+            Assert.Contains("playing=True", run.Run("show BgmGo(Clone)"));
             run.Click(config + "Scene/High");
             run.Click(config + "Language/chs");
             run.Click(config + "Panel/Confirm");
@@ -155,7 +159,7 @@ public class HubTests
     }
 
     [Fact]
-    public void C3_TheProfileChangesItsPortraitAndAnotherPlayerIsLiked()
+    public void C3_TheProfileChangesItsPortraitAnotherPlayerIsLikedAndAStrangerIsAskedToBeAFriend()
     {
         using (GameRun run = new GameRun())
         {
@@ -176,6 +180,11 @@ public class HubTests
             run.Click(info + "Like");
             Assert.True(Shows(run, info + "Likes/Count", "text=\"1\""));
             Assert.Equal(new[] { "100001" }, run.Server.GetPlayer("racer2").LikedBy.ToArray());
+            run.Click(info + "Close");
+            run.Click("HomelandWin/Hang/Cav_Rank/List/Grid/child1003/Icon");    // Hopper is no friend of racer1's
+            Assert.True(Shows(run, info + "Head", "Hopper"));
+            run.Click(info + "AddFriend");
+            Assert.True(run.WaitUntil(() => run.Server.GetPlayer("racer4").Mails.Any(m => m.Type == 1 && m.From == "100001"), 10));
         }
     }
 

@@ -32,7 +32,9 @@ public class ShopTests
             Assert.True(Shows(run, Pop + "Cav_RewardPopLua", "Gold x200"));
             Assert.True(Shows(run, TopBar + "wGold", "\"5200\""));
             Assert.Contains("Next check-in", run.Run("show " + Pop + "Cav_SignIn/View/Sign/CantSign"));
-            Assert.Contains("Count  text=\"1/7\"", run.Run("show " + Pop + "Cav_SignIn/View/Sign/Total"));
+            string total = run.Run("show " + Pop + "Cav_SignIn/View/Sign/Total");
+            Assert.Contains("Count  text=\"1/7\"", total);
+            Assert.Contains("text=\"Total reward x50\"", total);                // the count once, after the sign as before it
             Assert.Equal(new List<DateTime> { DateTime.Today }, p.SignedDays);
             Assert.Equal(5200, p.Assets[1001]);
         }
