@@ -74,7 +74,7 @@ public class TravalChoseItem : MonoBehaviour, IItems<TravalFrdInfo>
 
     void InitBtnEvent()
     {
-        // Registered again on every Init, so reused items may receive repeated handlers.
+        // Registered again on every Init; AddEvent clears the earlier listener, so the handler is replaced.
         Btn.AddEvent(() =>
         {
             if (State == TravalRabbitType.On)

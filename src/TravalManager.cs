@@ -526,8 +526,8 @@ public class TravalManager : UIScriptBase {
 		
         if (open)
         {
-            // AddEvent is called on every open, so a window opened many times may stack handlers,
-            // depending on AddEvent.
+            // AddEvent is called on every open, so the handlers stack, but SingleUIResponse runs only
+            // the first click entry, so a click still acts once.
             PostcardBtn.AddEvent(() => Message_Traval.SendMessageTraval(5104, null), EventTriggerType.PointerClick);
             GoBtn.AddEvent(GoTravel, EventTriggerType.PointerClick);
             foreach (TravalRabbitSlot slot in MyRabbitSlots)
