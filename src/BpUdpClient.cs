@@ -71,17 +71,17 @@ public class BpUdpClient
 		{
 			try
 			{
-				byte[] array = _udp.Receive(ref _ipEndpoint);
-				int num = array.Length;
-				if (num <= 0)
+				byte[] received = _udp.Receive(ref _ipEndpoint);
+				int length = received.Length;
+				if (length <= 0)
 				{
 					_udp.Close();
 					_udp = null;
 					break;
 				}
-				byte[] array2 = new byte[num];
-				Array.Copy(array, 0, array2, 0, num);
-				list.AddRange(array2.ToList());
+				byte[] chunk = new byte[length];
+				Array.Copy(received, 0, chunk, 0, length);
+				list.AddRange(chunk.ToList());
 				SplitPackage(list);
 			}
 			catch (Exception)
@@ -100,43 +100,41 @@ public class BpUdpClient
 
 	private void SplitPackage(List<byte> cacheByte)
 	{
-		byte[] array = cacheByte.ToArray();
-		int num = 0;
-		for (int i = 0; i < array.Length; i = i + PACK_HEAD_LENTH + BitConverter.ToInt32(array, i) - PACK_HEAD_LENTH)
+		byte[] cached = cacheByte.ToArray();
+		int consumed = 0;
+		for (int i = 0; i < cached.Length; i = i + PACK_HEAD_LENTH + BitConverter.ToInt32(cached, i) - PACK_HEAD_LENTH)
 		{
-			byte[] array2 = new byte[PACK_HEAD_LENTH];
-			if (i + PACK_HEAD_LENTH > array.Length)
+			byte[] head = new byte[PACK_HEAD_LENTH];
+			if (i + PACK_HEAD_LENTH > cached.Length)
 			{
 				break;
 			}
-			Array.Copy(array, i, array2, 0, PACK_HEAD_LENTH);
-			int num2 = BitConverter.ToInt32(array2, 0);
-			if (num2 < PACK_HEAD_LENTH + 2)
+			Array.Copy(cached, i, head, 0, PACK_HEAD_LENTH);
+			int packLength = BitConverter.ToInt32(head, 0);
+			if (packLength < PACK_HEAD_LENTH + 2)
 			{
 				cacheByte.Clear();
 				return;
 			}
-			if (array.Length - i >= num2)
+			if (cached.Length - i >= packLength)
 			{
-				int num3 = num2 - PACK_HEAD_LENTH;
-				byte[] array3 = new byte[num3];
-				int num4 = i + PACK_HEAD_LENTH;
-				Array.Copy(array, num4, array3, 0, num3);
-				ByteMessage byteMessage = new ByteMessage(array3);
-				short num5 = byteMessage.actId = byteMessage.readShort();
-				int num6 = num2;
+				int bodyLength = packLength - PACK_HEAD_LENTH;
+				byte[] body = new byte[bodyLength];
+				Array.Copy(cached, i + PACK_HEAD_LENTH, body, 0, bodyLength);
+				ByteMessage byteMessage = new ByteMessage(body);
+				byteMessage.actId = byteMessage.readShort();
 				lock (RES_LOCK)
 				{
 					responseList.Add(byteMessage);
 				}
-				num += num6;
+				consumed += packLength;
 				continue;
 			}
 			break;
 		}
-		if (num > 0)
+		if (consumed > 0)
 		{
-			cacheByte.RemoveRange(0, num);
+			cacheByte.RemoveRange(0, consumed);
 		}
 	}
 
@@ -151,11 +149,11 @@ public class BpUdpClient
 		{
 			byte[] bytes = SocketUtil.int2bytes(bm.getLength());
 			byte[] data = bm.getData();
-			byte[] array = new byte[bytes.Length + data.Length];
-			Array.Copy(bytes, 0, array, 0, bytes.Length);
-			Array.Copy(data, 0, array, bytes.Length, data.Length);
-			int bytes2 = bytes.Length + bm.getLength();
-			IAsyncResult asyncResult = _udp.BeginSend(array, bytes2, sendCallback, _udp);
+			byte[] packet = new byte[bytes.Length + data.Length];
+			Array.Copy(bytes, 0, packet, 0, bytes.Length);
+			Array.Copy(data, 0, packet, bytes.Length, data.Length);
+			int packetLength = bytes.Length + bm.getLength();
+			IAsyncResult asyncResult = _udp.BeginSend(packet, packetLength, sendCallback, _udp);
 			if (!asyncResult.AsyncWaitHandle.WaitOne(5000, true))
 			{
 				_udp.Close();
