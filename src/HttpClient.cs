@@ -79,23 +79,23 @@ public class HttpClient : MonoBehaviour
 
 	public void post(Hashtable args, onResultDelegate cb)
 	{
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		bool isHeart = false;
 		if (args != null)
 		{
 			foreach (DictionaryEntry arg in args)
 			{
-				string text = (string)arg.Key;
-				string text2 = arg.Value.ToString();
-				wWWForm.AddField(text, text2);
-				if (text == "actId" && text2 == CmdConstant.HeartHttp.ToString())
+				string key = (string)arg.Key;
+				string value = arg.Value.ToString();
+				form.AddField(key, value);
+				if (key == "actId" && value == CmdConstant.HeartHttp.ToString())
 				{
 					isHeart = true;
 				}
 			}
-			wWWForm.AddField("timeOffset", JalraVio.Utilities.GetUtcOffsetHour().ToString());
+			form.AddField("timeOffset", JalraVio.Utilities.GetUtcOffsetHour().ToString());
 		}
-		StartCoroutine(_postRoutine(wWWForm, cb, isHeart));
+		StartCoroutine(_postRoutine(form, cb, isHeart));
 		GameManager.getInstance().lastHttpTime = Time.time;
 	}
 
@@ -144,27 +144,27 @@ public class HttpClient : MonoBehaviour
 			{
 				if (www.error.IndexOf("500 Internal Server Error") != -1)
 				{
-					MessageServerError hashtable2 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
-					GameManager.DynamicWin.ShowServerModule(hashtable2);
+					MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
+					GameManager.DynamicWin.ShowServerModule(serverError);
 				}
 				else
 				{
 					string msg = ConfigDataModel.getInstance().GetBpWordById("tip_timeout_error0") + "\n" + www.error;
-					MessageServerError hashtable3 = MessageArgsFactory.CreateSrvErrorArg(msg, GameManager.ReconnectServer);
-					GameManager.DynamicWin.ShowServerModule(hashtable3);
+					MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg(msg, GameManager.ReconnectServer);
+					GameManager.DynamicWin.ShowServerModule(serverError);
 				}
 			}
 			else if (www.error.IndexOf("500 Internal Server Error") != -1)
 			{
-				MessageServerError hashtable = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
-				GameManager.DynamicWin.ShowServerModule(hashtable);
+				MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error2", null);
+				GameManager.DynamicWin.ShowServerModule(serverError);
 				GameManager.CurrEvent.enabled = true;
 			}
 			else
 			{
-				string msg2 = ConfigDataModel.getInstance().GetBpWordById("tip_timeout_error0") + "\n" + www.error;
-				MessageServerError hashtable4 = MessageArgsFactory.CreateSrvErrorArg(msg2, GameManager.QuitApp);
-				GameManager.DynamicWin.ShowServerModule(hashtable4);
+				string msg = ConfigDataModel.getInstance().GetBpWordById("tip_timeout_error0") + "\n" + www.error;
+				MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg(msg, GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(serverError);
 				GameManager.CurrEvent.enabled = true;
 			}
 			return;
@@ -173,38 +173,37 @@ public class HttpClient : MonoBehaviour
 		{
 			if (GameManager.CurrState == GameStateType.Create_Player)
 			{
-				MessageServerError hashtable6 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.ReconnectServer);
-				GameManager.DynamicWin.ShowServerModule(hashtable6);
+				MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.ReconnectServer);
+				GameManager.DynamicWin.ShowServerModule(serverError);
 			}
 			else
 			{
-				MessageServerError hashtable7 = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.QuitApp);
-				GameManager.DynamicWin.ShowServerModule(hashtable7);
+				MessageServerError serverError = MessageArgsFactory.CreateSrvErrorArg("tip_timeout_error1", GameManager.QuitApp);
+				GameManager.DynamicWin.ShowServerModule(serverError);
 				GameManager.CurrEvent.enabled = true;
 			}
 			return;
 		}
 		byte[] bytes = www.bytes;
-		int num = 0;
-		int num2 = 0;
-		while (num2 < bytes.Length)
+		int offset = 0;
+		while (offset < bytes.Length)
 		{
-			if (bytes.Length - num2 < PACK_HEAD_LENTH)
+			if (bytes.Length - offset < PACK_HEAD_LENTH)
 			{
 				break;
 			}
-			byte[] array = new byte[PACK_HEAD_LENTH];
-			Array.Copy(bytes, num2, array, 0, PACK_HEAD_LENTH);
-			int num3 = BitConverter.ToInt32(array, 0);
-			int sourceIndex = num2 + PACK_HEAD_LENTH;
-			if (num3 < 2 || num3 > bytes.Length - sourceIndex)
+			byte[] head = new byte[PACK_HEAD_LENTH];
+			Array.Copy(bytes, offset, head, 0, PACK_HEAD_LENTH);
+			int bodyLength = BitConverter.ToInt32(head, 0);
+			int sourceIndex = offset + PACK_HEAD_LENTH;
+			if (bodyLength < 2 || bodyLength > bytes.Length - sourceIndex)
 			{
 				break;
 			}
-			byte[] array2 = new byte[num3];
-			Array.Copy(bytes, sourceIndex, array2, 0, num3);
-			ByteMessage byteMessage = new ByteMessage(array2);
-			short num4 = byteMessage.actId = byteMessage.readShort();
+			byte[] body = new byte[bodyLength];
+			Array.Copy(bytes, sourceIndex, body, 0, bodyLength);
+			ByteMessage byteMessage = new ByteMessage(body);
+			byteMessage.actId = byteMessage.readShort();
 			short actId = byteMessage.actId;
 			Hashtable hashtable = new Hashtable();
 			hashtable["data"] = byteMessage;
@@ -218,10 +217,9 @@ public class HttpClient : MonoBehaviour
 			}
 			catch (Exception ex)
 			{
-				Message_Game.SendGameException("error cmdId=" + actId + " message=" + cmd + " e=" + ex, array2);
+				Message_Game.SendGameException("error cmdId=" + actId + " message=" + cmd + " e=" + ex, body);
 			}
-			num++;
-			num2 += num3 + PACK_HEAD_LENTH;
+			offset += bodyLength + PACK_HEAD_LENTH;
 		}
 	}
 
