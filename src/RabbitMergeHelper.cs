@@ -67,21 +67,21 @@ public static class RabbitMergeHelper
 		short arrLength = bm.readArrLength();
 		// Each record holds a slot byte, a message id and a condition index; the slot must be 0 to
 		// 2 to fit the array.
-		for (short num = 0; num < arrLength; num += 1)
+		for (short i = 0; i < arrLength; i += 1)
 		{
-			byte b = bm.readByte();
+			byte slot = bm.readByte();
 			int msgId = bm.readInt();
-			int num2 = bm.readInt();
-			RabbitMergeHelper.equipSlotGeneralCondition[(int)b] = ConfigDataModel.getInstance().GetConditionWord(msgId, new object[]
+			int conditionIndex = bm.readInt();
+			RabbitMergeHelper.equipSlotGeneralCondition[slot] = ConfigDataModel.getInstance().GetConditionWord(msgId, new object[]
 			{
-				GlobalConstant.EquipUnlockConditionStrs[num2]
+				GlobalConstant.EquipUnlockConditionStrs[conditionIndex]
 			});
 		}
 	}
 
 	public static string GetEquipSlotUnlockWord(byte slot)
 	{
-		return RabbitMergeHelper.equipSlotGeneralCondition[(int)slot];
+		return RabbitMergeHelper.equipSlotGeneralCondition[slot];
 	}
 
 	public static BaseProperty GetRabbitConstant()
@@ -95,37 +95,37 @@ public static class RabbitMergeHelper
 	/// </summary>
 	public static RabbitSkillItem[] GetTopLayerSkillGrp(int rabbitId, List<int> unlockSkills)
 	{
-		RabbitSkillItem[] array = new RabbitSkillItem[2];
+		RabbitSkillItem[] groups = new RabbitSkillItem[2];
 		LinkedList<int>[] skillClassify = ConfigDataModel.getInstance().GetRabbitBase(rabbitId).skillClassify;
 		for (int i = 0; i < 2; i++)
 		{
 			if (skillClassify[i] != null)
 			{
-				int value = skillClassify[i].First.Value;
-				int value2 = skillClassify[i].Last.Value;
-				bool flag = unlockSkills.Contains(value);
-				bool flag2 = unlockSkills.Contains(value2);
-				if (flag2)
+				int firstSkillId = skillClassify[i].First.Value;
+				int lastSkillId = skillClassify[i].Last.Value;
+				bool firstUnlocked = unlockSkills.Contains(firstSkillId);
+				bool lastUnlocked = unlockSkills.Contains(lastSkillId);
+				if (lastUnlocked)
 				{
-					array[i].rabbitSkillId = value2;
-					array[i].isUnlocked = true;
+					groups[i].rabbitSkillId = lastSkillId;
+					groups[i].isUnlocked = true;
 				}
-				else if (flag)
+				else if (firstUnlocked)
 				{
-					array[i].rabbitSkillId = value;
-					array[i].isUnlocked = true;
+					groups[i].rabbitSkillId = firstSkillId;
+					groups[i].isUnlocked = true;
 				}
 				else
 				{
-					array[i].rabbitSkillId = value;
-					DataRabbitSkill rabbitSkill = ConfigDataModel.getInstance().GetRabbitSkill(value);
+					groups[i].rabbitSkillId = firstSkillId;
+					DataRabbitSkill rabbitSkill = ConfigDataModel.getInstance().GetRabbitSkill(firstSkillId);
 					RabbitInfo rabbit = GameManager._Player.GetRabbit(rabbitId);
 					// When neither skill is unlocked, the group still counts as available once the
 					// character's quality reaches the skill's unlockQuality.
-					array[i].isUnlocked = (rabbit.Quality >= rabbitSkill.unlockQuality);
+					groups[i].isUnlocked = (rabbit.Quality >= rabbitSkill.unlockQuality);
 				}
 			}
 		}
-		return array;
+		return groups;
 	}
 }
