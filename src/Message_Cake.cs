@@ -36,10 +36,9 @@ public class Message_Cake
         ByteMessage bm;
         if (MessageUtil.PackNormalMessage(out bm, notify))
         {
-            object obj1 = ProtoMsgCheckState.GetParas(CmdConstant.SYS_RACE_MATCH_APPLY);
-            object[] os = obj1 as object[];
-            int i = (int)os[0];
-            UnityAction act = os[1] as UnityAction;
+            object[] paras = ProtoMsgCheckState.GetParas(CmdConstant.SYS_RACE_MATCH_APPLY) as object[];
+            int requestType = (int)paras[0];
+            UnityAction act = paras[1] as UnityAction;
             // 进阶赛 ----蛋糕机弹窗
             byte state0 = bm.readByte();
             if (state0.ToBool())
@@ -49,11 +48,11 @@ public class Message_Cake
                 PackCakeAlert(type, bm);
             }
             //标记比赛类型
-            byte state1 = bm.readByte();
-            CakeReadyManager.getInstance().SetMatchType(state1);
+            byte matchType = bm.readByte();
+            CakeReadyManager.getInstance().SetMatchType(matchType);
 
             // Match type 2 from the server shows a tip only when the requested type was 1.
-            if(state1 == 2 && i == 1)
+            if(matchType == 2 && requestType == 1)
             {
                 GameManager.getInstance().ShowUITip(ExtensionFunction.GetLanguage("trophy_title_55"));
             }
@@ -81,7 +80,7 @@ public class Message_Cake
             CakeReadyManager.getInstance().RestInfoList(rankList);
 
             // 普通赛---兔子碎片弹窗
-            if (i == 1)
+            if (requestType == 1)
             {
                 byte state2 = bm.readByte();
                 if (state2.ToBool())
@@ -93,7 +92,7 @@ public class Message_Cake
             }
             if (GameManager.CurrState == GameStateType.Game_Homeland)
             {
-                CakeReadyManager.getInstance().OpenCakePanel((RaceMatchType)state1);
+                CakeReadyManager.getInstance().OpenCakePanel((RaceMatchType)matchType);
                 LuaCavManager.RefreshCurrCanvas();
             }
 
