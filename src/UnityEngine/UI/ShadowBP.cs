@@ -100,10 +100,10 @@ namespace UnityEngine.UI
 			UIVertex item;
 			// Reserving room for twice the current count lets the appends below avoid repeated
 			// reallocations.
-			int num = verts.Count * 2;
-			if (verts.Capacity < num)
+			int capacity = verts.Count * 2;
+			if (verts.Capacity < capacity)
 			{
-				verts.Capacity = num;
+				verts.Capacity = capacity;
 			}
 			for (int i = start; i < end; i++)
 			{
@@ -113,16 +113,14 @@ namespace UnityEngine.UI
 				position.x += x;
 				position.y += y;
 				item.position = position;
-				Color32 color2 = color;
+				Color32 shadowColor = color;
 				if (this.m_UseGraphicAlpha)
 				{
-					byte num2 = color2.a;
-					UIVertex item2 = verts[i];
 					// Byte values are widened to int before multiplying, so nothing overflows. For
 					// example, shadow alpha 128 with vertex alpha 51 gives 128 * 51 / 255 = 25.
-					color2.a = (byte)(num2 * item2.color.a / 255);
+					shadowColor.a = (byte)(shadowColor.a * verts[i].color.a / 255);
 				}
-				item.color = color2;
+				item.color = shadowColor;
 				verts[i] = item;
 			}
 		}
