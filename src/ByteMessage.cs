@@ -113,8 +113,8 @@ public class ByteMessage
 		byte[] bytes = Encoding.UTF8.GetBytes(s);
 		writeShort((short)bytes.Length);
 		int i = 0;
-		int num = bytes.Length;
-		for (; i < num; i++)
+		int length = bytes.Length;
+		for (; i < length; i++)
 		{
 			data.Add(bytes[i]);
 		}
@@ -126,8 +126,8 @@ public class ByteMessage
 		byte[] bytes = Encoding.UTF8.GetBytes(s);
 		writeInt(bytes.Length);
 		int i = 0;
-		int num = bytes.Length;
-		for (; i < num; i++)
+		int length = bytes.Length;
+		for (; i < length; i++)
 		{
 			data.Add(bytes[i]);
 		}
@@ -159,13 +159,13 @@ public class ByteMessage
 
 	public short readShort()
 	{
-		byte[] array = new byte[2];
+		byte[] bytes = new byte[2];
 		for (int i = 0; i < 2; i++)
 		{
-			array[i] = data[offset++];
+			bytes[i] = data[offset++];
 		}
 		reset(false);
-		return BitConverter.ToInt16(array, 0);
+		return BitConverter.ToInt16(bytes, 0);
 	}
 
 	public short readArrLength()
@@ -175,47 +175,47 @@ public class ByteMessage
 
 	public long readLong()
 	{
-		byte[] array = new byte[8];
+		byte[] bytes = new byte[8];
 		for (int i = 0; i < 8; i++)
 		{
-			array[i] = data[offset++];
+			bytes[i] = data[offset++];
 		}
 		reset(false);
-		return BitConverter.ToInt64(array, 0);
+		return BitConverter.ToInt64(bytes, 0);
 	}
 
 	public int readInt()
 	{
-		byte[] array = new byte[4];
+		byte[] bytes = new byte[4];
 		for (int i = 0; i < 4; i++)
 		{
-			array[i] = data[offset++];
+			bytes[i] = data[offset++];
 		}
 		reset(false);
-		return BitConverter.ToInt32(array, 0);
+		return BitConverter.ToInt32(bytes, 0);
 	}
 
 	public float readFloat()
 	{
-		byte[] array = new byte[4];
+		byte[] bytes = new byte[4];
 		for (int i = 0; i < 4; i++)
 		{
-			array[i] = data[offset++];
+			bytes[i] = data[offset++];
 		}
 		reset(false);
-		return BitConverter.ToSingle(array, 0);
+		return BitConverter.ToSingle(bytes, 0);
 	}
 
 	public string readString()
 	{
-		short num = readShort();
-		byte[] array = new byte[num];
-		for (int i = 0; i < num; i++)
+		short length = readShort();
+		byte[] bytes = new byte[length];
+		for (int i = 0; i < length; i++)
 		{
-			array[i] = data[offset++];
+			bytes[i] = data[offset++];
 		}
 		reset(false);
-		return Encoding.UTF8.GetString(array);
+		return Encoding.UTF8.GetString(bytes);
 	}
 
 	public byte[] getData()
