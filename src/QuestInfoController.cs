@@ -176,8 +176,7 @@ public class QuestInfoController
 	{
 		// On a reload, only daily quests are removed before re-adding; achievements stay, so an
 		// achievement id sent again makes Add throw on the duplicate key.
-		bool flag = this.mRabbitQuestDict.Count > 0;
-		if (flag)
+		if (this.mRabbitQuestDict.Count > 0)
 		{
 			for (LinkedListNode<QuestInfo> linkedListNode = this.daylyQuestList.First; linkedListNode != null; linkedListNode = linkedListNode.Next)
 			{
@@ -266,8 +265,8 @@ public class QuestInfoController
 			{
 				continue;
 			}
-			int num = this.achieveOrderList[i];
-			DataTask questBase = this.mRabbitQuestDict[num].questBase;
+			int questId = this.achieveOrderList[i];
+			DataTask questBase = this.mRabbitQuestDict[questId].questBase;
 			if (!dictionary.ContainsKey(questBase.groupArgs.id))
 			{
 				dictionary.Add(questBase.groupArgs.id, questBase);
@@ -287,8 +286,8 @@ public class QuestInfoController
 		{
 			return;
 		}
-		int num = this.questRewardQueue.Dequeue();
-		int taskType = this.mRabbitQuestDict[num].questBase.taskType;
+		int questId = this.questRewardQueue.Dequeue();
+		int taskType = this.mRabbitQuestDict[questId].questBase.taskType;
 		LanguageConstantType type = LanguageConstantType.tip_get_reward2;
 		// Achievements use tip_get_reward1 and every other task type uses tip_get_reward2.
 		if (taskType == 1)
