@@ -212,15 +212,15 @@ public class RabbitInfo
 	public int GetSkillCount()
 	{
 		LinkedList<int>[] skillClassify = ConfigDataModel.getInstance().GetRabbitBase(this.id).skillClassify;
-		int num = 0;
+		int count = 0;
 		foreach (LinkedList<int> linkedList in skillClassify)
 		{
 			if (linkedList != null)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public RabbitSkillItem[] GetTopLayerSkillGrp()
@@ -442,8 +442,8 @@ public class RabbitInfo
 		{
 			this.unlockSkillList.Clear();
 		}
-		int num = (int)bm.readArrLength();
-		for (int i = 0; i < num; i++)
+		int length = bm.readArrLength();
+		for (int i = 0; i < length; i++)
 		{
 			this.unlockSkillList.Add(bm.readInt());
 		}
