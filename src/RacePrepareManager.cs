@@ -46,8 +46,7 @@ public class RacePrepareManager
         for (int i = 0; i < itemCount; i++)
         {
             int itemId = bm.readInt();
-            int num = bm.readInt();
-            _ownItemDict[itemId] = num;
+            _ownItemDict[itemId] = bm.readInt();
         }
         // Picks of items no longer owned are dropped.
         _usageList.RemoveAll(id => GetOwnNum(id) <= 0);
