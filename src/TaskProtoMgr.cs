@@ -108,22 +108,22 @@ public class TaskProtoMgr : MonoBehaviour
     //softlogy ,只能全部遍历
     bool FindRecLastRightValue(out LinkedListNode<TaskInfo> varNode, int protoId)
     {            
-        bool flag = false;
+        bool found = false;
         varNode = mTaskUnRecList.First;
         LinkedListNode<TaskInfo> tmpnode=varNode;
         for (; tmpnode != null; tmpnode = tmpnode.Next)
         {
             if (tmpnode.Value.protoid == protoId)
             {
-                flag = true;
+                found = true;
                 varNode = tmpnode;
             }
         }
-        if (!flag)
+        if (!found)
         {
             varNode = null;
         }
-        return flag;
+        return found;
     }
 
     public void ResetUnRcvProtoState(short protoId, System.Action onProtoSend)
