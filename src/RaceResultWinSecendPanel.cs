@@ -260,7 +260,7 @@ public class RaceResultWinSecendPanel : UIScriptModule
         ExtensionFunction.Visible(ShareBtn, false);
         ExtensionFunction.Visible(galleTec_ShareBtn, LevelInfoController.Instance.RaceBeforePass1002);
         bool haveMainShipAni = MainShipManager.getInstance().HaveMainShipAni;
-        bool flag = MainShipManager.getInstance().CheckAllFixedOk();
+        bool allFixed = MainShipManager.getInstance().CheckAllFixedOk();
         // While a main ship animation is pending, the plain back button is swapped for the
         // repair/upgrade one.
         ExtensionFunction.Visible(BackBtn, !haveMainShipAni);
@@ -301,7 +301,7 @@ public class RaceResultWinSecendPanel : UIScriptModule
             }
         }
         ExtensionFunction.Visible(BackRepairBtn, haveMainShipAni);
-        FixBtnText.text = (flag ? ExtensionFunction.GetLanguage("update_ship") : ExtensionFunction.GetLanguage("repair_UFO"));
+        FixBtnText.text = (allFixed ? ExtensionFunction.GetLanguage("update_ship") : ExtensionFunction.GetLanguage("repair_UFO"));
     }
 
     /// <summary>
