@@ -24,7 +24,6 @@ public class MainShip1Controller : MonoBehaviour
 
     public Material DoneMaterial;
 
-    DataShipUpAni tmpData;
     Coroutine tmpCoroutine;
 
     void Awake()
@@ -75,7 +74,6 @@ public class MainShip1Controller : MonoBehaviour
     {
         yield return new WaitForSeconds(2f);
 
-        tmpData = data;
         if (data.uvOffsetMax > 0)
         {
             showUvAni(newPartList[data.newPart], data.uvOffsetMax, () =>

@@ -20,7 +20,6 @@ public class PlayerSkillController : MonoBehaviour {
     private PlayerController _playerController;
 
     private RacePlayerSkillInfo _nitroSkillInfo;
-    private Coroutine _nitroCoroutine;
     private List<Coroutine> _nitroCoroutineList = new List<Coroutine>();
 
     /// <summary>
@@ -118,7 +117,6 @@ public class PlayerSkillController : MonoBehaviour {
                             }
                         }
                         _nitroCoroutineList.Clear();
-                        _nitroCoroutine = null;
                         DoEndSkillEffect(skillInfo);
                     } else {
                         // triggerValue 0 starts at once; any other value is a delay in seconds
@@ -126,8 +124,7 @@ public class PlayerSkillController : MonoBehaviour {
                         if (skillInfo.triggerValue == 0) {
                             DoStartSkillEffect(skillInfo);
                         } else {
-                            _nitroCoroutine = StartCoroutine(DoNitroTriggerCoroutine(skillInfo));
-                            _nitroCoroutineList.Add(_nitroCoroutine);
+                            _nitroCoroutineList.Add(StartCoroutine(DoNitroTriggerCoroutine(skillInfo)));
                         }
                     }
                 } else {
