@@ -499,6 +499,9 @@ public class MainScene : MonoBehaviour
 			}
 		}
 
+		// A walk killed by ExitLevelScene left _isMoving set; it is cleared before the forced
+		// teleport below, which sets it until its coroutine finishes.
+		_isMoving = false;
 		// levelId 0 drops the character onto its stand point. Any other id forces a teleport to
 		// that level, whose levelIndex is 1-based.
 		if (levelId == 0) {
@@ -563,11 +566,8 @@ public class MainScene : MonoBehaviour
 			Vector2 treasureScreenPos = levelSceneCam.WorldToViewportPoint (treasureTrans.position);
 			UILevelMapExcute.getInstance ().ShowTreasurePoint (treasureScreenPos, chapterInfo.evaSCount, chapterInfo.needSCount);
 		}
-		// _isMoving is cleared at the end because a forced teleport above may have set it. That
-		// teleport's coroutine clears it again when it finishes.
 		_effectLevelScene.SetActive (true);
 		UILevelMapExcute.getInstance ().MoveMaskCenter2Up ();
-		_isMoving = false;
 	}
 
 	public void ExitLevelScene ()

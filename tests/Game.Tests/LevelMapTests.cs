@@ -51,6 +51,27 @@ public class LevelMapTests
     }
 
     [Fact]
+    public void B1_ALevelSourceTeleportsToItsPointAndATapDuringTheTeleportIsIgnored()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.LogIn("racer1");
+            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang").Contains("Cav_SignIn"), 40));
+            run.Click("Cav_PopWIn/Hang/Cav_SignIn/Black");
+            run.Click("HomelandWin/Hang/Cav_BackgroundLua/Main/wCore");
+            run.Click("HomelandWin/Hang/Cav_Core/Split/Add");                  // a core chip's sources: level 1-3 first
+            Assert.True(run.WaitUntil(() => run.Run("show Cav_PopWIn/Hang/Cav_PopGuide/Layout/Source0").Contains("Open"), 10));
+            run.Click("Cav_PopWIn/Hang/Cav_PopGuide/Layout/Source0/Open");
+            const string point1 = "click Chapter_01(Clone)/LT_UI_Point_1";  // tapped as soon as the map shows
+            Assert.True(run.WaitUntil(() => { string r = run.Run(point1); return !r.Contains("no active object") && !r.Contains("input is blocked"); }, 10, 0));
+            Assert.True(run.WaitUntil(() => run.Run("show " + Detail).Contains("wName"), 10));
+            Assert.Contains("text=\"Meadow 1-3\"", run.Run("show " + Detail));
+            run.Run(point1);                                                    // once there, a tap walks again
+            Assert.True(run.WaitUntil(() => run.Run("show " + Detail).Contains("text=\"Meadow 1-1\""), 10));
+        }
+    }
+
+    [Fact]
     public void B5_SweepingListsEachSweepSpendsStaminaAndResetGivesAttemptsBack()
     {
         using (GameRun run = new GameRun())
