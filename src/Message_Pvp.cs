@@ -91,13 +91,17 @@ public class Message_Pvp : MonoBehaviour
 
         //解析pvp rival
         short len = bm.readArrLength();
-        // Only the first rival entry is read; any further entries are left unread and would shift
-        // the character property list after them.
+        // Only the first rival entry is kept; any further entries are read past, so the character
+        // property list after them stays aligned.
         for (short i = 0; i < len; i++)
         {
             if (i == 0)
             {
                 GameManager._Player.SetPvpRival(bm);
+            }
+            else
+            {
+                new PvpRivalInfo().Init(bm);
             }
         }
 
