@@ -141,13 +141,13 @@ public static class CompareCmd
     public static int DoCompare(NitroCoreInfo font, NitroCoreInfo behind)
     {
         // Orders a chain by previousId. A core with no predecessor sorts first, and a core
-        // directly following another sorts after it. Unrelated pairs, and a core with itself,
-        // compare as 0.
+        // directly following another sorts after it. Unrelated pairs, two cores with no
+        // predecessor, and a core with itself, compare as 0.
         if (font.Id == behind.Id)
             return 0;
         var previousId = font.BaseInfo.previousId;
         if (previousId == 0)
-            return -1;
+            return behind.BaseInfo.previousId == 0 ? 0 : -1;
         var pre = NitroCoreInfoController.Instance.GetCoreInfo(previousId);
         if (font.BaseInfo.CoreType != 0 && pre.BaseInfo.CoreType == 0)
         {
