@@ -75,6 +75,11 @@ public class UIHpHeart : MonoBehaviour {
     }
 
     public void FullHeart() {
+        // A flash started at low health stops once the heart is refilled.
+        if (_fullTweener != null) {
+            _fullTweener.Kill();
+        }
+
         // Pops only on gaining health; the status order runs Empty, Half, Full.
         if (_curStatus < HeartStatus.Full) {
             HeartTween();
@@ -89,6 +94,10 @@ public class UIHpHeart : MonoBehaviour {
     }
 
     public void HalfHeart() {
+        if (_halfTweener != null) {
+            _halfTweener.Kill();
+        }
+
         if (_curStatus < HeartStatus.Half) {
             HeartTween();
         }
