@@ -159,7 +159,7 @@ public class Asynchronization
     }
 
     #region compare each other numbers
-    public void CompareEachOther(int a, int b, int c)
+    public void CompareEachOther(ref int a, ref int b, ref int c)
     {
         //step1, compare a and b
         if (a > b)
@@ -172,7 +172,8 @@ public class Asynchronization
         if (c < a)
         {
             int tmp = c;
-            c = a;
+            c = b;
+            b = a;
             a = tmp;
         }
         else if (c < b)
