@@ -20,7 +20,7 @@ public class LevelBgMove : UIScriptBase
     float rainRocate = 70f;
     float rainDuration = 2.0f;
 
-    private TimeMachine rainDesignMach;
+    private TimeMachine rainDesignMach = new TimeMachine();
     RectTransform rainRect;
 
     private DG.Tweening.Tween tweener;
@@ -87,8 +87,6 @@ public class LevelBgMove : UIScriptBase
             return;
         }
 
-        // rainDesignMach is never assigned in this class, so it must be set before elite mode is
-        // on or this throws.
         rainDesignMach.ManualClick();
 
         if (rainDesignMach.IsTimeArrive)

@@ -21,7 +21,7 @@ public class UILevelMapAidExcute : UIScriptBase
     float rainRocate = 70f;
     float rainDuration = 2.0f;
 
-    private TimeMachine rainDesignMach;
+    private TimeMachine rainDesignMach = new TimeMachine();
     RectTransform rainRect;
 
     private DG.Tweening.Tween tweener;
@@ -94,7 +94,6 @@ public class UILevelMapAidExcute : UIScriptBase
             return;
         }
 
-        // rainDesignMach must be assigned before elite mode runs; this class never sets it.
         rainDesignMach.ManualClick();
         if(rainDesignMach.IsTimeArrive)
         {
