@@ -913,10 +913,10 @@ namespace JalraVio{
 			case RuntimePlatform.IPhonePlayer:
 				break;
 			default:
-				Dictionary<string,string> dict = new Dictionary<string, string>();
+				List<KeyValuePair<string,string>> dict = new List<KeyValuePair<string,string>>();
 				for( int i = 0; i < args.Length; i++ )
 				{
-					dict.Add("Reference", args[i]);
+					dict.Add(new KeyValuePair<string,string>("Reference", args[i]));
 				}
 				Instance().PostAPI("http://api.gamebackend.example/Dalsarex/Notice/Remove", dict, Instance().OnDeleteNotification);
 				break;
@@ -1063,13 +1063,13 @@ namespace JalraVio{
 				break;
 			default:
 				string utcOffset = Utilities.GetUtcOffsetHour().ToString();
-				Dictionary<string,string> dict = new Dictionary<string, string>();
-				dict.Add("Sender", Instance().mUserInfo.uid );
-				dict.Add("TimeOffset", utcOffset );
-				dict.Add("Server", serverID );
+				List<KeyValuePair<string,string>> dict = new List<KeyValuePair<string,string>>();
+				dict.Add(new KeyValuePair<string,string>("Sender", Instance().mUserInfo.uid));
+				dict.Add(new KeyValuePair<string,string>("TimeOffset", utcOffset));
+				dict.Add(new KeyValuePair<string,string>("Server", serverID));
 				for(int i = 0; i < ids.Length; i++)
 				{
-					dict.Add("Receiver", ids[i] );
+					dict.Add(new KeyValuePair<string,string>("Receiver", ids[i]));
 				}
 				Instance().PostAPI("http://api.gamebackend.example/Dalsarex/Friend/Recall", dict, Instance().OnRecallReward);
 				break;
@@ -1512,11 +1512,11 @@ namespace JalraVio{
 			case RuntimePlatform.IPhonePlayer:
 				break;
 			default:
-				Dictionary<string,string> dict = new Dictionary<string, string>();
-				dict.Add("Application", "LT" );
+				List<KeyValuePair<string,string>> dict = new List<KeyValuePair<string,string>>();
+				dict.Add(new KeyValuePair<string,string>("Application", "LT"));
 				for( int i = 0; i < fbUIDs.Length; i++ )
 				{
-					dict.Add("FacebookIdentity", fbUIDs[i] );
+					dict.Add(new KeyValuePair<string,string>("FacebookIdentity", fbUIDs[i]));
 				}
 				Instance().PostAPI("http://api.gamebackend.example/Facebook/Identity/Converter", dict, Instance().OnFBGetFriendsUID);
 				break;
@@ -1545,7 +1545,7 @@ namespace JalraVio{
 			case RuntimePlatform.IPhonePlayer:
 				break;
 			default:
-				Dictionary<string,string> dict = new Dictionary<string, string>();
+				List<KeyValuePair<string,string>> dict = new List<KeyValuePair<string,string>>();
 				ArrayList dataArray = (ArrayList) mFBAppRequestQueryInfo.giftTable["data"];
 				for(int i = 0; i < dataArray.Count; i++)
 				{
@@ -1569,7 +1569,7 @@ namespace JalraVio{
 					);
 					postInfo.Add("sign", md5Sum );
 					string postJSON = MiniJSON.jsonEncode(postInfo);
-					dict.Add("Gift", postJSON );
+					dict.Add(new KeyValuePair<string,string>("Gift", postJSON));
 				}
 				Instance().PostAPI("http://api.gamebackend.example/Dalsarex/Gift", dict, OnCompletePendingAppRequests);
 				break;
@@ -1614,17 +1614,17 @@ namespace JalraVio{
 			case RuntimePlatform.IPhonePlayer:
 				break;
 			default:
-				Dictionary<string,string> dict = new Dictionary<string, string>();
-				dict.Add("Sender", mUserInfo.uid );
+				List<KeyValuePair<string,string>> dict = new List<KeyValuePair<string,string>>();
+				dict.Add(new KeyValuePair<string,string>("Sender", mUserInfo.uid));
 				for(int i = 0; i < args.Length; i++)
 				{
-					dict.Add("Receiver", args[i] );
+					dict.Add(new KeyValuePair<string,string>("Receiver", args[i]));
 				}
 				if(count >= 0)
 				{
-					dict.Add("Valid", count.ToString() );
+					dict.Add(new KeyValuePair<string,string>("Valid", count.ToString()));
 				}
-				dict.Add("Server", serverID );
+				dict.Add(new KeyValuePair<string,string>("Server", serverID));
 				Instance().PostAPI("http://api.gamebackend.example/Dalsarex/Friend/Invitation", dict, Instance().OnGalleTecInviteReward);
 				break;
 			}
@@ -2972,12 +2972,12 @@ namespace JalraVio{
 			}
 		}
 		
-		private void PostAPI(string apiUrl, Dictionary<string,string> apiForm, OnApiCallback callBack)
+		private void PostAPI(string apiUrl, IEnumerable<KeyValuePair<string,string>> apiForm, OnApiCallback callBack)
 		{
 			StartCoroutine(Instance().DoPostAPI(apiUrl, apiForm, callBack));
 		}
 		
-		IEnumerator DoPostAPI(string apiUrl, Dictionary<string,string> apiForm, OnApiCallback callBack)
+		IEnumerator DoPostAPI(string apiUrl, IEnumerable<KeyValuePair<string,string>> apiForm, OnApiCallback callBack)
 		{
 			WWWForm form = new WWWForm ();
 			foreach (KeyValuePair<string,string> post_arg in apiForm) {
