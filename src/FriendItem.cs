@@ -58,15 +58,15 @@ public class FriendItem : UIScriptItem, IItems<FriendInfo>
         PlayerIcon.SetContent(Info.UserIcon, Info.UserId, Info.VipId);
         RabbitIcon.SetContent(Info.RabbitCode, Info.RabbitLv);
 
-        // Listener added on each InitItem call; a reused row that is initialised again gets one
-        // more handler.
+        // AddEvent clears the button's listeners first, so a reused row keeps one handler.
         askEnergy_Button.gameObject.SetActive(true);
         ExtensionFunction.AddEvent(askEnergy_Button, FBAskEnergy);
         askEnergy_Text.text = ExtensionFunction.GetLanguage(askEnergy_Text.transform.name);
         GalleTec.FBFriendsInfo friendInfo = GalleTec.GetFBFriendsInfo();
 
         // Matches the game friend by galleTecID to learn the Facebook id used by FBAskEnergy. If
-        // no entry matches, fbID keeps its old value.
+        // no entry matches, fbID stays null, not the id of the friend a reused row showed before.
+        fbID = null;
         for (int i = 0; i < friendInfo.gameFriends.Length; i++)
         {
             if (friendInfo.gameFriends[i].uid == Info.galleTecID)
